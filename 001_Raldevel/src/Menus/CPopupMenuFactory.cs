@@ -1,0 +1,72 @@
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+
+
+namespace Menus
+{
+	public class CPopupMenuFactory
+	{
+		public CPopupMenuFactory()
+		{
+		}
+
+		/// <summary>
+		/// Converts a Windows Forms context menu into a DevExpress popup wrapper; a null menu gives
+		/// null.
+		/// </summary>
+		public static CMenu Create(ContextMenu menu)
+		{
+			if(menu == null)
+				return null;
+
+			CPopupMenuDevExpress epm = new CPopupMenuDevExpress();
+
+				for(int i = 0;i< menu.MenuItems.Count;i++)
+				{
+					CMenuDevExpressItem ei = new CMenuDevExpressItem(menu.MenuItems[i]);
+					epm.AddItem(ei);
+				}
+			return epm;
+		}
+
+		public static CMenu Create(PopupMenu menu)
+		{
+			if(menu == null)
+				return null;
+
+			CPopupMenuStandart epm = new CPopupMenuStandart();
+
+			// Counts ItemLinks but indexes LinksPersistInfo, so the two lists must have the same
+			// length.
+			for(int i = 0;i<menu.ItemLinks.Count;i++)
+			{
+				CMenuStandartItem ei = new CMenuStandartItem(menu.LinksPersistInfo[i]);
+				epm.AddItem(ei);
+			}
+			return epm;
+		}
+
+
+
+
+		public static void AttachPopupMenu(Form form, CPopupMenuStandart menu, BarManager barManager)
+		{
+			// The form's context menu is set and the bar manager's popup is cleared, so only one
+			// menu appears.
+			form.ContextMenu = menu.PopupMenu;
+			barManager.SetPopupContextMenu(form, null);
+		}
+
+		public static void AttachPopupMenu(Form  form, CPopupMenuDevExpress menu, BarManager barManager)
+		{
+			form.ContextMenu = null;
+
+			((System.ComponentModel.ISupportInitialize)barManager).BeginInit();
+
+			menu.PopupMenu.Manager = barManager;
+			barManager.SetPopupContextMenu(form, menu.PopupMenu);
+			((System.ComponentModel.ISupportInitialize)barManager).EndInit();
+		}
+
+	}
+}

@@ -1,0 +1,11 @@
+namespace Settings
+{
+	public enum MenuTypes
+	{
+		/// <summary>
+		/// Layout of a menu.
+		/// </summary>
+		Simple,
+		Subcategories
+	}
+}
