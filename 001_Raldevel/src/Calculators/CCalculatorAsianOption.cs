@@ -1,7 +1,7 @@
 using System;
 using StructuredProducts;
 using Settings;
-using MarketData;
+using Raldevel.MarketData;
 using Trades;
 using Risks;
 using Reports;

@@ -5,17 +5,16 @@ using System.Windows.Forms;
 using DevExpress.Xpo;
 using DevExpress.Data.Filtering;
 
-using BaseClasses.Functions;
+using static BaseClasses.Functions;
 
 using Raldevel;
 using Raldevel.Curves;
 using Raldevel.Trades;
 using Raldevel.MarketData;
-using Pl.Settings;
+using Settings;
 using Pl.Stocks;
 
 using DbCollection.Common;
-using DbCollection.Settings;
 
 namespace DbObjects
 {

@@ -4,10 +4,9 @@ using DevExpress.Xpo;
 using Raldevel.Trades;
 using Raldevel.Curves;
 using Pl.Securities;
-using Pl.Settings;
+using Settings;
 
 using DbCollection;
-using DbCollection.Settings;
 
 namespace DbObjects
 {

@@ -8,7 +8,7 @@ using BaseClasses;
 using Settings;
 
 using Raldevel;
-using Pl.App;
+using static Raldevel.App;
 using Raldevel.Trades;
 
 namespace DbObjects

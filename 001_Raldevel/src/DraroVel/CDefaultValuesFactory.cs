@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using BaseClasses.Functions;
+using static BaseClasses.Functions;
 
 namespace DraroVel
 {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using BaseClasses;
 using DraroVel;
 
-using FunctionComplex;
+using FunctionComplexAnalysis;
 using ExcelLink;
 
 namespace FunctionComplexAnalysis

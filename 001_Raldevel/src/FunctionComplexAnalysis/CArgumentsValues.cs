@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using BaseClasses;
-using FunctionComplex;
+using FunctionComplexAnalysis;
 using Log;
 
 namespace FunctionComplexAnalysis

@@ -1,6 +1,5 @@
 using System;
 using Log;
-using Pl.Settings;
 using Settings;
 
 namespace Raldevel

@@ -8,7 +8,7 @@ using WebCab.Libraries.Finance.Options;
 using WebCab.Libraries.Finance.Options.Exotic;
 using Log;
 using DataOperations;
-using Pl.Settings;
+using Settings;
 using Raldevel;
 using Raldevel.Curves;
 using Pl.Options;

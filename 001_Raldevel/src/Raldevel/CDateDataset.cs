@@ -1,6 +1,6 @@
 using System;
 using DbObjects;
-using Raldevel.App;
+using static Raldevel.App;
 
 namespace Raldevel
 {

@@ -1,4 +1,4 @@
-using Raldevel.Log;
+using Log;
 
 namespace Raldevel
 {

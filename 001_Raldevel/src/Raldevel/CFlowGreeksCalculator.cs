@@ -1,7 +1,7 @@
 using System;
 using DbObjects;
-using Raldevel.App;
-using Raldevel.Log;
+using static Raldevel.App;
+using Log;
 
 namespace Raldevel
 {

@@ -22,7 +22,7 @@ namespace Raldevel
         /// is returned unchanged.
         /// </summary>
         public double ConvertIfNeeded(double sum, int currencyId, DateTime date, bool isCurrent,
-            int datasetId, int valuationCurrencyId, CMarketData md, Raldevel.Log.COperationLogSimple opl)
+            int datasetId, int valuationCurrencyId, CMarketData md, Log.COperationLogSimple opl)
         {
             double value = sum;
             CCurrency posCurrency = App.Db.Caches.GetCurrency(currencyId);

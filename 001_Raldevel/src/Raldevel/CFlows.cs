@@ -1,6 +1,6 @@
 using BaseClasses;
 
-using Pl.App;
+using static Raldevel.App;
 
 using System.Collections;
 

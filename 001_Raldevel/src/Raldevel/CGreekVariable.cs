@@ -1,7 +1,7 @@
 using System;
 
 using Raldevel.Curves;
-using Pl.Settings;
+using Settings;
 using Raldevel.MarketData;
 using BaseClasses.Collections;
 using Raldevel.Trades;

@@ -1,7 +1,6 @@
 using System;
 using Log;
 using Pl.AnalyticalParts;
-using Pl.Settings;
 using Settings;
 
 namespace Raldevel

@@ -6,7 +6,6 @@ using WebCab.Libraries.Opt;
 using BaseClasses;
 using DbObjects;
 using ImportMarketData;
-using Pl.Settings;
 using Raldevel.Utils;
 using Settings;
 using Trades;

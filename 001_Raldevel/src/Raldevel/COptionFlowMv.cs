@@ -62,7 +62,7 @@ namespace Raldevel
         }
 
         public double Calculate(COptionFlow optionFlow, DateTime dateCurrent, double price, double volatility,
-            Raldevel.Curves.IRate rate, Raldevel.Curves.IRate rateDealing, Raldevel.Log.COperationLogSimple opl)
+            Raldevel.Curves.IRate rate, Raldevel.Curves.IRate rateDealing, Log.COperationLogSimple opl)
         {
             double value = 0;
 
@@ -95,7 +95,7 @@ namespace Raldevel
             return value;
         }
 
-        public virtual double Calculate(COptionFlow optionFlow, DateTime date, bool isCurrent, int datasetId, int valuationCurrencyId, CMarketData md, Raldevel.Log.COperationLogSimple opl)
+        public virtual double Calculate(COptionFlow optionFlow, DateTime date, bool isCurrent, int datasetId, int valuationCurrencyId, CMarketData md, Log.COperationLogSimple opl)
         {
             // Hands the work to the calculator chosen by asset type, which overrides this method.
             COptionFlowMv flowMv = GetOptionFlowMv(optionFlow);

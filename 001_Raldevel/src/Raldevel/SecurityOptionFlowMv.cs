@@ -12,7 +12,7 @@ namespace Raldevel
         { }
 
         public override double Calculate(COptionFlow optionFlow, DateTime date, bool isCurrent, int datasetId,
-            int valuationCurrencyId, CMarketData md, Raldevel.Log.COperationLogSimple opl)
+            int valuationCurrencyId, CMarketData md, Log.COperationLogSimple opl)
         {
             // The date is normalised first so that every key and rate lookup below uses the same
             // date.
@@ -44,7 +44,7 @@ namespace Raldevel
         }
 
         protected double GetVolatility(CMarketObject mo, DateTime dateCurrent, DateTime dateExpiry, double priceCurrent,
-            double strike, Raldevel.Log.COperationLogSimple opl)
+            double strike, Log.COperationLogSimple opl)
         {
             double volatility = CCalculations.Instance.GetVolatility(mo, dateCurrent, dateExpiry, priceCurrent, strike, opl);
             return volatility;

@@ -316,9 +316,10 @@ namespace Statistics
             CCovarianceMatrix covMatrix = new CCovarianceMatrix(numRows);
             for (int i = 0; i < numRows; i++)
             {
-                for (int j = 0; j <= i; j++)
+                for (int j = i; j >= 0; j--)
                 {
-                    // Only the lower triangle is filled, and the symmetric setter mirrors it.
+                    // Only the lower triangle is filled, diagonal first so that the covariance check
+                    // sees the row's own variance, and the symmetric setter mirrors it.
                     // Math.Abs makes every covariance non-negative, so negative co-movement is
                     // lost.
                     covMatrix[i, j] = Math.Abs(Covariance(columnVector[i], columnVector[j]));

@@ -9,7 +9,6 @@ using DbCollection;
 using DbObjects;
 using ImportMarketData;
 using Raldevel;
-using Pl.Settings;
 using Settings;
 using Raldevel.MarketData;
 using Raldevel.Trades;

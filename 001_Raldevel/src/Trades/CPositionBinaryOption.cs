@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using DbObjects;
 using BaseClasses;
-using MarketData;
+using Raldevel.MarketData;
 using Raldevel;
 
 namespace Trades

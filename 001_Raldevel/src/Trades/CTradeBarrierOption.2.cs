@@ -2,10 +2,10 @@ using System;
 using Trades;
 using Raldevel;
 using Raldevel.Trades;
-using BaseClasses.Functions;
+using static BaseClasses.Functions;
 using OptionFunctions;
 using Master.Functions;
-using MarketData;
+using Raldevel.MarketData;
 using StructuredProducts;
 using StructuredProduct;
 

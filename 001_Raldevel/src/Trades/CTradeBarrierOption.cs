@@ -3,7 +3,7 @@ using DevExpress.Xpo;
 using Raldevel.Trades;
 using BaseClasses;
 using BaseClasses.Attributes;
-using BaseClasses.Functions;
+using static BaseClasses.Functions;
 using StructuredProducts;
 using DataObjectsUI;
 using BaseClasses.XtraGrids;

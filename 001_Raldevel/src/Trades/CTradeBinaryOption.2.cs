@@ -6,7 +6,7 @@ using Raldevel;
 using Raldevel.MarketData;
 using Raldevel.Trades;
 using Log;
-using Pl.App;
+using static Raldevel.App;
 
 namespace Trades
 {

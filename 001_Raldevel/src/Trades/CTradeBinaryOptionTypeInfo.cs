@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using DraroVel;
 
-using Pl.App;
+using static Raldevel.App;
 
 using Raldevel.Trades;
 

@@ -1,4 +1,4 @@
-using BaseClasses.Functions;
+using static BaseClasses.Functions;
 using Raldevel;
 using BaseClasses.Functions.Exceptions;
 using BaseClasses.Math;

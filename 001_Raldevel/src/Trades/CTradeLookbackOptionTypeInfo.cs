@@ -2,7 +2,7 @@ using System;
 using DbCollection;
 using Trades;
 using DbObjects;
-using MarketData;
+using Raldevel.MarketData;
 using DraroVel;
 using Raldevel.Trades;
 

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using BaseClasses.CombinationEngine;
-using BaseClasses.Functions;
+using static BaseClasses.Functions;
 using BaseClasses.Graph.SeriesElements;
 using CovariancesCalculation.TimeSeries;
 using DbCollection;

@@ -5,11 +5,11 @@ using System.Collections;
 using DevExpress.Xpo;
 
 using Raldevel;
-using Raldevel.BaseClasses;
-using Raldevel.DraroVel;
+using BaseClasses;
+using DraroVel;
 using Raldevel.Utils;
 
-namespace Raldevel.DbCollection
+namespace DbCollection
 {
 	[
 	Persistent("Objects"),

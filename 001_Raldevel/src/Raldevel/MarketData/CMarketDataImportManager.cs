@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Net;
 using Raldevel;
-using Raldevel.DbCollection;
+using DbCollection;
 using Raldevel.MarketData;
 
 namespace Raldevel.MarketData

@@ -9,9 +9,9 @@ using DevExpress.XtraEditors.Repository;
 
 using Raldevel;
 using Raldevel.Utils;
-using Raldevel.ExcelLink;
-using Raldevel.BaseClasses;
-using Raldevel.DbObjects;
+using ExcelLink;
+using BaseClasses;
+using DbObjects;
 
 namespace Raldevel.MarketData
 {
@@ -126,7 +126,7 @@ namespace Raldevel.MarketData
 			{
 				// Exceptions are shown and flagged rather than rethrown, because this runs from
 				// Excel change events.
-				Raldevel.DraroVel.CGui.Exception(e);
+				DraroVel.CGui.Exception(e);
 				ReadExcelLinksErrorOccured = true;
 				OnExcelConnectionChanged();
 			}
@@ -289,7 +289,7 @@ namespace Raldevel.MarketData
 		#endregion
 		#region IHasKey Members
 
-		object Raldevel.DbCollection.IHasKey.Key
+		object DbCollection.IHasKey.Key
 		{
 			get
 			{
@@ -307,7 +307,7 @@ namespace Raldevel.MarketData
 
 		#region IPropertiesInfo Members
 
-		string[] Raldevel.BaseClasses.IPropertiesInfo.PropertiesToEdit
+		string[] BaseClasses.IPropertiesInfo.PropertiesToEdit
 		{
 			get
 			{
@@ -315,7 +315,7 @@ namespace Raldevel.MarketData
 			}
 		}
 
-		string[] Raldevel.BaseClasses.IPropertiesInfo.PropertiesToShow
+		string[] BaseClasses.IPropertiesInfo.PropertiesToShow
 		{
 			get
 			{
@@ -343,7 +343,7 @@ namespace Raldevel.MarketData
 			}
 		}
 
-		string Raldevel.BaseClasses.IPropertiesInfo.GetPropertyNameDisplay(string propertyName)
+		string BaseClasses.IPropertiesInfo.GetPropertyNameDisplay(string propertyName)
 		{
 			enmMarketObjectType type = (MarketObject != null && MarketObject.Key != null) ? MarketObject.Key.MarketObjectType : enmMarketObjectType.Price;
 			switch(propertyName)

@@ -7,10 +7,10 @@ using System.Globalization;
 
 using DevExpress.XtraEditors;
 
-using Raldevel.BaseClasses;
-using Raldevel.DbCollection;
-using Raldevel.DbObjects;
-using Raldevel.DraroVel;
+using BaseClasses;
+using DbCollection;
+using DbObjects;
+using DraroVel;
 
 namespace Raldevel.MarketData
 {

@@ -2,7 +2,7 @@ using System;
 using Db.ProjectsFinance;
 using DbObjects;
 using DbCollection;
-using Utils;
+using Raldevel.Utils;
 
 namespace Raldevel.MarketData {
     public abstract class CMarketServiceBase:IDisposable {

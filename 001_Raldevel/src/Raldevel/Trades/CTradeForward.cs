@@ -14,7 +14,7 @@ namespace Raldevel.Trades
 	using DbObjects;
 
 	using BaseClasses.Interfaces;
-	using BaseClasses.Functions;
+	using static BaseClasses.Functions;
 
 	using DevExpress.Xpo;
 
