@@ -135,7 +135,12 @@ namespace WebCab.Libraries.Finance.Options
 		{
 			bool isAmerican = exercise == 1;
 			if (T <= 0 || sigma <= 0 || maximumAssetPrice <= 0 || assetPriceSteps < 2)
-				return isAmerican ? Payoff_.Value(S) : BlackScholesFormulas.Value(Payoff_.IsCall, S, Payoff_.Strike, r, q, 0, T);
+			{
+				// No time or no volatility left: the discounted forward intrinsic value, or the
+				// exercise value now when early exercise is allowed and worth more.
+				double european = BlackScholesFormulas.Value(Payoff_.IsCall, S, Payoff_.Strike, r, q, 0, T);
+				return isAmerican ? System.Math.Max(Payoff_.Value(S), european) : european;
+			}
 
 			int M = assetPriceSteps;
 			int N = System.Math.Max(timeSteps, 1);

@@ -185,14 +185,14 @@ namespace BaseClasses
             return result;
         }
 
-        public string GetObjectPropertiesValuesAsText(IPropertiesInfo objPi)
+        public string GetObjectPropertiesValuesAsText(Settings.IPropertiesInfo objPi)
         {
             // The default layout is tab-separated columns and CRLF-separated rows.
             string result = this.GetObjectPropertiesValuesAsText(objPi, "\t", "\r\n");
             return result;
         }
 
-        public string GetObjectPropertiesValuesAsText(IPropertiesInfo objPi,
+        public string GetObjectPropertiesValuesAsText(Settings.IPropertiesInfo objPi,
             string columnsDelimiter,
             string rowsDelimiter)
         {

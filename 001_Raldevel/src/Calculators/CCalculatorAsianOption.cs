@@ -3,8 +3,6 @@ using StructuredProducts;
 using Settings;
 using Raldevel.MarketData;
 using Trades;
-using Risks;
-using Reports;
 
 namespace Calculators
 {

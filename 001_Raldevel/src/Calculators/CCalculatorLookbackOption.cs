@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using BaseClasses;
-using BaseClasses.Data;
-using BaseClasses.Graphics;
 using DbCollection;
-using ZCalc;
 using Settings;
 using StructuredProducts;
 using Trades;

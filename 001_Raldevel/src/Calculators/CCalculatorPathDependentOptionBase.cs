@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using BaseClasses;
-using BaseClasses.Graphics;
 using Raldevel;
 using StructuredProducts;
 using Trades;
@@ -520,12 +519,14 @@ namespace Calculators
                 collection.Remove("UseAssets");
                 collection.Remove("UseSimulationType");
 
-                collection["MaxIterationsNumber"].Description = "The number of iterations that will be performed during the Monte Carlo simulation.";
+                // Smart simulations have no Iterations Number row.
+                if (collection["MaxIterationsNumber"] != null)
+                    collection["MaxIterationsNumber"].Description = "The number of iterations that will be performed during the Monte Carlo simulation.";
                 collection["IterationsNumberStep"].Description = "The frequency of updating of the calculation results.";
 
                 collection.AddNamePrefix("Settings.");
 
-                foreach (var name in collection.Dictionary.Keys)
+                foreach (string name in collection.Dictionary.Keys)
                     collection[name].Category = "Monte Carlo Settings";
 
                 return collection;

@@ -318,7 +318,7 @@ namespace Calculators
 				CPropertyInfoCollection propertiesInfo = new CPropertyInfoCollection();
 				propertiesInfo.Add("AssetType", "Asset Type", "The option's base asset type. Currently only stock options are supported.", ParametersCategoryName, typeof(string), false);
 				if (Settings.UseAssets)
-					propertiesInfo.Add("Asset", "Asset", "", ParametersCategoryName, typeof(object), true, Raldevel.App.Db.Assets.CreateAssetsCollection(DbObjects.enmAssetTypes.Stock));
+					propertiesInfo.Add("Asset", "Asset", "", ParametersCategoryName, typeof(object), true, Raldevel.App.Db.Assets.CreateAssetsCollection(new DbObjects.enmAssetTypes[] { DbObjects.enmAssetTypes.Stock }));
 				propertiesInfo.Add("Quantity", "Quantity", "The number of options.", ParametersCategoryName, typeof(double), true);
 				return propertiesInfo;
 			}

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using DraroVel;
 
 using BaseClasses;
-using Interpolation;
 using Raldevel.Curves;
 
 namespace Charting3D 

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 
 using BaseClasses;
-using BaseClasses.Graph;
-using BaseClasses.Utils;
 using Settings;
 
 namespace Charting3D
@@ -11,7 +9,7 @@ namespace Charting3D
     /// <summary>
 	/// Abstract base class for surface description.
 	/// </summary>
-	public abstract class CSurface : ICloneable, IReadable, IPropertiesInfo
+	public abstract class CSurface : ICloneable, IReadable, Settings.IPropertiesInfo
 	{
 
         /// <summary>

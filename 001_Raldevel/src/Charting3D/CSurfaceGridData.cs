@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using DraroVel;
 using DraroVel.Validation;
-using EvaluationLib;
 
 namespace Charting3D
 {

@@ -1,8 +1,6 @@
 using System;
 
 using BaseClasses;
-using BaseClasses.Graph;
-using BaseClasses.Utils;
 using Settings;
 
 namespace Charting3D

@@ -8,11 +8,7 @@ namespace DbCollection
 
 	using DbObjects;
 
-	using BaseClasses.General.ContractsManager;
-	using BaseClasses.DataAccess;
-	using BaseClasses.DataAccess.Interface;
 
-	using PlAccessAdapters;
 
 	/// <summary>
 	/// Summary description for CQueryBase.

@@ -9,12 +9,7 @@ namespace DbCollection
 
 	using DbObjects;
 
-	using BaseClasses.General.ContractsManager;
-	using BaseClasses.DataAccess;
-	using BaseClasses.DataAccess.Interface;
-	using BaseClasses.Commons;
 
-	using PlAccessAdapters;
 
 	/// <summary>
 	/// Summary description for CQueryCriteria.

@@ -1,7 +1,6 @@
 using System;
 using DevExpress.Xpo;
 using Raldevel;
-using DataOperations;
 using DbCollection;
 
 namespace DbObjects

@@ -12,9 +12,7 @@ using Raldevel.Curves;
 using Raldevel.Trades;
 using Raldevel.MarketData;
 using Settings;
-using Pl.Stocks;
 
-using DbCollection.Common;
 
 namespace DbObjects
 {

@@ -16,7 +16,7 @@ namespace DbObjects
     /// </summary>
     [DefaultMembersPersistence(DefaultMembersPersistence.OnlyFields)]
     [Persistent("FuturesContracts")]
-    public class CDerivativeExchangeContract : CXpoObject, IComparable, IPropertiesInfo, IFormTitleText
+    public class CDerivativeExchangeContract : CXpoObject, IComparable, Settings.IPropertiesInfo, IFormTitleText
     {
         #region Properties
 

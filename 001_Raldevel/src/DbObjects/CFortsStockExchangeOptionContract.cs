@@ -3,7 +3,6 @@ using DevExpress.Xpo;
 
 using Raldevel.Trades;
 using Raldevel.Curves;
-using Pl.Securities;
 using Settings;
 
 using DbCollection;

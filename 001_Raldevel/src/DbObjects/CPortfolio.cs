@@ -1,11 +1,9 @@
 using System;
 
 using BaseClasses;
-using MarketDataAdaptersLib;
 using DbCollection;
 
 using DevExpress.Xpo;
-using TechnicalAnalysis;
 using Settings;
 
 namespace DbObjects

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using SystemEx;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 

@@ -69,7 +69,7 @@ namespace DraroVel
 
 			CGui.SetControls(form);
             if (CGui.UseDevExpressMenu)
-                DraroVel.Menus.CMenuManager.Instance.ChangeMainMenu(form, false);
+                Menus.CMenuManager.Instance.ChangeMainMenu(form, false);
             // Control changes are applied once for each set of controls the form reports, and only
             // when this flag is on.
             if (DoChangeControls)

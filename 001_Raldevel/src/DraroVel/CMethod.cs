@@ -28,7 +28,7 @@ namespace DraroVel
 
         public CMethod(Delegate method) : this(method, null) { }
 
-        public CMethod(object obj, string methodName, Object[] parameters)
+        public CMethod(object obj, string methodName, params Object[] parameters)
         {
             // Looks the method up by name and by the runtime types of the arguments.
             MethodInfo method = FindMethod(obj.GetType(), methodName, parameters);

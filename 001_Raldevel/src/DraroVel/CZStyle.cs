@@ -2,8 +2,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using ZBase.Common;
-using ZBase.Logger;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1FlexGrid.Util;
 

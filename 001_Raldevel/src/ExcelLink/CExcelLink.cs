@@ -44,7 +44,7 @@ namespace ExcelLink {
 		/// <summary>
 		/// Handler of the application WorkbookBeforeClose event.
 		/// </summary>
-		static Excel.AppEvents_WorkbookBeforeCloseEventHandler EventDel_BeforeBookClose;
+		static Excel.AppEvents_WorkbookBeforeCloseEventHandler EventDel_BeforeBookClose = BeforeBookClose;
 		/// <summary>
 		/// Events the connection checking thread waits for.
 		/// </summary>
@@ -1747,6 +1747,8 @@ namespace ExcelLink {
 		void InitObject() {
 			// Every constructor registers the link here, including the serialization constructor
 			// and, through it, Clone. Dispose removes it.
+			EventDel_CellChange = Range_Changed;
+			EventDel_Calculate = Sheet_Calculated;
 			lock (AllObjects.SyncRoot) {
 				AllObjectsAdd(this);			
 			}

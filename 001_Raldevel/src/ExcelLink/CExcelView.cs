@@ -1,5 +1,5 @@
 using System;
-using Excel = Microsoft.Office.Interop.Excel;
+using Excel;
 
 namespace ExcelLink
 {
@@ -25,6 +25,18 @@ namespace ExcelLink
 		abstract public void ClearView();
 		#endregion Excel Handling
 
+		/// <summary>
+		/// Hands the Excel event handlers on and follows CExcelHelper; Dispose unhooks them.
+		/// </summary>
+		protected CExcelView()
+		{
+			EventDel_BeforeBookClose = BeforeBookClose;
+			EventDel_SheetActivate = SheetActivate;
+			EventDel_WorkbookActivate = WorkbookActivate;
+			EventDel_NewWorkbook = WorkbookActivate;
+			CExcelHelper.ExcelFound += new CExcelHelper.ExcelFoundHandler(CExcelHelper_ExcelFound);
+			CExcelHelper.ExcelDied += new CExcelHelper.ExcelDiedHandler(CExcelHelper_ExcelDied);
+		}
 
 		~CExcelView()
 		{
@@ -221,7 +233,7 @@ namespace ExcelLink
 
 		#region Event Functions
 
-		private void BeforeBookClose(Microsoft.Office.Interop.Excel.Workbook Wb, ref bool Cancel )
+		private void BeforeBookClose(Excel.Workbook Wb, ref bool Cancel )
 		{
 			if (AutoSetView)
 			{
@@ -351,7 +363,7 @@ namespace ExcelLink
 			}
 		}
 
-		private void CExcelHelper_ExcelFound()
+		protected void CExcelHelper_ExcelFound()
 		{
 			System.Globalization.CultureInfo	ExCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(1033);

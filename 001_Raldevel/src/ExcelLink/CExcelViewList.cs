@@ -1,5 +1,5 @@
 using System;
-using Excel = Microsoft.Office.Interop.Excel;
+using Excel;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Threading;
@@ -30,6 +30,8 @@ namespace ExcelLink
 
             cmbBooks_.SelectedIndexChanged += new EventHandler(bookBox_SelectedIndexChanged);
             cmbSheets_.SelectedIndexChanged += new EventHandler(sheetBox_SelectedIndexChanged);
+            // Excel connected before this view was made: take its active workbook and events now.
+            if (CExcelHelper.Application != null) CExcelHelper_ExcelFound();
         }
         //---------------------------------------------------------------------------------------
 

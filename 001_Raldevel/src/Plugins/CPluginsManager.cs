@@ -10,7 +10,6 @@ using DevExpress.Xpo;
 using DbCollection;
 
 using BaseClasses;
-using UsersManagers;
 using DraroVel;
 
 namespace Plugins

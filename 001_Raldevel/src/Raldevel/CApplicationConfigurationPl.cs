@@ -11,7 +11,7 @@ using Settings;
 
 namespace Raldevel
 {
-	public class CApplicationConfigurationPl : CApplicationConfiguration, ICloneable, IReadable, IPropertiesInfo
+	public class CApplicationConfigurationPl : CApplicationConfiguration, ICloneable, IReadable, Settings.IPropertiesInfo
 	{
 		public CApplicationConfigurationPl()
 		{

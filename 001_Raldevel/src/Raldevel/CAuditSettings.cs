@@ -8,7 +8,7 @@ namespace Raldevel
 	/// Audit settings, copied from App.Db when the object is built and written back only by
 	/// ApplySettings.
 	/// </summary>
-	public class CAuditSettings:Raldevel.Settings.CSettingsSimple, Raldevel.Settings.IPropertiesInfo
+	public class CAuditSettings:Raldevel.CSettingsSimple, Settings.IPropertiesInfo
 	{
 		// properties
         private int LogWritersDelay_ = App.Db.LogWritersDelay;

@@ -1,5 +1,4 @@
 using System;
-using BaseClasses.Collections;
 using BaseClasses;
 using DevExpress.XtraEditors.Repository;
 using DbObjects;

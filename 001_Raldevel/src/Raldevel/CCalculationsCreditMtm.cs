@@ -97,7 +97,7 @@ namespace Raldevel
 			double creditMtm= 0;
 		
 			// Every branch returns the value unchanged, so the type has no effect on the result.
-			if (type == enmCreditMtmType.Absolute && value > 0) creditMtm= value;
+			if (type == enmCreditMtmType.Bank && value > 0) creditMtm= value;
 			else if (type == enmCreditMtmType.Ctpt && value < 0) creditMtm= value;
 			else creditMtm = value;
 			return creditMtm;

@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using CovariancesCalculation.TimeSeries;
 using DbObjects;
-using DbReferences;
 using Log;
 using Raldevel.Curves;
-using ResultsWindow;
 using DraroVel;
 using DraroVel.Validation;
-using CX;
 
 namespace Raldevel
 {

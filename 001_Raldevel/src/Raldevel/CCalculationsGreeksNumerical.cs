@@ -1,5 +1,4 @@
 using DbObjects;
-using DbReferences;
 using Log;
 using DraroVel.Validation;
 using Settings;

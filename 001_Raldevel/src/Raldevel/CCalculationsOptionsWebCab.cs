@@ -7,16 +7,9 @@ using WebCab.Libraries.Global;
 using WebCab.Libraries.Finance.Options;
 using WebCab.Libraries.Finance.Options.Exotic;
 using Log;
-using DataOperations;
 using Settings;
 using Raldevel;
 using Raldevel.Curves;
-using Pl.Options;
-using Pl.UnitConversions;
-using Pl.ParamCourses;
-using Pl.Volatilities;
-using Pl.Spreads;
-using Reporting;
 
 namespace Raldevel
 {

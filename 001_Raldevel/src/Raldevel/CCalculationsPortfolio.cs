@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Raldevel.Trades;
 using DbObjects;
-using Raldevel.Ms;
-using DbObjects.Collections;
 using Log;
 
 namespace Raldevel
@@ -88,7 +86,7 @@ namespace Raldevel
       CMarketArgumentsValues args = new CMarketArgumentsValues(date, isCurrent, dataset, valuationCurrency, md, opl);
       args.MvType = mvType;
 
-      double operationResult = CPortfolioMvCalculator.Instance.Calculate(portfolio, args);
+      double operationResult = (double)CPortfolioMvCalculator.Instance.Calculate(portfolio, args);
 
       opl.Add("Portfolio Value is {0}.", operationResult);
       return operationResult;
@@ -117,7 +115,7 @@ namespace Raldevel
 
       CMarketArgumentsValues args = new CMarketArgumentsValues(date, isCurrent, dataset, valuationCurrency, md, opl);
 
-      double operationResult = CTradeMvCalculator.Instance.Calculate(trade, args);
+      double operationResult = (double)CTradeMvCalculator.Instance.Calculate(trade, args);
       return operationResult;
     }
     #endregion
@@ -141,7 +139,7 @@ namespace Raldevel
       {
         flowType = CCalculationsFlows.Instance.GetFlowType(flow);
         // Without Forward Flows
-        if (flowType == CCalculationsFlows.enmFlowType.Asset ||
+        if (flowType == CCalculationsFlows.enmFlowType.Security ||
             (portfolio.Asset is CCurrencyPair && flowType == CCalculationsFlows.enmFlowType.Currency && (object)(flow as CAssetFlow).Asset == (object)(portfolio.Asset as CCurrencyPair).CurrencyDealing))
         {
           // Forward flows are dropped so this value covers settled cash only. The forward part is
@@ -189,7 +187,7 @@ namespace Raldevel
       {
         flowType = CCalculationsFlows.Instance.GetFlowType(flow);
         // Without Custom Flows
-        if (flowType == CCalculationsFlows.enmFlowType.Asset || flowType == CCalculationsFlows.enmFlowType.Currency)
+        if (flowType == CCalculationsFlows.enmFlowType.Security || flowType == CCalculationsFlows.enmFlowType.Currency)
         {
           // This is the complement of the cash selection: the same flow types, but only those that
           // IsForwardFlow reports as forward. Option flows and other types are never included.

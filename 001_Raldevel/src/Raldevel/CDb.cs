@@ -460,7 +460,7 @@ namespace Raldevel
 					// With type DbCollection the created service is null, and null is what gets
 					// registered for these four object types.
 					collection.AddMarketService(CreateMarketService(MarketServiceType), 
-						enmMarketObjectType.Rates,
+						enmMarketObjectType.Price,
 						enmMarketObjectType.Percent,
 						enmMarketObjectType.Volatility,
 						enmMarketObjectType.FxRate);

@@ -18,7 +18,7 @@ namespace Raldevel
 /// A dated quantity. Ordering uses only the date, while equality also needs the quantity to match.
 /// </summary>
 [DebuggerDisplay("{ParametersDescription}")]
-public class CFlow: IComparable, IPropertiesInfo, ICloneable, IReadable
+public class CFlow: IComparable, Settings.IPropertiesInfo, ICloneable, IReadable
 {
     public static double DaysInYear  { get { return CCalculationsDateTime.Instance.DaysInYear; } }
 

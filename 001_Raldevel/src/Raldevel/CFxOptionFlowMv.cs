@@ -1,6 +1,5 @@
 using System;
 using DbObjects;
-using DataOperations;
 using Log;
 using Raldevel.Curves;
 

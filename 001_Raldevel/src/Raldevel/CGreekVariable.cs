@@ -3,13 +3,9 @@ using System;
 using Raldevel.Curves;
 using Settings;
 using Raldevel.MarketData;
-using BaseClasses.Collections;
 using Raldevel.Trades;
 using DbObjects;
-using Raldevel.MarketData.CalculationServices;
 
-using _Toolbox;
-using _Toolbox.Controls;
 
 namespace Raldevel
 {

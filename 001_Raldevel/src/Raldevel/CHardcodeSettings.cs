@@ -1,6 +1,5 @@
 using System;
 using Log;
-using Pl.AnalyticalParts;
 using Settings;
 
 namespace Raldevel
@@ -8,7 +7,7 @@ namespace Raldevel
 	/// <summary>
 	/// Process-wide default exchange and index names, reached through Instance.
 	/// </summary>
-	public class CHardcodeSettings:Raldevel.Settings.CSettingsSimple, Raldevel.Settings.IPropertiesInfo
+	public class CHardcodeSettings:Raldevel.CSettingsSimple, Settings.IPropertiesInfo
 	{
 		// properties
         private static CHardcodeSettings Instance_ = null;

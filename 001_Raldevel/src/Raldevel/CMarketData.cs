@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 
-using BaseClasses.Utils;
-using Raldevel.FxCalculations;
 using Raldevel.MarketData;
 using DbObjects;
 

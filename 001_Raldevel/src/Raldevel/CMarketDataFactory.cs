@@ -1,6 +1,5 @@
 using System;
 using Raldevel.MarketData;
-using Pl.Collections;
 using DbObjects;
 using Raldevel.Trades;
 

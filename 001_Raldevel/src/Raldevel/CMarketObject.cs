@@ -13,7 +13,7 @@ namespace Raldevel
 	/// </summary>
 	[Serializable]
     [DebuggerDisplay("{DebugString}")]
-	public class CMarketObject : CPrice, IHasChangedEvent, IPropertiesInfo, ICloneable, IReadable, IHasKey
+	public class CMarketObject : CPrice, IHasChangedEvent, Settings.IPropertiesInfo, ICloneable, IReadable, IHasKey
 	{
 		#region private members
 		CMarketObjectKey Key_;

@@ -9,8 +9,6 @@ using ImportMarketData;
 using Raldevel.Utils;
 using Settings;
 using Trades;
-using VanillaModels;
-using Models;
 
 namespace Raldevel
 {
@@ -19,7 +17,7 @@ namespace Raldevel
   /// </summary>
   [Serializable]
   [DebuggerDisplay("{DebugString}")]
-  public class CMarketObjectKey : IPropertiesInfo, ICloneable, IReadable, IHasChangedEvent
+  public class CMarketObjectKey : Settings.IPropertiesInfo, ICloneable, IReadable, IHasChangedEvent
   {
     #region Members
     /// <summary>

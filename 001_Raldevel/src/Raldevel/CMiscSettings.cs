@@ -3,14 +3,13 @@ namespace Raldevel {
     using System.Windows.Forms;
     using Settings;
     using BaseClasses;
-    using CUtilities;
     using DbObjects;
 
     /// <summary>
     /// Field initializers copy the running state of the log, caches loader, portfolio factory and
     /// cross-thread checking, so a new instance mirrors the application until it is edited.
     /// </summary>
-    public class CMiscSettings : CSettingsSimple, IPropertiesInfo, DbCollection.IPersistentInfo {
+    public class CMiscSettings : CSettingsSimple, Settings.IPropertiesInfo, DbCollection.IPersistentInfo {
         bool UseToolkits_ = true;
         bool SmartDocumentSaving_ = false;
         /// <summary>

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 
 using BaseClasses;
 using DraroVel;
-using ZWinControls;
 
 namespace Raldevel
 {

@@ -1,5 +1,4 @@
 using BaseClasses;
-using Charting;
 using Raldevel.Curves;
 using Raldevel.Trades;
 using Raldevel.MarketData;

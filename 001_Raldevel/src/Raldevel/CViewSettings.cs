@@ -23,7 +23,7 @@ namespace Raldevel
         private enmExplorerBarType ExplorerBarType_ = enmExplorerBarType.NavBar;
         public enmExplorerBarType ExplorerBarType { get { return ExplorerBarType_; } set { ExplorerBarType_ = value; } }
 
-        private enmExplorerBarStyle ExplorerBarStyle_ = enmExplorerBarStyle.MireRo;
+        private enmExplorerBarStyle ExplorerBarStyle_ = enmExplorerBarStyle.MgSoft;
         public enmExplorerBarStyle ExplorerBarStyle { get { return ExplorerBarStyle_; } set { ExplorerBarStyle_ = value; } }
 
         private bool EnablePriceCurrency_ = false;

@@ -1,6 +1,5 @@
 using System;
 using BaseClasses;
-using BaseClasses.Data;
 using DbObjects;
 using Raldevel.MarketData;
 

@@ -1,7 +1,4 @@
 using System;
-using BaseClasses.Commands;
-using BaseClasses.Data;
-using BaseClasses.Graph;
 using DbCollection;
 using DbObjects;
 using Raldevel.MarketData;
@@ -252,9 +249,9 @@ namespace Raldevel
 		public CMarketObjectKey CreateMarketObjectKey(enmMarketObjectType marketObjectType, string assetName, string priceCurrencyName,
 				string datasetName, DateTime date, bool isCurrent)
 		{
-			// Any lookup that finds nothing throws when its Id is read below.
-			CAsset asset = App.Db.Assets.GetAssetByNameAndType(assetName);
-			CCurrency currency = (CCurrency)App.Db.Assets.GetAssetByNameAndType(priceCurrencyName, enmAssetTypes.Currency);
+			// Any lookup that finds nothing throws.
+			CAsset asset = App.Db.Assets.GetAssetByName(assetName);
+			CCurrency currency = (CCurrency)App.Db.Assets.GetAssetByNameAndType(priceCurrencyName, enmAssetTypes.Currency, true, true);
 			CDataset dataset = App.Db.Datasets.GetDatasetByName(datasetName);
 			CMarketObjectKey marketObjectKey = this.CreateMarketObjectKey(marketObjectType, asset.Id, currency.Id, date, isCurrent,
 						dataset.Id);

@@ -244,7 +244,7 @@ public class CValuesVgView : IDisposable
 
                     // The percent format is set on both display and edit, so the editor shows the
                     // same text as the cell; Vg_RowChanged converts it back with PercentToDouble.
-                    if ((value.Type == typeof(double)) && (value.FormatString == Formats.CFormats.Instance.Percent))
+                    if ((value.Type == typeof(double)) && (value.FormatString == DraroVel.Formats.CFormats.Instance.Percent))
                     {
                         RepositoryItemTextEdit item = new RepositoryItemTextEdit();
                         item.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Custom;
@@ -375,6 +375,7 @@ public class CValuesVgView : IDisposable
             if (row == null)
             {
                 row = new CategoryRow(categoryName);
+                row.Name = CPropertiesVgView.GetCategoryName(categoryName);
                 if (!Sorted)
                     rows.Add(row);
                 else
@@ -400,6 +401,7 @@ public class CValuesVgView : IDisposable
             if (row == null)
             {
                 row = new CategoryRow("Misc");
+                row.Name = CPropertiesVgView.GetCategoryName("Misc");
                 if (!Sorted)
                     vg.Rows.Add(row);
                 else
@@ -481,7 +483,7 @@ public class CValuesVgView : IDisposable
                         TimeSpan time = new TimeSpan(date.Hour, date.Minute, date.Second);
                         neededValue.Value = time;
                     }
-                    else if (neededValue.FormatString == Formats.CFormats.Instance.Percent)
+                    else if (neededValue.FormatString == DraroVel.Formats.CFormats.Instance.Percent)
                     {
                         neededValue.Value = DraroVel.Formats.CFormats.Instance.PercentToDouble(e.Properties.Value);
                     }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using BaseClasses;
-using TreeList;
 using DraroVel;
 using DraroVel.Table;
 using DraroVel.Validation;

@@ -3,9 +3,7 @@ using System;
 using Log;
 
 using Raldevel;
-using Pl.Calc;
 using DbObjects;
-using StructuredProducts.Strategies;
 
 namespace StructuredProducts
 {

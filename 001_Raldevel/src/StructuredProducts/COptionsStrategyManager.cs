@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using BaseClasses;
-using MathLibrary;
 using Settings;
 using Log;
 

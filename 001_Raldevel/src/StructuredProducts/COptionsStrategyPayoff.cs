@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Pl = StatisticsLibrary.Options.CPayoffLibrary;
+using Pl = Raldevel;
 
 namespace StructuredProducts
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CovariancesCalculation.TimeSeries;
 
-using Pl = StatisticsLibrary.Options.CPayoffLibrary;
+using Pl = Raldevel;
 
 namespace StructuredProducts
 {

@@ -3,11 +3,8 @@ using Trades;
 using Raldevel;
 using Raldevel.Trades;
 using static BaseClasses.Functions;
-using OptionFunctions;
-using Master.Functions;
 using Raldevel.MarketData;
 using StructuredProducts;
-using StructuredProduct;
 
 namespace Trades
 {

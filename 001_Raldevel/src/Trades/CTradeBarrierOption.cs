@@ -2,12 +2,8 @@ using System;
 using DevExpress.Xpo;
 using Raldevel.Trades;
 using BaseClasses;
-using BaseClasses.Attributes;
 using static BaseClasses.Functions;
 using StructuredProducts;
-using DataObjectsUI;
-using BaseClasses.XtraGrids;
-using BaseClasses.Session;
 using DbCollection;
 using Raldevel;
 

@@ -7,10 +7,7 @@ namespace Trades
     using System.Collections.Generic;
     using DevExpress.Xpo;
     using DraroVel.Validation;
-    using BaseClasses.Persistence;
-    using BaseClasses.Reflection;
     using DraroVel;
-    using BaseClasses.Functions.ObjectHashtable;
     using System.Collections.Specialized;
 
     /// <summary>
@@ -245,6 +242,11 @@ namespace Trades
                 " | ", Id, Description, BuySellString, CashFlow, Price, DateTrade, DateExpiry);
             return ret;
         }
+
+        /// <summary>
+        /// Keys of the binary option's validation constraints.
+        /// </summary>
+        private enum enmConstraints { TradeExpiryDate = 1 }
 
         /// <summary>
         /// Built once and shared by all instances: the trade date must not be later than the expiry

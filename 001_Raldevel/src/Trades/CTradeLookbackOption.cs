@@ -1,14 +1,6 @@
 using static BaseClasses.Functions;
 using Raldevel;
-using BaseClasses.Functions.Exceptions;
-using BaseClasses.Math;
-using BaseClasses.Helpers.Random.StochasticProcesses;
-using BaseClasses.Helpers.Random;
-using BaseClasses.Helpers;
-using BaseClasses.Helpers.Random.Random;
-using BaseClasses.Utils;
 using DevExpress.Xpo;
-using SessionDatabase;
 using CovariancesCalculation.TimeSeries;
 using StructuredProducts;
 using Raldevel.Trades;

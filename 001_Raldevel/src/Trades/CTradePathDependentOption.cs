@@ -4,23 +4,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using BaseClasses.CombinationEngine;
 using static BaseClasses.Functions;
-using BaseClasses.Graph.SeriesElements;
 using CovariancesCalculation.TimeSeries;
 using DbCollection;
 using DevExpress.Xpo;
 using Raldevel;
 using Raldevel.Curves;
-using Pl.Database;
-using Pl.Pricing.Covariance;
-using Pl.Pricing.Valuation;
 using Raldevel.Trades;
 using Settings;
 using StructuredProducts;
 using DraroVel;
 using DraroVel.Validation;
-using Pl.Enums;
 #endregion
 
 namespace Trades
@@ -319,7 +313,7 @@ namespace Trades
 				// Get frequency and calendar
 				int freq = MonitoringFrequency;
 				// Dates come from the default calendar, which advances freq workdays at each step.
-				CCalendar calendar = CDefaultValues.Instance.DefaultCalendar;
+				DbObjects.CCalendar calendar = CDefaultValues.Instance.DefaultCalendar;
 
 				// Get start date
 				DateTime startDate = calendar.FirstWorkday(FirstMonitoringDate).Date;

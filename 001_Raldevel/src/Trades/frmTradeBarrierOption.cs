@@ -5,14 +5,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
-using Clients;
-using Clients.Main;
 using DbObjects;
-using Debt;
 using Raldevel;
 using Raldevel.Trades;
 using DraroVel;
-using DraroVel.TradesControls;
 
 
 namespace Trades
@@ -930,7 +926,7 @@ namespace Trades
 
 				DraroVel_.Add(
 					CTrade.enmTradeProperties.Asset,
-					CCombos.CreateComboAsset(cmbAsset, false, "", enmAssetTypes.Undefined, enmAssetTypes.Bond, enmAssetTypes.CurrencyPair, enmAssetTypes.Index)
+					CCombos.CreateComboAsset(cmbAsset, false, "", enmAssetTypes.Stock, enmAssetTypes.Bond, enmAssetTypes.CurrencyPair, enmAssetTypes.Index)
 					);
 				DraroVel_.Add(
 					CTrade.enmTradeProperties.Ctpt,

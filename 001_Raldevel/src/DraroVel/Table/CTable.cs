@@ -1,6 +1,5 @@
 using System;
 using C1.Win.C1FlexGrid;
-using DraroVel.Tree;
 using System.Windows.Forms;
 using System.Collections;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Runtime;
 
 using C1.Win.C1FlexGrid;
-using ZCustomTypes;
 
 namespace DraroVel.Table
 {

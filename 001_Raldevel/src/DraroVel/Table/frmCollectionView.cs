@@ -6,8 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 
-using BaseClasses.FlexGrid;
-using DraroVel.Menus;
+using Menus;
 
 namespace DraroVel.Table
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 using System.Reflection;
-using BaseClasses.FlexGrid;
 using C1.Win.C1FlexGrid;
 using DevExpress.XtraNavBar;
 

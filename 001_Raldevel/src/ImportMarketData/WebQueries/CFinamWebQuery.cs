@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 
-using MarketDataAdaptersLib;
 
 namespace ImportMarketData.WebQueries
 {

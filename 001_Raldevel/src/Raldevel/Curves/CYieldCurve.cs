@@ -4,7 +4,6 @@ using DbObjects;
 using ExcelLink;
 using Settings;
 using BaseClasses;
-using Interfaces;
 using System.Runtime.Serialization;
 
 namespace Raldevel.Curves

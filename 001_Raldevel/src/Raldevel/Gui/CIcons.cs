@@ -28,7 +28,7 @@ namespace Raldevel.Gui
       { 
         if (MainIcon_ == null)
         {
-          Raldevel.Gui.frmSplashScreen splashScreen = new Raldevel.Gui.frmSplashScreen("", "", false, false, null);
+          Raldevel.frmSplashScreen splashScreen = new Raldevel.frmSplashScreen("", "", false, false, null);
 
           MainIcon_ = splashScreen.Icon;
         }

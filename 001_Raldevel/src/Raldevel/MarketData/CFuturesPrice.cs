@@ -4,8 +4,6 @@ using DbCollection;
 using DbObjects;
 using BaseClasses;
 using Settings;
-using Mathematics;
-using Interfaces2;
 
 namespace Raldevel.MarketData
 {
@@ -15,7 +13,7 @@ namespace Raldevel.MarketData
     /// </summary>
     [OptimisticLocking("ObjectVersion")]
     [Persistent("FuturesPrices"),DefaultMembersPersistence(DefaultMembersPersistence.OnlyDeclaredAsPersistent)]
-    public class CFuturesPrice : CMarketObject, ICloneable, IReadable, IHasKey, IPropertiesInfo
+    public class CFuturesPrice : CMarketObject, ICloneable, IReadable, IHasKey, Settings.IPropertiesInfo
     {
         public CFuturesPrice(CFuturesPriceKey key, double bid, double ask) : base(key, bid, ask)
         {

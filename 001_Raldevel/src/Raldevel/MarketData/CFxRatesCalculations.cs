@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Db.ProjectsFinance;
 using DbObjects;
 using DbCollection;
 using Raldevel.MarketData;

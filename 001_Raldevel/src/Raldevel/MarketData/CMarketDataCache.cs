@@ -1,8 +1,6 @@
 using System;
 
 using Raldevel;
-using BaseClasses.Utils;
-using Raldevel.FxCalculations;
 using DbObjects;
 
 namespace Raldevel.MarketData

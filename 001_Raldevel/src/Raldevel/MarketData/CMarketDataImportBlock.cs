@@ -17,7 +17,7 @@ namespace Raldevel.MarketData
 	/// </summary>
 	[DefaultMembersPersistence(DefaultMembersPersistence.PersistentProperties)]
 	[Persistent("MarketDataImportBlocks")]
-	public class CMarketDataImportBlock : CXpoObject, IComparable, IPropertiesInfo, IValidation
+	public class CMarketDataImportBlock : CXpoObject, IComparable, Settings.IPropertiesInfo, IValidation
 	{
 		[Persistent("Name"), Size(50)]
 		private string Name_ = null;

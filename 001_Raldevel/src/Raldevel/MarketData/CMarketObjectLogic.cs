@@ -164,13 +164,13 @@ namespace Raldevel.MarketData
 			else if(type == enmMarketObjectType.Volatility)
 				list = new ArrayList(App.Db.Assets.CreateAssetsCollection
 					(
-						new enmAssetTypes[] { enmAssetTypes.Asset, enmAssetTypes.Bond, enmAssetTypes.Currency, enmAssetTypes.Index }
+						new enmAssetTypes[] { enmAssetTypes.Stock, enmAssetTypes.Bond, enmAssetTypes.Currency, enmAssetTypes.Index }
 					)
 					);
 			else if(type == enmMarketObjectType.Price)
 				list = new ArrayList(App.Db.Assets.CreateAssetsCollection
 										(
-											new enmAssetTypes[] { enmAssetTypes.Asset, enmAssetTypes.Bond, enmAssetTypes.Index }
+											new enmAssetTypes[] { enmAssetTypes.Stock, enmAssetTypes.Bond, enmAssetTypes.Index }
 										)
 										);
 			else if(type == enmMarketObjectType.FuturesPrice)

@@ -2,11 +2,8 @@ using System.Collections;
 
 using DevExpress.Xpo;
 
-using BGNetLib;
-using BGNetLib.Collections;
 
 using DbObjects;
-using DbObjects.Datetime;
 
 using Log;
 

@@ -1,5 +1,4 @@
 using System;
-using Db.ProjectsFinance;
 using DbObjects;
 using DbCollection;
 using Raldevel.Utils;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Xpo = DevExpress.Xpo;
-using Db.ProjectsFinance;
 using DbObjects;
 using DbCollection;
 

@@ -96,7 +96,7 @@ namespace Raldevel.MarketData {
             }
         }
 
-        public void AddMarketService(CMarketServiceBase service,enmMarketObjectType[] types) {
+        public void AddMarketService(CMarketServiceBase service,params enmMarketObjectType[] types) {
             Services.Add(service);
             foreach(enmMarketObjectType type in types) Map.Add(type,service);
             service.Events=this.Events;

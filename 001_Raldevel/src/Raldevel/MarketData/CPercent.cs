@@ -1,7 +1,6 @@
 using System;
 
 using BaseClasses;
-using Pl.BinaryConversions;
 using Raldevel.Curves;
 
 namespace Raldevel.MarketData

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using DraroVel;
-using DraroVel.Lists;
 
 using C1.Win.C1FlexGrid;
 using C1.Win.C1FlexGrid.Util;
@@ -13,7 +12,6 @@ using C1.Win.C1FlexGrid.Classic;
 using DraroVel.Table;
 
 using BaseClasses;
-using BGNetLib.Queries;
 
 namespace Raldevel.MarketData
 {

@@ -6,9 +6,7 @@ namespace Raldevel.Trades
 	using Raldevel;
 
 	using DraroVel;
-	using DraroVel.Design;
 	using DraroVel.Table;
-	using DraroVel.ExtensionsToC1FlexGrid;
 
 	using Dt = DevExpress.Utils;
     

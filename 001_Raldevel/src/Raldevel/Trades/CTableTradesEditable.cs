@@ -8,7 +8,6 @@ namespace Raldevel.Trades
 
 	using DraroVel;
 	using DraroVel.Table;
-	using DraroVel.TableDataAccess;
 
 	/// <summary>
 	/// Summary description for CTableTradesEditable.

@@ -18,7 +18,7 @@ namespace Raldevel.Trades
 	[OptimisticLocking("ObjectVersion")]
 	[Serializable]
 	public abstract class CTrade: ICloneable, IReadable, IHasKey,
-		IValidation, IHasChangedEvent, IMembersRights, IPropertiesRights, IMethodsRights, IPropertiesInfo, IMethodsInfo 
+		IValidation, IHasChangedEvent, IMembersRights, IPropertiesRights, IMethodsRights, Settings.IPropertiesInfo, IMethodsInfo 
 	{
 		protected const string CategoryDates_="Dates";
 		protected const string CategoryObjects_="Objects";

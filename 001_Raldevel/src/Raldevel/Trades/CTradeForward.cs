@@ -6,14 +6,10 @@ namespace Raldevel.Trades
 
 	using Raldevel;
 	using Raldevel.Curves;
-	using Pl.Instruments.Options;
-	using Pl.NonInstruments;
-	using Pl.Interfaces;
 	using Raldevel.MarketData;
 
 	using DbObjects;
 
-	using BaseClasses.Interfaces;
 	using static BaseClasses.Functions;
 
 	using DevExpress.Xpo;

@@ -6,28 +6,19 @@ using System.ComponentModel;
 using DraroVel.Validation;
 using System.Collections.Generic;
 using System.Collections;
-using BaseClasses.Graph;
 using Settings;
 using System.Collections.Specialized;
 using static BaseClasses.Functions;
 using DbObjects;
-using BaseClasses.DbObjects;
 using DraroVel;
-using DraroVel.DevComponents;
-using ZDocs;
 using DraroVel.Formats;
-using ZForms;
 using DevExpress.XtraEditors;
 using System.Data;
 using Log;
 using System.Windows.Forms;
-using Trades.MarketExposure;
 using Trades;
-using Pl.Pricing.Valuation;
 using Raldevel.MarketData;
 using Raldevel.Curves;
-using Pl.Database;
-using Pl.Enums;
 #endregion
 
 namespace Raldevel.Trades

@@ -18,7 +18,7 @@ namespace Raldevel.Trades
 
         static private CTradesManager Instance_;
         /// <summary>
-        /// Types are registered on first access, and only forward and option types are added here.
+        /// Types are registered on first access: forward and option, then the exotic option types.
         /// Types not in the list fall back to DefaultTradeType.
         /// </summary>
         static public CTradesManager Instance
@@ -31,6 +31,10 @@ namespace Raldevel.Trades
                     Instance_.TradeTypes.Add(CTradeForwardTypeInfo.Instance);
                     
                     Instance_.TradeTypes.Add(CTradeOptionTypeInfo.Instance);
+                    Instance_.TradeTypes.Add(global::Trades.CTradeBarrierOptionTypeInfo.Instance);
+                    Instance_.TradeTypes.Add(global::Trades.CTradeBinaryOptionTypeInfo.Instance);
+                    Instance_.TradeTypes.Add(global::Trades.CTradeLookbackOptionTypeInfo.Instance);
+                    Instance_.TradeTypes.Add(global::Trades.CTradeAsianOptionTypeInfo.Instance);
                 }
                 return Instance_;
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using BaseClasses;
-using BaseClasses.Utils;
 
 namespace Raldevel.Utils
 {

@@ -1,6 +1,5 @@
 using DevExpress.Xpo;
 
-using DbData;
 using DbObjects;
 
 namespace Raldevel.MarketData.XPO
