@@ -895,7 +895,7 @@ namespace C1.Win.C1FlexGrid
                 format.Alignment = StringAlignment.Near;
                 string align = style.TextAlign.ToString();
                 if (align.StartsWith("Center")) format.Alignment = StringAlignment.Center;
-                else if (align.StartsWith("Right") || (align.StartsWith("General") && !isFixed && IsNumber(GetData(row, col)))) format.Alignment = StringAlignment.Far;
+                else if (align.StartsWith("Right") || (align.StartsWith("General") && !isFixed && Cols_[col].DataMap == null && IsNumber(GetData(row, col)))) format.Alignment = StringAlignment.Far;
                 if (align.EndsWith("Top")) format.LineAlignment = StringAlignment.Near;
                 else if (align.EndsWith("Bottom")) format.LineAlignment = StringAlignment.Far;
                 g.DrawString(text, style.Font ?? Font, fore, inner, format);
@@ -1119,6 +1119,8 @@ namespace C1.Win.C1FlexGrid
             Rectangle rect = GetCellRect(row, col);
             Editor_.Bounds = new Rectangle(rect.X + 1, rect.Y + 1, Math.Max(10, rect.Width - 2), Math.Max(10, rect.Height - 2));
             Editor_.Font = FontOf(row, col);
+            // Enter and Escape go to the editor, not to the form's accept and cancel buttons
+            Editor_.PreviewKeyDown += delegate (object sender, PreviewKeyDownEventArgs e) { if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape) e.IsInputKey = true; };
             Editor_.KeyDown += Editor_KeyDown;
             Editor_.KeyUp += Editor_KeyUp;
             Editor_.LostFocus += Editor_LostFocus;
@@ -1169,15 +1171,13 @@ namespace C1.Win.C1FlexGrid
             }
         }
 
+        /// <summary>A click or Space on a check box cell: BeforeEdit, the value flipped, AfterEdit (there is no editor).</summary>
         private void ToggleCheckBox(int row, int col)
         {
             if (!CanEdit(row, col)) return;
             RowColEventArgs before = new RowColEventArgs(row, col);
             if (BeforeEdit != null) BeforeEdit(this, before);
             if (before.Cancel) return;
-            ValidateEditEventArgs validate = new ValidateEditEventArgs(row, col);
-            if (ValidateEdit != null) ValidateEdit(this, validate);
-            if (validate.Cancel) return;
             SetData(row, col, !(bool)GetData(row, col), true);
             if (AfterEdit != null) AfterEdit(this, new RowColEventArgs(row, col));
         }

@@ -70,8 +70,7 @@ namespace C1.Win.C1FlexGrid
                 case "textalign": TextAlign_ = (TextAlignEnum)Enum.Parse(typeof(TextAlignEnum), value.Trim(), true); break;
                 case "format": Format_ = value; break;
                 case "font":
-                    try { Font_ = (Font)TypeDescriptor.GetConverter(typeof(Font)).ConvertFromInvariantString(value.Trim()); }
-                    catch (Exception) { Font_ = null; }
+                    Font_ = (Font)TypeDescriptor.GetConverter(typeof(Font)).ConvertFromInvariantString(value.Trim());
                     break;
             }
         }
@@ -141,7 +140,10 @@ namespace C1.Win.C1FlexGrid
                 foreach (string pair in styles.Substring(open + 1, close - open - 1).Split(';'))
                 {
                     int colon = pair.IndexOf(':');
-                    if (colon > 0) style.ParseProperty(pair.Substring(0, colon), pair.Substring(colon + 1));
+                    // a value that can't be read (an unknown colour or alignment) is skipped
+                    if (colon > 0)
+                        try { style.ParseProperty(pair.Substring(0, colon), pair.Substring(colon + 1)); }
+                        catch (Exception) { }
                 }
                 pos = close + 1;
             }

@@ -416,7 +416,7 @@ namespace DevExpress.XtraBars
             base.UpdateView(view);
             view.AutoSize = AutoSize_ != BarStaticItemSize.None;
             if (!view.AutoSize)
-                view.Width = Width_;
+                view.Size = new Size(Width_, view.GetPreferredSize(Size.Empty).Height);
             view.Padding = new Padding(0, 0, RightIndent_, 0);
             view.TextAlign = TextAlignment_ == StringAlignment.Near ? ContentAlignment.MiddleLeft
                 : TextAlignment_ == StringAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleRight;
@@ -479,7 +479,7 @@ namespace DevExpress.XtraBars
             if (progress != null)
             {
                 progress.AutoSize = false;
-                progress.Width = Width_;
+                progress.Size = new Size(Width_, progress.GetPreferredSize(Size.Empty).Height);
                 int position = EditValue_ == null ? 0 : Convert.ToInt32(EditValue_, CultureInfo.CurrentCulture);
                 progress.Value = Math.Max(progress.Minimum, Math.Min(progress.Maximum, position));
                 return;
@@ -491,7 +491,7 @@ namespace DevExpress.XtraBars
             if (!AutoFillWidth_)
             {
                 label.AutoSize = false;
-                label.Width = Width_;
+                label.Size = new Size(Width_, label.GetPreferredSize(Size.Empty).Height);
             }
         }
     }

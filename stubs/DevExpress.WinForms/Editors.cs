@@ -421,12 +421,11 @@ namespace DevExpress.XtraEditors
                 control.Dispose();
             }
             ButtonControls_.Clear();
-            EditorButton[] buttons = Properties.ShownButtons;
             // Docked controls are placed from the back of the list, so the last button added ends
-            // up leftmost; adding in reverse keeps the buttons in collection order.
-            for (int i = buttons.Length - 1; i >= 0; i--)
+            // up rightmost and the buttons read in collection order.
+            foreach (EditorButton button in Properties.ShownButtons)
             {
-                EditorButtonControl control = new EditorButtonControl(buttons[i]);
+                EditorButtonControl control = new EditorButtonControl(button);
                 control.Click += delegate(object sender, EventArgs e) { OnButtonClick(((EditorButtonControl)sender).Button); };
                 Controls.Add(control);
                 ButtonControls_.Add(control);
@@ -461,13 +460,63 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>
+    /// The window a drop-down control is shown in: borderless, under its editor, hidden again when
+    /// the user clicks elsewhere or presses Escape.
+    /// </summary>
+    internal class PopupForm : Form
+    {
+        public PopupForm()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            KeyPreview = true;
+        }
+
+        public void ShowUnder(Control editor, Control content)
+        {
+            if (content.Parent != this)
+            {
+                Controls.Clear();
+                Controls.Add(content);
+            }
+            content.Location = Point.Empty;
+            ClientSize = content.Size;
+            Point location = editor.PointToScreen(new Point(0, editor.Height));
+            Rectangle screen = Screen.FromControl(editor).WorkingArea;
+            if (location.Y + Height > screen.Bottom)
+                location.Y = Math.Max(screen.Top, location.Y - editor.Height - Height);
+            if (location.X + Width > screen.Right)
+                location.X = Math.Max(screen.Left, screen.Right - Width);
+            Location = location;
+            Form owner = editor.FindForm();
+            if (!Visible)
+                Show(owner);
+            Activate();
+            content.Focus();
+        }
+
+        protected override void OnDeactivate(EventArgs e)
+        {
+            base.OnDeactivate(e);
+            Hide();
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Escape)
+                Hide();
+        }
+    }
+
+    /// <summary>
     /// A button editor with a drop-down window, opened by the combo button (or a click on the text
     /// when typing is off).
     /// </summary>
     public class PopupBaseEdit : ButtonEdit
     {
-        private ToolStripDropDown DropDown_;
-        private ToolStripControlHost Host_;
+        private PopupForm Popup_;
 
         internal PopupBaseEdit(RepositoryItemPopupBase properties) : base(properties)
         {
@@ -483,26 +532,15 @@ namespace DevExpress.XtraEditors
         /// </summary>
         public void ShowPopup()
         {
-            if (!IsHandleCreated || Properties.ReadOnly)
+            if (!IsHandleCreated || !Visible || Properties.ReadOnly)
                 return;
             Control control = GetPopupControl();
             if (control == null)
                 return;
-            if (Host_ == null || Host_.Control != control)
-            {
-                if (DropDown_ != null)
-                    DropDown_.Dispose();
-                DropDown_ = new ToolStripDropDown();
-                DropDown_.Padding = Padding.Empty;
-                Host_ = new ToolStripControlHost(control);
-                Host_.Margin = Padding.Empty;
-                Host_.Padding = Padding.Empty;
-                Host_.AutoSize = false;
-                DropDown_.Items.Add(Host_);
-            }
+            if (Popup_ == null)
+                Popup_ = new PopupForm();
             PreparePopup(control);
-            Host_.Size = control.Size;
-            DropDown_.Show(this, new Point(0, Height));
+            Popup_.ShowUnder(this, control);
         }
 
         /// <summary>
@@ -510,13 +548,18 @@ namespace DevExpress.XtraEditors
         /// </summary>
         public void CancelPopup()
         {
-            if (DropDown_ != null && DropDown_.Visible)
-                DropDown_.Close();
+            if (Popup_ == null || !Popup_.Visible)
+                return;
+            bool active = Form.ActiveForm == Popup_;
+            Popup_.Hide();
+            Form form = FindForm();
+            if (active && form != null)
+                form.Activate();
         }
 
         internal override bool IsPopupOpen
         {
-            get { return DropDown_ != null && DropDown_.Visible; }
+            get { return Popup_ != null && Popup_.Visible; }
         }
 
         internal virtual Control GetPopupControl()
@@ -555,8 +598,8 @@ namespace DevExpress.XtraEditors
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && DropDown_ != null)
-                DropDown_.Dispose();
+            if (disposing && Popup_ != null)
+                Popup_.Dispose();
             base.Dispose(disposing);
         }
     }
@@ -670,11 +713,120 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>
+    /// The month calendar of the DateEdit drop-down: arrows in the heading change the month, a
+    /// click on a day picks it.
+    /// </summary>
+    internal class CalendarPanel : Control
+    {
+        private const int Cell_ = 24;
+        private DateTime Month_;
+        private DateTime Selected_;
+
+        public CalendarPanel()
+        {
+            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+            BackColor = SystemColors.Window;
+            Size = new Size(7 * Cell_ + 2, HeadingHeight + Font.Height + 4 + 6 * Cell_ + 2);
+            SetDate(DateTime.Today);
+        }
+
+        public event Action<DateTime> DatePicked;
+
+        private int HeadingHeight
+        {
+            get { return Font.Height + 8; }
+        }
+
+        public void SetDate(DateTime date)
+        {
+            Selected_ = date.Date;
+            Month_ = new DateTime(date.Year, date.Month, 1);
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The date in the first cell: the start of the week that holds the 1st of the month.
+        /// </summary>
+        private DateTime FirstCell
+        {
+            get
+            {
+                DayOfWeek firstDay = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+                int offset = (7 + (int)Month_.DayOfWeek - (int)firstDay) % 7;
+                return Month_.Ticks >= TimeSpan.TicksPerDay * offset ? Month_.AddDays(-offset) : Month_;
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Graphics g = e.Graphics;
+            int width = 7 * Cell_;
+            Rectangle heading = new Rectangle(1, 1, width, HeadingHeight);
+            g.FillRectangle(SystemBrushes.ActiveCaption, heading);
+            ControlPaint.DrawScrollButton(g, new Rectangle(3, 3, HeadingHeight - 4, HeadingHeight - 4), ScrollButton.Left, ButtonState.Flat);
+            ControlPaint.DrawScrollButton(g, new Rectangle(width - HeadingHeight + 1, 3, HeadingHeight - 4, HeadingHeight - 4), ScrollButton.Right, ButtonState.Flat);
+            TextRenderer.DrawText(g, Month_.ToString("MMMM yyyy"), Font, heading, SystemColors.ActiveCaptionText,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+
+            DateTimeFormatInfo format = CultureInfo.CurrentCulture.DateTimeFormat;
+            int namesTop = heading.Bottom + 2;
+            for (int i = 0; i < 7; i++)
+            {
+                string name = format.AbbreviatedDayNames[((int)format.FirstDayOfWeek + i) % 7];
+                TextRenderer.DrawText(g, name, Font, new Rectangle(1 + i * Cell_, namesTop, Cell_, Font.Height),
+                    SystemColors.GrayText, TextFormatFlags.HorizontalCenter);
+            }
+            int gridTop = namesTop + Font.Height + 2;
+            g.DrawLine(SystemPens.ControlDark, 1, gridTop - 1, width, gridTop - 1);
+
+            DateTime day = FirstCell;
+            for (int i = 0; i < 42; i++, day = day.AddDays(1))
+            {
+                Rectangle cell = new Rectangle(1 + (i % 7) * Cell_, gridTop + (i / 7) * Cell_, Cell_, Cell_);
+                Color color = day.Month == Month_.Month ? SystemColors.WindowText : SystemColors.GrayText;
+                if (day == Selected_)
+                {
+                    g.FillRectangle(SystemBrushes.Highlight, cell);
+                    color = SystemColors.HighlightText;
+                }
+                if (day == DateTime.Today)
+                    g.DrawRectangle(Pens.Red, cell.X, cell.Y, cell.Width - 1, cell.Height - 1);
+                TextRenderer.DrawText(g, day.Day.ToString(CultureInfo.CurrentCulture), Font, cell, color,
+                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                if (day == DateTime.MaxValue.Date)
+                    break;
+            }
+            ControlPaint.DrawBorder(g, ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            int width = 7 * Cell_;
+            if (e.Y <= HeadingHeight)
+            {
+                if (e.X < HeadingHeight && Month_ > DateTime.MinValue)
+                    Month_ = Month_.AddMonths(-1);
+                else if (e.X > width - HeadingHeight && Month_.Year < 9999)
+                    Month_ = Month_.AddMonths(1);
+                Invalidate();
+                return;
+            }
+            int gridTop = HeadingHeight + 3 + Font.Height + 2;
+            if (e.Y < gridTop || e.X < 1 || e.X >= 1 + width)
+                return;
+            int index = (e.Y - gridTop) / Cell_ * 7 + (e.X - 1) / Cell_;
+            if (index < 42 && DatePicked != null)
+                DatePicked(FirstCell.AddDays(index));
+        }
+    }
+
+    /// <summary>
     /// A date box with a calendar drop-down; EditValue is a DateTime.
     /// </summary>
     public class DateEdit : PopupBaseEdit
     {
-        private MonthCalendar Calendar_;
+        private CalendarPanel Calendar_;
 
         public DateEdit() : this(new RepositoryItemDateEdit())
         {
@@ -713,12 +865,11 @@ namespace DevExpress.XtraEditors
         {
             if (Calendar_ == null)
             {
-                Calendar_ = new MonthCalendar();
-                Calendar_.MaxSelectionCount = 1;
-                Calendar_.DateSelected += delegate(object sender, DateRangeEventArgs e)
+                Calendar_ = new CalendarPanel();
+                Calendar_.DatePicked += delegate(DateTime date)
                 {
                     CancelPopup();
-                    DateTime = e.Start.Date + DateTime.TimeOfDay;
+                    DateTime = date + DateTime.TimeOfDay;
                     RequestEndEdit(true);
                 };
             }
@@ -727,10 +878,7 @@ namespace DevExpress.XtraEditors
 
         internal override void PreparePopup(Control control)
         {
-            DateTime date = DateTime;
-            if (date >= Calendar_.MinDate && date <= Calendar_.MaxDate)
-                Calendar_.SetDate(date);
-            Calendar_.Size = Calendar_.PreferredSize;
+            Calendar_.SetDate(EditValue is DateTime ? DateTime : System.DateTime.Today);
         }
     }
 

@@ -648,10 +648,14 @@ namespace DevExpress.XtraVerticalGrid
             Color textColor = row.Enabled && Enabled ? SystemColors.WindowText : SystemColors.GrayText;
             if (item is RepositoryItemCheckEdit)
             {
-                ButtonState state = value is bool && (bool)value ? ButtonState.Checked : ButtonState.Normal;
-                if (!row.Enabled || !Enabled)
-                    state |= ButtonState.Inactive;
-                ControlPaint.DrawCheckBox(g, new Rectangle(rect.X + 4, rect.Y + (rect.Height - 13) / 2, 13, 13), state | ButtonState.Flat);
+                Rectangle box = new Rectangle(rect.X + 4, rect.Y + (rect.Height - 13) / 2, 12, 12);
+                g.FillRectangle(SystemBrushes.Window, box);
+                using (Pen pen = new Pen(textColor, 2))
+                {
+                    g.DrawRectangle(SystemPens.ControlDarkDark, box);
+                    if (value is bool && (bool)value)
+                        g.DrawLines(pen, new Point[] { new Point(box.X + 3, box.Y + 6), new Point(box.X + 5, box.Y + 9), new Point(box.X + 10, box.Y + 3) });
+                }
                 return;
             }
             if (value is Color)

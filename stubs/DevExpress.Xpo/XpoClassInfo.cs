@@ -199,9 +199,26 @@ namespace DevExpress.Xpo
 		/// A class is persistent when it derives from XPBaseObject or carries [Persistent] or a [Key]
 		/// member (CTrade, CFuturesPrice are plain classes).
 		/// </summary>
+		private static readonly Dictionary<Type, bool> Persistent_ = new Dictionary<Type, bool>();
+
 		public static bool IsPersistentType(Type t)
 		{
-			if (t == null || !t.IsClass || t == typeof(string) || t.IsArray || t == typeof(object)) return false;
+			if (t == null) return false;
+			lock (Persistent_)
+			{
+				bool result;
+				if (!Persistent_.TryGetValue(t, out result))
+				{
+					result = FindIsPersistentType(t);
+					Persistent_.Add(t, result);
+				}
+				return result;
+			}
+		}
+
+		private static bool FindIsPersistentType(Type t)
+		{
+			if (!t.IsClass || t == typeof(string) || t.IsArray || t == typeof(object)) return false;
 			if (typeof(XPBaseObject).IsAssignableFrom(t)) return true;
 			if (typeof(Delegate).IsAssignableFrom(t) || typeof(XPCollection).IsAssignableFrom(t)) return false;
 			if (Attribute.IsDefined(t, typeof(PersistentAttribute), true)) return true;

@@ -618,6 +618,7 @@ namespace ExcelLink {
 						}
 						catch{}
 					}		
+					return false;
 				}
 			}
 			catch(System.Exception e){
@@ -847,7 +848,6 @@ namespace ExcelLink {
 		/// </summary>
 		public CExcelRangeData ValueRange {
 			get {
-				ValueRange_=null;
 				this.Refresh();
 				return ValueRange_;
 			}
@@ -894,8 +894,7 @@ namespace ExcelLink {
 		/// </summary>
 		public object ValueObject {
 			get {
-				//	Set value to null; this value will be updated...
-				ValueRange_=null;
+				//	The last value read is kept; Refresh updates it when Excel holds another value...
 				this.Refresh();
 				return ValueObject_;
 			}
@@ -940,9 +939,7 @@ namespace ExcelLink {
 		/// </summary>
 		public double Value {
 			get {
-				Value_=double.NaN;
 				//	refresh the value of this object...
-				ValueRange_=null;
 				this.Refresh();
 				return Value_;
 			}

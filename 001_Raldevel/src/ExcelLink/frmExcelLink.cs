@@ -117,6 +117,7 @@ namespace ExcelLink
       this.okButton.Size = new System.Drawing.Size(62, 21);
       this.okButton.TabIndex = 2;
       this.okButton.Text = "OK";
+      this.okButton.Click += new System.EventHandler(this.okButton_Click);
       // 
       // cancelButton
       // 
@@ -320,6 +321,32 @@ namespace ExcelLink
       if (ExcelLink_!=null) ExcelLink_.Dispose();
       ExcelLink_ = null;
       Close();
+    }
+
+    /// <summary>
+    /// Hooks the dialog to Excel when it opens: the workbook and worksheet lists follow Excel and
+    /// pick its workbook and sheet, and the address box follows the selection. OnClosing unhooks it.
+    /// </summary>
+    protected override void OnLoad(EventArgs e)
+    {
+      EventDel_SelectionChanged = SheetSelectionChange;
+      EventDel_BeforeBookClose = BeforeBookClose;
+      EventDel_SheetActivate = SheetActivate;
+      EventDel_NewWorkbook = WorkbookActivate;
+      EventDel_WorkbookActivate = WorkbookActivate;
+
+      excelViewList = new CExcelViewList(bookBox, sheetBox);
+      excelViewList.AutoSetView = true;
+      excelViewList.AutoSelectView = true;
+      excelViewList.AutoSelectExcel = true;
+      excelViewList.SetView();
+
+      CExcelHelper.ExcelFound += new CExcelHelper.ExcelFoundHandler(CExcelHelper_ExcelFound);
+      CExcelHelper.ExcelDied += new CExcelHelper.ExcelDiedHandler(CExcelHelper_ExcelDied);
+      if (CExcelHelper.Application != null)
+        CExcelHelper_ExcelFound();
+
+      base.OnLoad(e);
     }
 
     /// <summary>

@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Raldevel.Tests
+{
+    /// <summary>
+    /// Tests that touch the object store run one at a time, on a store file that starts empty.
+    /// </summary>
+    [CollectionDefinition("Store")]
+    public class StoreCollection : ICollectionFixture<TestStore>
+    {
+    }
+
+    public class TestStore
+    {
+        public static readonly string FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RaldevelTests.xml");
+
+        public TestStore()
+        {
+            if (File.Exists(FileName))
+                File.Delete(FileName);
+        }
+    }
+}
