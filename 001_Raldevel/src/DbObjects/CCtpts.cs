@@ -79,7 +79,7 @@ namespace DbObjects
 			ArrayList ctpts = new ArrayList();
 			foreach(CCtpt cpt in Dictionary.Values)
 			{
-				if(cpt.Type == CCtpt.enmCtptTypes.CounterParty && includeCounterparties)
+				if(cpt.Type == CCtpt.enmCtptTypes.Counterparty && includeCounterparties)
 					ctpts.Add(cpt);
 
 				if(cpt.Type == CCtpt.enmCtptTypes.Branch && includeBranches)

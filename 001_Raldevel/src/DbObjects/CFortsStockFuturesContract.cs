@@ -73,7 +73,7 @@ public class CFortsStockFuturesContract : CFuturesContract
 
             propInfoCollection.Add("ObjectId", "ID", "", "", typeof(int), false);
             propInfoCollection.Add("FuturesExchange", "Futures Exchange", "", "", typeof(CFuturesExchange), false);
-            propInfoCollection.Add("BaseAsset", "Base Asset", "", "", typeof(CAsset), true, Db.Assets.CreateAssetsCollection(enmAssetTypes.Stock));
+            propInfoCollection.Add("BaseAsset", "Base Asset", "", "", typeof(CAsset), true, Db.Assets.CreateAssetsCollection(new enmAssetTypes[] { enmAssetTypes.Stock }));
             propInfoCollection.Add("Quantity", "Quantity", "", "", typeof(double), true);
             if (bAdditionalInfo)
                 propInfoCollection.Add("PriceMultiplier", "Price Multiplier", "", "", typeof(double), false);

@@ -154,7 +154,7 @@ namespace DraroVel
 				validationResultsObject.Add(de.Key,(DraroVel.Validation.CValidationResult)de.Value);
 
 
-			DraroVel.Validation.CValidationResults.MessageBox(this.Form,validationResultsObject);
+			global::DraroVel.Validation.CValidationResults.MessageBox(this.Form,validationResultsObject);
 		}
 
 

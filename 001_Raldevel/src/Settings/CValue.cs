@@ -1,7 +1,7 @@
 using System;
 using Settings;
 
-namespace Data
+namespace Settings
 {
     /// <summary>
     /// One value shown in a row of a vertical grid with its description (the grid's copy of a

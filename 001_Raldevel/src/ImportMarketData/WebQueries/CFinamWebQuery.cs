@@ -106,10 +106,10 @@ namespace ImportMarketData.WebQueries
       strings["em"]  = Contract;
       strings["p"]   = ((int)Periodicity).ToString();
       strings["df"]  = DateFrom.Day.ToString();
-      strings["mf"]  = DateFrom.Month.ToString();
+      strings["mf"]  = (DateFrom.Month - 1).ToString();
       strings["yf"]  = DateFrom.Year.ToString();
       strings["dt"]  = DateTill.Day.ToString();
-      strings["mt"]  = DateTill.Month.ToString();
+      strings["mt"]  = (DateTill.Month - 1).ToString();
       strings["yt"]  = DateTill.Year.ToString();
       strings["f"]   = "finam";
       strings["e"]   = ".txt";

@@ -47,8 +47,8 @@ namespace ImportMarketData.WebQueries
     }
 
     /// <summary>
-    /// Builds the query string of the historical CSV endpoint: one letter per parameter. Months are
-    /// passed as given here, without any shift.
+    /// Builds the query string of the historical CSV endpoint: one letter per parameter. The site
+    /// counts months from 0 for January.
     /// </summary>
     protected override NameValueCollection GetQueryString()
     {
@@ -56,13 +56,13 @@ namespace ImportMarketData.WebQueries
       //s - quote
       result["s"] = Quote;
       //a - month of start date
-      result["a"] = DateFrom.Month.ToString();
+      result["a"] = (DateFrom.Month - 1).ToString();
       //b - day of start data
       result["b"] = DateFrom.Day.ToString();
       //c - year of start date
       result["c"] = DateFrom.Year.ToString();
       //d - month of end date
-      result["d"] = DateTill.Month.ToString();
+      result["d"] = (DateTill.Month - 1).ToString();
       //e - day of end date
       result["e"] = DateTill.Day.ToString();
       //f - year of end date
