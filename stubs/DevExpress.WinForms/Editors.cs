@@ -29,6 +29,23 @@ namespace DevExpress.XtraEditors
         {
             get { return LookAndFeel_; }
         }
+
+        /// <summary>
+        /// Mono's Form.MainMenuStrip setter fails on null, which forms set to drop their menu;
+        /// null clears the form's field instead.
+        /// </summary>
+        public new MenuStrip MainMenuStrip
+        {
+            get { return base.MainMenuStrip; }
+            set
+            {
+                System.Reflection.FieldInfo field = typeof(Form).GetField("main_menu_strip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                if (value == null && field != null)
+                    field.SetValue(this, null);
+                else
+                    base.MainMenuStrip = value;
+            }
+        }
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ namespace Raldevel.Tests
             c.Settings.MaxIterationsNumber = 20000;
             c.Settings.IterationsNumberStep = 5000;
             SetInputs(c);
-            c.KnockType = Trades.CTradeBarrierOption.enmKnockType.KnockOut;
+            c.KnockType = global::Trades.CTradeBarrierOption.enmKnockType.KnockOut;
             c.Barrier = 1000000;
             ManualResetEvent done = new ManualResetEvent(false);
             c.CalculationFinished += delegate { done.Set(); };
@@ -103,7 +103,7 @@ namespace Raldevel.Tests
             CCalculatorLookbackOption c = (CCalculatorLookbackOption)MainForm().OpenCalculator("Lookback Option").Calculator;
             int count = c.MonitoringDates.Count;
             Assert.True(count > 1);
-            c.RemoveMonitoringDate(c.DateExpiry.Date);
+            c.RemoveMonitoringDate(c.MonitoringDates[count - 1]);
             c.Menu.Find(p => p.First == "Add Monitoring Date").Second(null, EventArgs.Empty);
             Assert.Equal(count, c.MonitoringDates.Count);
             Assert.Contains(c.DateExpiry.Date, c.MonitoringDates);

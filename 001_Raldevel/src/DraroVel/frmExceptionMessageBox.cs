@@ -125,6 +125,7 @@ namespace DraroVel
         /// Client height of the form with the details shown; kept while they are hidden.
         /// </summary>
         private int DetailsHeight_ = 336;
+        private bool DetailsVisible_ = false;
 
         #endregion
 
@@ -158,12 +159,16 @@ namespace DraroVel
             get { return Exception_; }
         }
 
+        /// <summary>
+        /// Kept apart from txtDetails.Visible, which reads false while the form itself is hidden.
+        /// </summary>
         public bool DetailsVisible
         {
-            get { return txtDetails.Visible; }
+            get { return DetailsVisible_; }
             set
             {
-                if (value == txtDetails.Visible) return;
+                if (value == DetailsVisible_) return;
+                DetailsVisible_ = value;
                 if (value)
                 {
                     txtDetails.Visible = true;

@@ -148,10 +148,13 @@ namespace Raldevel
 
 		/// <summary>
 		/// The rate of a percent market object (CPercent: its curve or its flat value); any other
-		/// market object gives a flat rate of its middle value.
+		/// market object gives a flat rate of its middle value. A null key (a flow that is not
+		/// forward needs no rate, see GetNeededPercent) gives a flat rate of 0.
 		/// </summary>
 		public IRate GetRate(CMarketObjectKey percentKey, CMarketData marketData)
 		{
+			if (percentKey == null)
+				return new CRate(0.0);
 			CMarketObject mo = marketData.GetMarketObject(percentKey);
 			IRate rate = GetRate(mo);
 			return rate;

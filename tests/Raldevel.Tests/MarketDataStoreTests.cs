@@ -1,0 +1,74 @@
+using System;
+using Raldevel.Curves;
+using Raldevel.MarketData;
+using Raldevel.MarketData.XPO;
+using Xunit;
+
+namespace Raldevel.Tests
+{
+    [Collection("Store")]
+    public class MarketDataStoreTests
+    {
+        static readonly DateTime Day = new DateTime(2024, 3, 15);
+
+        static CMarketObjectKey Key(enmMarketObjectType type, int assetId, int currencyId, DateTime date, int datasetId)
+        {
+            return new CMarketObjectKey(type, assetId, currencyId, date, false, datasetId);
+        }
+
+        [Fact]
+        public void MarketObjectsAreSavedAndReadBack()
+        {
+            CMarketData md = new CMarketData();
+            CMarketObjectKey priceKey = Key(enmMarketObjectType.Price, 9101, 9201, Day, 7);
+            CMarketObjectKey fxKey = Key(enmMarketObjectType.FxRate, 9201, 9202, Day, 7);
+            CMarketObjectKey percentKey = Key(enmMarketObjectType.Percent, 9201, 0, Day, 7);
+            CMarketObjectKey curveKey = Key(enmMarketObjectType.Percent, 9202, 0, Day, 7);
+            CMarketObjectKey volKey = Key(enmMarketObjectType.Volatility, 9101, 9201, Day, 7);
+            md.Add(new CMarketObject(priceKey, 99.5, 100.5));
+            md.Add(new CMarketObject(fxKey, 1.1, 1.1));
+            md.Add(new CPercent(percentKey, 0.05));
+            CYieldCurve curve = new CYieldCurve(true);
+            curve.Points.Clear();
+            curve.Points.Add(new CYieldCurvePoint(30, 0.03));
+            curve.Points.Add(new CYieldCurvePoint(365, 0.04));
+            curve.Name = "Test curve";
+            CPercent percentCurve = new CPercent(curve, -1, curveKey, 0.035, 0.035);
+            md.Add(percentCurve);
+            md.Add(new CVolatility(volKey, 0.2));
+
+            App.Db.MarketService.Add(md);
+
+            CMarketDataKeys keys = new CMarketDataKeys(new CMarketObjectKey[] { priceKey, fxKey, percentKey, curveKey, volKey });
+            CMarketData back = App.Db.MarketService.GetMarketData(keys);
+            Assert.Equal(100.0, back.GetMarketObject(priceKey).Middle, 10);
+            Assert.Equal(1.1, back.GetMarketObject(fxKey).Middle, 10);
+            Assert.Equal(0.05, back.GetMarketObject(percentKey).Middle, 10);
+            Assert.Equal(0.2, back.GetMarketObject(volKey).Middle, 10);
+            CPercent curveBack = (CPercent)back.GetMarketObject(curveKey);
+            Assert.True(curveBack.HasCurve);
+            Assert.Equal(2, curveBack.Curve.Points.Count);
+
+            // A new service on the same store (a new session) sees the same objects.
+            CMarketServiceXPO other = new CMarketServiceXPO(App.Config.XpoConnectionString);
+            CMarketData back2 = other.GetMarketData(keys);
+            Assert.Equal(100.0, back2.GetMarketObject(priceKey).Middle, 10);
+            Assert.Equal(1.1, back2.GetMarketObject(fxKey).Middle, 10);
+
+            // Looked up by date and dataset through a query.
+            CMarketObjectQuery q = App.Db.MarketService.CreateQuery(enmMarketObjectType.Price);
+            q.Dataset.Values = new int[] { 7 };
+            q.Date.DateFrom = Day.AddDays(-1);
+            q.Date.DateTill = Day.AddDays(1);
+            CMarketData byQuery = App.Db.MarketService.GetMarketData(q);
+            Assert.NotNull(byQuery.GetMarketObjectOrNull(priceKey));
+        }
+
+        [Fact]
+        public void MissingMarketObjectIsReported()
+        {
+            CMarketObjectKey missing = Key(enmMarketObjectType.Price, 9999, 9201, Day, 7);
+            Assert.Throws<CMarketDataMissingException>(() => App.Db.MarketService.GetMarketObject(missing));
+        }
+    }
+}
