@@ -1,0 +1,115 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using ExcelLink;
+using Raldevel.MarketData;
+using Xunit;
+
+namespace Raldevel.Tests
+{
+    [Collection("Store")]
+    public class ExcelLinkTests : IDisposable
+    {
+        private readonly Excel.Workbook Book;
+        private readonly Excel.Worksheet Sheet;
+
+        /// <summary>
+        /// A running Excel with one workbook (Book1, Sheet1..Sheet3), connected as a caller does.
+        /// </summary>
+        public ExcelLinkTests()
+        {
+            Excel.Application excel = new Excel.Application();
+            Book = excel.Workbooks.Add();
+            Sheet = (Excel.Worksheet)Book.Worksheets["Sheet1"];
+            CExcelLink.ConnectToExcel();
+        }
+
+        public void Dispose()
+        {
+            CExcelLink.DisposeAll();
+            CExcelHelper.Disconnect();
+        }
+
+        private object Cell(string address)
+        {
+            return Sheet.get_Range(address, Type.Missing).Value;
+        }
+
+        private void SetCell(string address, object value)
+        {
+            Sheet.get_Range(address, Type.Missing).Value = value;
+        }
+
+        /// <summary>
+        /// ValueChanged and ConnectionChanged reach the market object on other threads: wait for their effect.
+        /// </summary>
+        private static void WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < 5000)
+                Thread.Sleep(20);
+            Assert.True(condition());
+        }
+
+        [Fact]
+        public void MarketObjectFollowsItsCellsUntilTheWorkbookCloses()
+        {
+            CExcelLink link = new CExcelLink("[Book1]Sheet1!B2");
+            link.Value = 99.5;
+            Assert.Equal(99.5, Cell("B2"));
+
+            CMarketObjectExcelLink marketLink = new CMarketObjectExcelLink();
+            marketLink.ExcelLink = link;
+            Assert.Equal(CMarketObjectExcelLink.Connected, marketLink.ConnectionStatus);
+            Assert.Equal(99.5, marketLink.MarketObject.Bid);
+            Assert.Equal(99.5, marketLink.MarketObject.Ask);
+
+            SetCell("B2", 101.25);
+            WaitFor(() => marketLink.MarketObject.Bid == 101.25);
+            Assert.Equal(101.25, marketLink.MarketObject.Ask);
+
+            Book.Close();
+            Assert.False(link.IsConnected);
+            WaitFor(() => marketLink.ConnectionStatus == CMarketObjectExcelLink.CanNotConnecteTo);
+            Assert.Equal(CMarketObjectExcelLink.NotConnected, marketLink.Status);
+            link.AutoReconnect = false;
+            Assert.Throws<ExcelLinkException>(() => link.Value = 1);
+        }
+
+        [Fact]
+        public void TwoCellsAreBidAndAskAndOtherShapesOrTextAreRefused()
+        {
+            SetCell("C3", 10.0);
+            SetCell("D3", 10.5);
+            CMarketObjectExcelLink marketLink = new CMarketObjectExcelLink();
+            marketLink.ExcelLink = new CExcelLink("", "Book1", "Sheet1", "C3:D3");
+            Assert.Equal(10.0, marketLink.MarketObject.Bid);
+            Assert.Equal(10.5, marketLink.MarketObject.Ask);
+            SetCell("D3", 11.0);
+            WaitFor(() => marketLink.MarketObject.Ask == 11.0);
+
+            CMarketObjectExcelLink threeCells = new CMarketObjectExcelLink();
+            threeCells.ExcelLink = new CExcelLink("Sheet1!C3:E3");
+            Assert.Equal("The range must have from 1 to 2 columns.", threeCells.ConnectionStatus);
+
+            SetCell("F3", "n/a");
+            CMarketObjectExcelLink text = new CMarketObjectExcelLink();
+            text.ExcelLink = new CExcelLink("F3");
+            Assert.Equal("One of the cells is not a number.", text.ConnectionStatus);
+            Assert.True(double.IsNaN(text.MarketObject.Bid));
+        }
+
+        [Fact]
+        public void LinkingFailsForAWorkbookOrSheetThatIsNotOpen()
+        {
+            Assert.Throws<ExcelLinkException>(() => new CExcelLink("[Book9]Sheet1!A1"));
+            Assert.Throws<ExcelLinkException>(() => new CExcelLink("Sheet7!A1"));
+            CExcelLink later = new CExcelLink("[Book1]Sheet2!A1", false);
+            Assert.False(later.IsConnected);
+            later.Connect();
+            Assert.True(later.IsConnected);
+            CExcelHelper.Disconnect();
+            Assert.Throws<ExcelLinkException>(() => new CExcelLink("A1"));
+        }
+    }
+}
