@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using DbObjects;
 using ExcelLink;
 using Raldevel.MarketData;
 using Xunit;
@@ -110,6 +111,39 @@ namespace Raldevel.Tests
             Assert.True(later.IsConnected);
             CExcelHelper.Disconnect();
             Assert.Throws<ExcelLinkException>(() => new CExcelLink("A1"));
+        }
+        [Fact]
+        public void PersistentLinkIsSavedAndBindsTheStoredMarketObjectAgain()
+        {
+            App.Db.LoadCaches(new OperationProgress.COperationProgress());
+            CCurrency usd = new CCurrency(); usd.Name = "USD-XL"; usd.Save();
+            CStock stock = new CStock(); stock.Name = "STOCK-XL"; stock.CurrencyPricing = usd; stock.Save();
+            CDataset dataset = new CDataset(); dataset.Name = "Dataset-XL"; dataset.Save();
+            App.Db.LoadCaches(new OperationProgress.COperationProgress());
+            CMarketObjectKey key = new CMarketObjectKey(enmMarketObjectType.Price, stock.Id, usd.Id, DateTime.Today, true, dataset.Id);
+            CMarketData md = new CMarketData();
+            md.Add(new CMarketObject(key, 50.0));
+            App.Db.MarketService.Add(md);
+
+            CMarketObjectExcelLink bound = new CMarketObjectExcelLink(App.Db.MarketService.GetMarketObject(key));
+            bound.ExcelLink = new CExcelLink("", "Book1", "Sheet2", "E5", false);
+            new CPersistentMarketObjectExcelLink(bound).Save();
+            bound.Dispose();
+
+            CPersistentMarketObjectExcelLink saved = null;
+            foreach (CPersistentMarketObjectExcelLink l in new DevExpress.Xpo.XPCollection(new DevExpress.Xpo.Session(), typeof(CPersistentMarketObjectExcelLink)))
+                if (l.AddressA1 == "E5")
+                    saved = l;
+            Assert.Equal("Sheet2", saved.WorksheetName);
+            CMarketObjectExcelLink again = saved.MarketObjectExcelLink;
+            Assert.Equal(stock.Id, again.MarketObject.Key.Asset.Id);
+            Assert.Equal(50.0, again.MarketObject.Bid);
+            Assert.False(again.ExcelLink.IsConnected);
+
+            ((Excel.Worksheet)Book.Worksheets["Sheet2"]).get_Range("E5", Type.Missing).Value = 52.0;
+            again.ExcelLink.Connect();
+            WaitFor(() => again.MarketObject.Bid == 52.0);
+            Assert.Equal(CMarketObjectExcelLink.Connected, again.ConnectionStatus);
         }
     }
 }

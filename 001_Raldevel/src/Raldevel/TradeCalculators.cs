@@ -1,7 +1,7 @@
 namespace Raldevel
 {
 	/// <summary>
-	/// Calculates the market value of a forward or option trade.
+	/// Calculates the market value of a forward or option trade, exotic options included.
 	///</summary>
 	public class CTradeMvCalculator : CTradeCalculatorSelector
 	{
@@ -21,8 +21,13 @@ namespace Raldevel
 				if(Instance_ == null)
 				{
 					Instance_ = new CTradeMvCalculator();
-					// Calculators are kept in the order forward, then option.
+					// Calculators are kept in the order forward, the exotic options, then option: the
+					// exotic option trades are options too, so they must be met before the option one.
 					Instance_.Calculators.Add(Trades.CTradeForwardMvCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeBarrierOptionMvCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeBinaryOptionMvCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeLookbackOptionMvCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeAsianOptionMvCalculator.Instance);
 					Instance_.Calculators.Add(Trades.CTradeOptionMvCalculator.Instance);
 				}
 				return Instance_;
@@ -31,7 +36,7 @@ namespace Raldevel
 	}
 
 	/// <summary>
-	/// Calculates the greeks of a forward or option trade.
+	/// Calculates the greeks of a forward or option trade, exotic options included.
 	///</summary>
 	public class CTradeGreeksCalculator : CTradeCalculatorSelector
 	{
@@ -49,6 +54,10 @@ namespace Raldevel
 				{
 					Instance_ = new CTradeGreeksCalculator();
 					Instance_.Calculators.Add(Trades.CTradeForwardGreeksCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeBarrierOptionGreeksCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeBinaryOptionGreeksCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeLookbackOptionGreeksCalculator.Instance);
+					Instance_.Calculators.Add(global::Trades.CTradeAsianOptionGreeksCalculator.Instance);
 					Instance_.Calculators.Add(Trades.CTradeOptionGreeksCalculator.Instance);
 				}
 				return Instance_;

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+using DraroVel.Table;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using StructuredProducts;
+using Xunit;
+
+namespace Raldevel.Tests
+{
+    public class TablesTests
+    {
+        private static List<CPoint> Points()
+        {
+            return new List<CPoint> { new CPoint(1, 10), new CPoint(2, 10), new CPoint(3, 20) };
+        }
+
+        private static Control Find(Control parent, Func<Control, bool> match)
+        {
+            if (match(parent))
+                return parent;
+            foreach (Control child in parent.Controls)
+            {
+                Control found = Find(child, match);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// What a user does: select the cell, type, press Enter in the grid's editor.
+        /// </summary>
+        private static void Edit(C1FlexGrid fg, int row, string column, string text)
+        {
+            fg.Select(row, fg.Cols[column].Index);
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(fg, new object[] { new KeyPressEventArgs(text[0]) });
+            TextBox editor = (TextBox)Find(fg, c => c is TextBox);
+            editor.Text = text;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(editor, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        /// <summary>
+        /// Accepts the Save As dialog that the export opens, once it shows.
+        /// </summary>
+        private static Timer AcceptSaveDialog(Form owner)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != owner).ToList())
+                {
+                    Button save = (Button)Find(dialog, c => c is Button && c.Text.Replace("&", "") == "Save");
+                    if (save != null)
+                    {
+                        timer.Stop();
+                        save.PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void CollectionIsShownEditedAndExported()
+        {
+            List<CPoint> points = Points();
+            frmTable form = new frmTable(CTableFactory.Instance.CreateTable(null, points));
+            form.Show();
+            try
+            {
+                C1FlexGrid fg = form.fg;
+                Assert.Equal(3, fg.Rows.Count - fg.Rows.Fixed);
+                Assert.Equal("X", fg[0, 0]);
+                Assert.Equal(20.0, fg[3, fg.Cols["Y"].Index]);
+
+                Edit(fg, 1, "X", "7.5");
+                Assert.Equal(7.5, points[0].X);
+                Edit(fg, 3, "Y", "-4");
+                Assert.Equal(-4, points[2].Y);
+
+                string file = Path.Combine(Path.GetTempPath(), "RaldevelTablesTests-" + Guid.NewGuid().ToString("N") + ".xls");
+                Timer timer = AcceptSaveDialog(form);
+                CTableExcelExport.Instance.ExportToExcel(fg, file, "Points");
+                timer.Dispose();
+                using (FileStream stream = File.OpenRead(file))
+                {
+                    ISheet sheet = new HSSFWorkbook(stream).GetSheet("Points");
+                    Assert.Equal("X", sheet.GetRow(0).GetCell(0).StringCellValue);
+                    Assert.Equal("Y", sheet.GetRow(0).GetCell(1).StringCellValue);
+                    Assert.Equal(7.5, sheet.GetRow(1).GetCell(0).NumericCellValue);
+                    Assert.Equal(10, sheet.GetRow(1).GetCell(1).NumericCellValue);
+                    Assert.Equal(-4, sheet.GetRow(3).GetCell(1).NumericCellValue);
+                    Assert.Equal(3, sheet.LastRowNum);
+                }
+                File.Delete(file);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void HierarchyColumnsGroupTheRowsUnderTheirValue()
+        {
+            List<CPoint> points = Points();
+            points.Reverse();
+            CTableCollection table = CTableFactory.Instance.CreateTable(null, points);
+            table.HierarchyColumns = new[] { "Y" };
+            table.RedrawAll();
+            C1FlexGrid fg = table.Fg;
+            // a node row before each group of equal Y, sorted, captioned with the value
+            Assert.Equal(new[] { true, false, false, true, false },
+                Enumerable.Range(fg.Rows.Fixed, fg.Rows.Count - fg.Rows.Fixed).Select(r => fg.Rows[r].IsNode).ToArray());
+            Assert.Equal("10", fg[1, 0]);
+            Assert.Equal("20", fg[4, 0]);
+            Assert.Equal(new[] { 1.0, 2.0 }, table.GetChildRows(fg.Rows[1]).Select(r => (double)r["X"]).OrderBy(x => x).ToArray());
+        }
+
+        [Fact]
+        public void MultiPageViewShowsOnePageOfTheCollection()
+        {
+            CTableCollection table = CTableFactory.Instance.CreateTable(null, Points());
+            table.MultyPageView = true;
+            table.PageSize = 2;
+            table.CurrentPage = 1;
+            table.RedrawAll();
+            Assert.Equal(1, table.Rows.Count);
+            Assert.Equal(3.0, table.Fg[table.Fg.Rows.Fixed, 0]);
+            Assert.Equal(2, table.PagesCount);
+            // a larger page size moves the current page back to the last page there is
+            table.PageSize = 5;
+            Assert.Equal(0, table.CurrentPage);
+            Assert.Throws<ArgumentException>(() => table.PageSize = 0);
+        }
+    }
+}

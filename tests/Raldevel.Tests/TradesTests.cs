@@ -1,0 +1,223 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Reflection;
+using System.Windows.Forms;
+using DbObjects;
+using DraroVel.Validation;
+using Log;
+using Raldevel.MarketData;
+using Raldevel.Trades;
+using Xunit;
+
+namespace Raldevel.Tests
+{
+    [Collection("Store")]
+    public class TradesTests
+    {
+        const double Spot = 100, Rate = 0.05, Vol = 0.2;
+
+        static double NormalCdf(double x)
+        {
+            // Abramowitz-Stegun 7.1.26 for erf(x / sqrt 2).
+            double z = Math.Abs(x) / Math.Sqrt(2);
+            double t = 1 / (1 + 0.3275911 * z);
+            double erf = 1 - (((((1.061405429 * t - 1.453152027) * t) + 1.421413741) * t - 0.284496736) * t + 0.254829592) * t * Math.Exp(-z * z);
+            return x >= 0 ? 0.5 * (1 + erf) : 0.5 * (1 - erf);
+        }
+
+        static Control Find(Control parent, string name)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c.Name == name)
+                    return c;
+                Control found = Find(c, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Types the text into the named field of the form and leaves the field, as a user does.
+        /// </summary>
+        static void Type(Form form, string name, string text)
+        {
+            Control c = Find(form, name);
+            c.Text = text;
+            typeof(Control).GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { new CancelEventArgs() });
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// A stock priced in USD with today's price, USD rate and volatility in the store.
+        /// </summary>
+        static CStock StockWithMarketData(string name, out CCurrency usd, out CDataset dataset)
+        {
+            App.Db.LoadCaches(new OperationProgress.COperationProgress());
+            usd = null;
+            foreach (CCurrency c in App.Db.Assets.Currencies)
+                if (c.Name == "USD")
+                    usd = c;
+            if (usd == null)
+            {
+                usd = new CCurrency(); usd.Name = "USD"; usd.Save();
+            }
+            CStock stock = new CStock(); stock.Name = name; stock.CurrencyPricing = usd; stock.Save();
+            dataset = new CDataset(); dataset.Name = name; dataset.Save();
+            App.Db.LoadCaches(new OperationProgress.COperationProgress());
+            DateTime day = DateTime.Today;
+            CMarketData md = new CMarketData();
+            md.Add(new CMarketObject(new CMarketObjectKey(enmMarketObjectType.Price, stock.Id, usd.Id, day, false, dataset.Id), Spot));
+            md.Add(new CPercent(new CMarketObjectKey(enmMarketObjectType.Percent, usd.Id, 0, day, false, dataset.Id), Rate));
+            md.Add(new CVolatility(new CMarketObjectKey(enmMarketObjectType.Volatility, stock.Id, usd.Id, day, false, dataset.Id), Vol));
+            App.Db.MarketService.Add(md);
+            return stock;
+        }
+
+        /// <summary>
+        /// A new trade of the named type with the stock as its asset, from the trades manager.
+        /// </summary>
+        static CTrade NewTrade(string typeName, CStock stock)
+        {
+            CAsset oldAsset = CDefaultValues.Instance.DefaultAsset;
+            CDefaultValues.Instance.DefaultAsset = stock;
+            try
+            {
+                return CTradesManager.Instance.GetTypeInfo(typeName).CreateTrade();
+            }
+            finally
+            {
+                CDefaultValues.Instance.DefaultAsset = oldAsset;
+            }
+        }
+
+        static CTrade ReadBack(int id)
+        {
+            foreach (CTrade t in App.Db.TradesService.GetReadOnlyTrades(new CQueryTrade()))
+                if (t.Id == id)
+                    return t;
+            return null;
+        }
+
+        [Fact]
+        public void ExoticTradesAreEnteredInTheirFormsSavedReadBackAndValued()
+        {
+            CCurrency usd; CDataset dataset;
+            CStock stock = StockWithMarketData("STOCK-TRADES", out usd, out dataset);
+            App.ApplicationSettings.CalculationSettings.PathDependentOptionsMonteCarloIterationsNumber = 20000;
+            string[] names = { "Barrier Option", "Binary Option", "Lookback Option", "Asian Option" };
+            Type[] forms = { typeof(global::Trades.frmTradeBarrierOption), typeof(global::Trades.frmTradeBinaryOption),
+                typeof(global::Trades.frmTradeLookbackOption), typeof(global::Trades.frmTradeAsianOption) };
+            CTradeCalculatorBase[] calculators = { global::Trades.CTradeBarrierOptionMvCalculator.Instance, global::Trades.CTradeBinaryOptionMvCalculator.Instance,
+                global::Trades.CTradeLookbackOptionMvCalculator.Instance, global::Trades.CTradeAsianOptionMvCalculator.Instance };
+
+            for (int i = 0; i < names.Length; i++)
+            {
+                CTradeOption trade = (CTradeOption)NewTrade(names[i], stock);
+                Assert.Equal(enmTradesStatuses.Undefined, trade.TradeStatus);
+
+                // Entered in its form: strike, quantity (cash flow for the binary), knock-out barrier.
+                Form form = CTradesManager.Instance.CreateForm(trade);
+                Assert.IsType(forms[i], form);
+                form.Show();
+                Application.DoEvents();
+                Type(form, "txtStrike", "100");
+                Type(form, names[i] == "Binary Option" ? "txtCashFlow" : "txtQuantity", "3");
+                if (names[i] == "Barrier Option")
+                {
+                    ((DevExpress.XtraEditors.ComboBoxEdit)Find(form, "cmbIsKnockIn")).SelectedIndex = 1;
+                    Type(form, "txtBarrier", "130");
+                    Type(form, "txtRebate", "0");
+                }
+                ((Button)Find(form, "btnSave")).PerformClick();
+                Application.DoEvents();
+                form.Close();
+                Assert.Equal(enmTradesStatuses.Saved, trade.TradeStatus);
+
+                // Read back from the store in the read-only session.
+                CTradeOption back = (CTradeOption)ReadBack(trade.Id);
+                Assert.NotSame(trade, back);
+                Assert.IsType(trade.GetType(), back);
+                Assert.Equal(100, back.StrikeContract);
+                Assert.Equal(3, back.Quantity);
+                Assert.Equal(stock.Id, back.Asset.Id);
+                Assert.Equal(enmTradesStatuses.Saved, back.TradeStatus);
+                if (back is global::Trades.CTradeBarrierOption)
+                {
+                    Assert.False(((global::Trades.CTradeBarrierOption)back).IsKnockIn);
+                    Assert.Equal(130, ((global::Trades.CTradeBarrierOption)back).Barrier);
+                }
+
+                // Valued by its own calculator, and by the trade calculator that portfolios use.
+                CMarketArgumentsValues args = new CMarketArgumentsValues(DateTime.Today, false, dataset, usd, null, COperationLogSimple.Empty);
+                args.MarketData = App.Db.MarketService.GetMarketData(calculators[i].GetMarketDataNeeded(back, null, args));
+                double mv = (double)calculators[i].Calculate(back, args) / 3;
+                double viaPortfolio = (double)CTradeMvCalculator.Instance.Calculate(back, args) / 3;
+
+                double t = CCalculationsDateTime.Instance.GetYearsPeriod(DateTime.Today, back.DateExpiry);
+                double d1 = (Math.Log(Spot / 100) + (Rate + Vol * Vol / 2) * t) / (Vol * Math.Sqrt(t));
+                double d2 = d1 - Vol * Math.Sqrt(t);
+                double vanilla = Spot * NormalCdf(d1) - 100 * Math.Exp(-Rate * t) * NormalCdf(d2);
+                switch (names[i])
+                {
+                    case "Binary Option":
+                        Assert.Equal(Math.Exp(-Rate * t) * NormalCdf(d2), mv, 4);
+                        Assert.Equal(mv, viaPortfolio, 10);
+                        break;
+                    case "Barrier Option":
+                        // Up-and-out at 130: worth less than the vanilla call, yet not nothing.
+                        Assert.InRange(mv, 0.3 * vanilla, 0.95 * vanilla);
+                        Assert.InRange(viaPortfolio, 0.3 * vanilla, 0.95 * vanilla);
+                        break;
+                    case "Lookback Option":
+                        // Fixed strike on the highest fixing: worth more than the vanilla call.
+                        Assert.InRange(mv, 1.1 * vanilla, 2.5 * vanilla);
+                        Assert.InRange(viaPortfolio, 1.1 * vanilla, 2.5 * vanilla);
+                        break;
+                    case "Asian Option":
+                        // Arithmetic average price: about the vanilla call on a third of the variance.
+                        Assert.InRange(mv, 0.4 * vanilla, 0.7 * vanilla);
+                        Assert.InRange(viaPortfolio, 0.4 * vanilla, 0.7 * vanilla);
+                        break;
+                }
+            }
+        }
+
+        [Fact]
+        public void OperationTheTradeStatusDoesNotAllowIsRefused()
+        {
+            CCurrency usd; CDataset dataset;
+            CStock stock = StockWithMarketData("STOCK-RIGHTS", out usd, out dataset);
+            CTrade trade = NewTrade("Asian Option", stock);
+            CTradesService service = App.Db.TradesService;
+            service.Save(trade);
+
+            // A saved trade: Cancel is allowed, Undo and Draft are not, in the form as in the service.
+            Form form = CTradesManager.Instance.CreateForm(trade);
+            form.Show();
+            Application.DoEvents();
+            Assert.True(Find(form, "btnCancelTrade").Enabled);
+            Assert.False(Find(form, "btnUndo").Enabled);
+            Assert.False(Find(form, "btnDraft").Enabled);
+            form.Close();
+            Assert.Throws<UserException>(() => service.UndoCancel(trade));
+            Assert.Throws<UserException>(() => service.Draft(trade));
+            Assert.Equal(enmTradesStatuses.Saved, trade.TradeStatus);
+
+            // A European path-dependent option is exercised only on its expiry date.
+            string why = "";
+            Assert.False(CTradeOperationsRights.Instance.CanPerformOperation(trade, enmTradesOperations.Exercise, ref why));
+            Assert.Contains("expiry date", why);
+
+            // Canceled: it can't be saved again until the cancel is undone.
+            service.Cancel(trade);
+            Assert.Throws<UserException>(() => service.Save(trade));
+            Assert.Equal(enmTradesStatuses.Canceled, ReadBack(trade.Id).TradeStatus);
+            service.UndoCancel(trade);
+            Assert.Equal(enmTradesStatuses.Saved, ReadBack(trade.Id).TradeStatus);
+        }
+    }
+}
