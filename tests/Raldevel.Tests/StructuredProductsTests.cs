@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Raldevel.Tests
 {
+    [Collection("Store")]
     public class StructuredProductsTests
     {
         private static readonly DateTime Today = DateTime.Today;

@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using Xunit;
 
+// Windows, modal dialogs and the shared random generator of the Monte Carlo engines don't mix across
+// threads: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Raldevel.Tests
 {
     /// <summary>

@@ -56,6 +56,8 @@ namespace Calculators
                 }
 
                 CGui.Icon = Raldevel.App.Icons.MainIcon;
+                // The calculators read the stored assets (the Asset list, price currencies) from the caches.
+                Raldevel.App.Db.LoadCaches(new OperationProgress.COperationProgress());
                 beforeRun();
                 CGui.MainMdiForm = CCalculatorsGui.Instance.MainForm;
             }

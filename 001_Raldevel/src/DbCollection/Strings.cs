@@ -89,10 +89,10 @@ namespace DbCollection
         static Strings()
         {
 			Assembly assembly = Assembly.GetExecutingAssembly();
-            // The base name must match the embedded resource name exactly. If it does not, the
-            // first GetString call throws MissingManifestResourceException, and the type
-            // initializer fails for the whole class.
-            ResourceManager rm = new ResourceManager( "DbCollection.DbCollection.Strings", assembly );
+            // The base name must match the embedded resource name exactly (Strings.resx beside
+            // this file). If it does not, the first GetString call throws
+            // MissingManifestResourceException, and the type initializer fails for the whole class.
+            ResourceManager rm = new ResourceManager( "DbCollection.Strings", assembly );
 
             // GetString uses the current UI culture at the moment this runs. Changing the culture
             // later does not reload these texts.

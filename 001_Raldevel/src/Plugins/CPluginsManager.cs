@@ -299,7 +299,9 @@ namespace Plugins
 
           string assemblyPath = (string)persistentPluginsManager.AssemblyPathList[i];
 
-          if (assemblyPath.StartsWith("\\"))
+          // A path stored relative to the program folder starts with the separator ("\\" on
+          // Windows, "/" elsewhere, where an absolute path starts with it too but names a file).
+          if (assemblyPath.StartsWith("\\") || assemblyPath.StartsWith(Path.DirectorySeparatorChar.ToString()) && !File.Exists(assemblyPath))
             assemblyPath =  Application.StartupPath + assemblyPath;
 
           CPlugin[] plugins = AssemblyAnalysis(assemblyPath);
