@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Charting3D;
 using Raldevel.Curves;
 using Raldevel.MarketData;
 using Raldevel.MarketData.XPO;
@@ -6,6 +8,15 @@ using Xunit;
 
 namespace Raldevel.Tests
 {
+    /// <summary>Reads the stored curve and surface in a new application domain, through App.Db.MarketService.</summary>
+    public class CurveAndSurfaceReader : MarshalByRefObject
+    {
+        public string Read(DateTime day, int datasetId)
+        {
+            return MarketDataStoreTests.CurveAndSurface(day, datasetId);
+        }
+    }
+
     [Collection("Store")]
     public class MarketDataStoreTests
     {
@@ -14,6 +25,32 @@ namespace Raldevel.Tests
         static CMarketObjectKey Key(enmMarketObjectType type, int assetId, int currencyId, DateTime date, int datasetId)
         {
             return new CMarketObjectKey(type, assetId, currencyId, date, false, datasetId);
+        }
+
+        /// <summary>
+        /// The points of the yield curves and volatility surfaces that a query on the date and dataset finds.
+        /// </summary>
+        internal static string CurveAndSurface(DateTime day, int datasetId)
+        {
+            List<string> found = new List<string>();
+            foreach (enmMarketObjectType type in new[] { enmMarketObjectType.Percent, enmMarketObjectType.Volatility })
+            {
+                CMarketObjectQuery q = App.Db.MarketService.CreateQuery(type);
+                q.Dataset.Values = new int[] { datasetId };
+                q.Date.DateFrom = q.Date.DateTill = day;
+                foreach (CMarketObject mo in App.Db.MarketService.GetMarketData(q))
+                {
+                    CPercent percent = mo as CPercent;
+                    CVolatility vol = mo as CVolatility;
+                    if (percent != null && percent.HasCurve)
+                        foreach (CYieldCurvePoint p in percent.Curve.Points)
+                            found.Add(p.Days + ":" + p.Rate);
+                    if (vol != null && vol.HasSurface)
+                        foreach (CSurfacePoint p in vol.Surface.SurfaceGridData.GetSurfacePoints())
+                            found.Add(p.X + "/" + p.Y + ":" + p.Z);
+                }
+            }
+            return string.Join(",", found);
         }
 
         [Fact]
@@ -36,6 +73,12 @@ namespace Raldevel.Tests
             CPercent percentCurve = new CPercent(curve, -1, curveKey, 0.035, 0.035);
             md.Add(percentCurve);
             md.Add(new CVolatility(volKey, 0.2));
+            CSurfaceGridData grid = new CSurfaceGridData();
+            grid.SetSurfacePoints(new CSurfacePoint[] { new CSurfacePoint(30, 0.9, 0.25), new CSurfacePoint(30, 1.1, 0.22),
+                new CSurfacePoint(365, 0.9, 0.27), new CSurfacePoint(365, 1.1, 0.24) });
+            CVolatility surface = new CVolatility(new CVolatilitySurface(grid), -1, 0.23, 0.23);
+            surface.Key = Key(enmMarketObjectType.Volatility, 9102, 9201, Day, 7);
+            md.Add(surface);
 
             App.Db.MarketService.Add(md);
 
@@ -62,6 +105,13 @@ namespace Raldevel.Tests
             q.Date.DateTill = Day.AddDays(1);
             CMarketData byQuery = App.Db.MarketService.GetMarketData(q);
             Assert.NotNull(byQuery.GetMarketObjectOrNull(priceKey));
+
+            // The curve and the surface, found by date and dataset, here and after the store is reopened from its file.
+            string expected = "30:0.03,365:0.04,30/0.9:0.25,30/1.1:0.22,365/0.9:0.27,365/1.1:0.24";
+            Assert.Equal(expected, CurveAndSurface(Day, 7));
+            Assert.Equal(expected, ReopenedStore.Run<CurveAndSurfaceReader>(r => r.Read(Day, 7)));
+            Assert.Equal("", CurveAndSurface(Day, 8));
+            Assert.Equal("", CurveAndSurface(Day.AddDays(1), 7));
         }
 
         [Fact]

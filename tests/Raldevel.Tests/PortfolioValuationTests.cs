@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using DbObjects;
 using Log;
 using Raldevel.MarketData;
+using Raldevel.Trades;
 using Xunit;
 
 namespace Raldevel.Tests
@@ -36,7 +38,7 @@ namespace Raldevel.Tests
         }
 
         [Fact]
-        public void PortfolioIsValuedFromStoredMarketData()
+        public void PortfolioOfTradesAndPositionsIsValuedInItsCurrency()
         {
             CCurrency usd = Currency("USD");
             CCurrency eur = Currency("EUR");
@@ -44,7 +46,7 @@ namespace Raldevel.Tests
             CDataset dataset = new CDataset(); dataset.Name = "Dataset-T"; dataset.Save();
             App.Db.LoadCaches(new OperationProgress.COperationProgress());
 
-            // Market data in the store.
+            // Market data in the store: the stock in USD, both rates, and 1 EUR = 1.1 USD.
             CMarketData md = new CMarketData();
             md.Add(new CMarketObject(new CMarketObjectKey(enmMarketObjectType.Price, stock.Id, usd.Id, Day, false, dataset.Id), 100.0));
             md.Add(new CPercent(new CMarketObjectKey(enmMarketObjectType.Percent, usd.Id, 0, Day, false, dataset.Id), 0.05));
@@ -53,41 +55,54 @@ namespace Raldevel.Tests
             md.Add(new CMarketObject(new CMarketObjectKey(enmMarketObjectType.FxRate, eur.Id, usd.Id, Day, false, dataset.Id), 1.1));
             App.Db.MarketService.Add(md);
 
-            // Option and forward as flows of a single-asset portfolio.
-            DateTime expiry = Day.AddDays(365);
+            // Two bought calls at 100 USD for a year, and ten shares bought forward at 95 USD.
+            CTradeOption option = (CTradeOption)CTradeOptionTypeInfo.Instance.CreateTrade();
+            option.Asset = stock; option.Quantity = 2; option.StrikeContract = 100; option.CurrencyStrike = usd;
+            option.DateTrade = Day.AddDays(-5); option.DatePremium = Day.AddDays(2); option.DateExpiry = Day.AddDays(365);
+            CTradeForward forward = (CTradeForward)CTradeForwardTypeInfo.Instance.CreateTrade();
+            forward.Asset = stock; forward.Quantity = 10; forward.PriceContract = 95; forward.CurrencyPrice = usd;
+            forward.DateTrade = Day.AddDays(-5); forward.DateValue = forward.DateDelivery = Day.AddDays(182);
             CPortfolioAssetTrades portfolio = new CPortfolioAssetTrades(stock.Id);
-            portfolio.Flows.Add(new COptionFlow(1, expiry, 100, true, true, stock, usd));
-            CMarketDataKeys keys = CCalculations.Instance.CalculationsPortfolio.GetMarketDataNeeded(null, portfolio, Day, false, dataset.Id, usd.Id);
-            CMarketData stored = App.Db.MarketService.GetMarketData(keys);
-            double optionMv = CCalculations.Instance.CalculationsPortfolio.CalculatePortfolioMv(portfolio, Day, false, dataset.Id, usd.Id, stored, COperationLogSimple.Empty);
+            portfolio.Trades.Add(option);
+            portfolio.Trades.Add(forward);
 
-            double t = CCalculationsDateTime.Instance.GetYearsPeriod(Day, expiry);
-            double r = 0.05;
-            double d1 = (Math.Log(1) + (r + 0.02) * t) / (0.2 * Math.Sqrt(t));
-            double bs = 100 * NormalCdf(d1) - 100 * Math.Exp(-r * t) * NormalCdf(d1 - 0.2 * Math.Sqrt(t));
-            Assert.Equal(bs, optionMv, 3);
-            CGreekVariable delta = CCalculations.Instance.CalculationsGreeks.CreateGreekVariable(enmGreeks.Delta, stock, Day, false, dataset.Id, usd.Id);
-            keys = CCalculations.Instance.CalculationsPortfolio.GetMarketDataNeeded(null, portfolio, Day, false, dataset.Id, usd.Id);
-            double optionDelta = CCalculations.Instance.CalculationsGreeks.CalculatePortfolioGreek(delta, portfolio, Day, false, dataset.Id, usd.Id, App.Db.MarketService.GetMarketData(keys), COperationLogSimple.Empty);
-            Assert.Equal(NormalCdf(d1), optionDelta, 2);
+            // Valued in EUR through CCalculationsPortfolio: per trade and in total.
+            CCalculationsPortfolio calc = CCalculations.Instance.CalculationsPortfolio;
+            CMarketData stored = App.Db.MarketService.GetMarketData(calc.GetMarketDataNeeded(null, portfolio, Day, false, dataset.Id, eur.Id));
+            double optionMv = calc.CalculateTradeMv(option, Day, false, dataset.Id, eur.Id, stored, COperationLogSimple.Empty);
+            double forwardMv = calc.CalculateTradeMv(forward, Day, false, dataset.Id, eur.Id, stored, COperationLogSimple.Empty);
+            double total = calc.CalculatePortfolioMv(portfolio, Day, false, dataset.Id, eur.Id, stored, COperationLogSimple.Empty);
 
-            // Positions: a currency position valued in USD through the FX rate, and stock.
+            double t = CCalculationsDateTime.Instance.GetYearsPeriod(Day, option.DateExpiry);
+            double d1 = (0.05 + 0.02) * t / (0.2 * Math.Sqrt(t));
+            double bs = 100 * NormalCdf(d1) - 100 * Math.Exp(-0.05 * t) * NormalCdf(d1 - 0.2 * Math.Sqrt(t));
+            Assert.Equal(2 * bs / 1.1, optionMv, 3);
+            // The forward: ten shares less the payment discounted at 5 % compounded yearly.
+            Assert.Equal((1000 - 950 * Math.Pow(1.05, -CCalculationsDateTime.Instance.GetYearsPeriod(Day, forward.DateValue))) / 1.1, forwardMv, 6);
+            Assert.Equal(optionMv + forwardMv, total, 8);
+            double delta = CCalculations.Instance.CalculationsGreeks.CalculatePortfolioGreek(enmGreeks.Delta, portfolio, Day, false, dataset.Id, eur.Id, stored, COperationLogSimple.Empty);
+            Assert.Equal((2 * NormalCdf(d1) + 10) / 1.1, delta, 2);
+
+            // The same trades as positions, with 1000 USD cash beside them.
+            CMarketArgumentsValues args = new CMarketArgumentsValues(Day, false, dataset, eur, null, COperationLogSimple.Empty);
             CPortfolioPositions positions = new CPortfolioPositions();
-            positions.AddAndAggregatePosition(new CPositionCurrency(eur, 600));
-            positions.AddAndAggregatePosition(new CPositionCurrency(eur, 400));
-            positions.AddAndAggregatePosition(new CPositionSecurity(stock, 10));
-            Assert.Equal(1000, positions.GetPositionCurrency(eur).Quantity);
-            CMarketArgumentsValues args = new CMarketArgumentsValues(Day, false, dataset, usd, stored, COperationLogSimple.Empty);
-            CMarketDataKeys posKeys = CPortfolioPositionsMvCalculator.Instance.GetMarketDataNeeded(positions, args, null);
-            args.MarketData = App.Db.MarketService.GetMarketData(posKeys);
-            double positionsMv = (double)CPortfolioPositionsMvCalculator.Instance.Calculate(positions, args);
-            Assert.Equal(1000 * 1.1 + 10 * 100.0, positionsMv, 6);
+            positions.AddTrades(portfolio.TradesList, args);
+            positions.AddAndAggregatePosition(new CPositionCurrency(usd, 600));
+            positions.AddAndAggregatePosition(new CPositionCurrency(usd, 400));
+            args.MarketData = App.Db.MarketService.GetMarketData(CPortfolioPositionsMvCalculator.Instance.GetMarketDataNeeded(positions, args, null));
+            foreach (CPosition position in positions.Positions)
+            {
+                double expected = position is CPositionVanillaOption ? optionMv : position is CPositionForward ? forwardMv : 1000 / 1.1;
+                Assert.Equal(expected, (double)CPositionMvCalculator.Instance.Calculate(position, args), 6);
+            }
+            Assert.Equal(3, new List<CPosition>(positions.Positions).Count);
+            Assert.Equal(total + 1000 / 1.1, (double)CPortfolioPositionsMvCalculator.Instance.Calculate(positions, args), 6);
+            args.GreekVariable = CCalculations.Instance.CalculationsGreeks.CreateGreekVariable(enmGreeks.Delta, stock, Day, false, dataset.Id, eur.Id);
+            Assert.Equal(delta, (double)CPortfolioPositionsGreeksCalculator.Instance.Calculate(positions, args), 6);
 
-            // Missing market data is reported.
-            CPortfolioAssetTrades empty = new CPortfolioAssetTrades(stock.Id);
-            empty.Flows.Add(new COptionFlow(1, expiry, 100, true, true, stock, usd));
-            Assert.Throws<CMarketDataMissingException>(() =>
-                CCalculations.Instance.CalculationsPortfolio.CalculatePortfolioMv(empty, Day.AddDays(1), false, dataset.Id, usd.Id, new CMarketData(), COperationLogSimple.Empty));
+            // Missing market data is reported: no rates are stored for the next day.
+            CMarketArgumentsValues nextDay = new CMarketArgumentsValues(Day.AddDays(1), false, dataset, eur, new CMarketData(), COperationLogSimple.Empty);
+            Assert.Throws<CMarketDataMissingException>(() => CPortfolioPositionsMvCalculator.Instance.Calculate(positions, nextDay));
         }
     }
 }

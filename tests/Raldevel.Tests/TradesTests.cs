@@ -156,6 +156,9 @@ namespace Raldevel.Tests
                 args.MarketData = App.Db.MarketService.GetMarketData(calculators[i].GetMarketDataNeeded(back, null, args));
                 double mv = (double)calculators[i].Calculate(back, args) / 3;
                 double viaPortfolio = (double)CTradeMvCalculator.Instance.Calculate(back, args) / 3;
+                // and turned into positions by the creator registered for its type (the next day:
+                // a saved trade is dated with the time of its saving).
+                Assert.NotEmpty(CTradePositionsCreatorMain.Instance.CreatePositions(back, new CMarketArgumentsValues(DateTime.Today.AddDays(1), false, dataset, usd, null, COperationLogSimple.Empty)));
 
                 double t = CCalculationsDateTime.Instance.GetYearsPeriod(DateTime.Today, back.DateExpiry);
                 double d1 = (Math.Log(Spot / 100) + (Rate + Vol * Vol / 2) * t) / (Vol * Math.Sqrt(t));

@@ -123,9 +123,9 @@ namespace Raldevel
 			CTradeForward trade = (CTradeForward)CTradeForwardTypeInfo.Instance.CreateTrade();
 			trade.Asset = Asset;
 			trade.Quantity = Quantity;
-			// The trade date is taken from the value date, because the position keeps no separate
-			// trade date.
-			trade.DateTrade = DateValue;
+			// The position keeps no trade date: the trade is dealt on the valuation date, so that
+			// it is concluded there and its flows are valued.
+			trade.DateTrade = args.Date;
 			trade.DateValue = DateValue;
 			trade.DateDelivery = DateDelivery;
 			trade.PriceContract = PriceContract;

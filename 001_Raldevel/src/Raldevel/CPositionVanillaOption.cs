@@ -147,9 +147,9 @@ namespace Raldevel
             // Sign of Quantity carries direction: -5 becomes a sell of 5; zero counts as a buy.
             trade.IsBuy = Quantity >= 0.0;
             trade.Quantity = Math.Abs(Quantity);
-            // The trade date is taken from the premium date; value and delivery dates both fall on
-            // expiry.
-            trade.DateTrade = DatePremium;
+            // The trade is dealt on the valuation date (a later premium date would leave it
+            // unconcluded and worth nothing); value and delivery dates both fall on expiry.
+            trade.DateTrade = args.Date;
             trade.IsCall = IsCall;
             trade.IsEuropean = IsEuropean;
             trade.DatePremium = DatePremium;

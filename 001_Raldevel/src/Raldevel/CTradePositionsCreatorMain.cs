@@ -30,9 +30,11 @@ namespace Raldevel
                 {
                     Instance_ = new CTradePositionsCreatorMain();
                     // Forward creator is registered before option creator, so it wins whenever
-                    // both accept a trade.
+                    // both accept a trade; the exotic options have creators of their own.
                     Instance_.Creators.Add(CTradeForwardPositionsCreator.Instance);
                     Instance_.Creators.Add(CTradeOptionPositionsCreator.Instance);
+                    Instance_.Creators.Add(global::Trades.CTradeBinaryOptionPositionsCreator.Instance);
+                    Instance_.Creators.Add(global::Trades.CTradePathDependentOptionPositionsCreator.Instance);
                 }
                 return Instance_; 
             }
