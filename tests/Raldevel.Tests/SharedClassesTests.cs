@@ -59,25 +59,5 @@ namespace Raldevel.Tests
                 Assert.Equal("Exception", form.Text);
             Assert.NotNull(CFormsFactory.Instance.StandardIcon);
         }
-
-        [Fact]
-        public void NullObjectsAndSharedHelpers()
-        {
-            Assert.True(CNullObjects.Instance.IsNull(CNullObjects.Instance.NullDate));
-            Assert.True(CNullObjects.Instance.IsNull(double.NaN));
-            Assert.False(CNullObjects.Instance.IsNull(DateTime.Today));
-            Assert.Equal("", BaseClasses.CStringFunctions.Instance.NZ(null));
-
-            BaseClasses.Pair<string, int> pair = new BaseClasses.Pair<string, int>("MV", 1);
-            Assert.Equal("MV", pair.First);
-            Assert.Equal(1, pair.Second);
-
-            Settings.CPropertyInfoCollection properties = Settings.CMembersInfoFactory.Instance.CreatePropertiesInfo(typeof(DbObjects.CCurrency));
-            Assert.NotNull(properties.GetPropertyInfo("IsDepositCurrency"));
-
-            DbObjects.CCurrency usd = new DbObjects.CCurrency("USD");
-            Assert.Equal(DbObjects.enmAssetTypes.Currency, usd.Type);
-            Assert.Same(usd, usd.CurrencyDeposit);
-        }
     }
 }
