@@ -142,5 +142,26 @@ namespace Raldevel.Tests
             Assert.Equal(0, table.CurrentPage);
             Assert.Throws<ArgumentException>(() => table.PageSize = 0);
         }
+
+        [Fact]
+        public void ValidationResultsOfATradeAreShownByValidity()
+        {
+            Raldevel.Trades.CTrade trade = Raldevel.Trades.CTradesManager.Instance.GetTypeInfo("Barrier Option").CreateTrade();
+            trade.DateExpiry = DateTime.Today.AddYears(-1);
+            DraroVel.Validation.CValidationResults results = trade.Validate();
+            Assert.False(results.IsValid);
+
+            using (Form form = new DraroVel.Validation.frmValidation(results.Dictionary, false, trade.PropertiesInfo))
+            {
+                form.Show();
+                C1FlexGrid fg = (C1FlexGrid)Find(form, c => c is C1FlexGrid);
+                List<string> shown = new List<string>();
+                for (int r = fg.Rows.Fixed; r < fg.Rows.Count; r++)
+                    shown.Add(fg.GetDataDisplay(r, 0));
+                int notValid = shown.IndexOf("Not Valid"), valid = shown.IndexOf("Valid");
+                int broken = shown.IndexOf("Trade Date <= Expiry Date");
+                Assert.True(notValid >= 0 && notValid < broken && broken < valid, string.Join(" | ", shown));
+            }
+        }
     }
 }
