@@ -36,19 +36,6 @@ namespace Raldevel.Tests
             c.YearsToExpiry = 1;
         }
 
-        private static double NormalCdf(double x)
-        {
-            return 0.5 * (1 + Erf(x / Math.Sqrt(2)));
-        }
-
-        private static double Erf(double x)
-        {
-            // Abramowitz-Stegun 7.1.26
-            double t = 1 / (1 + 0.3275911 * Math.Abs(x));
-            double y = 1 - (((((1.061405429 * t - 1.453152027) * t) + 1.421413741) * t - 0.284496736) * t + 0.254829592) * t * Math.Exp(-x * x);
-            return x >= 0 ? y : -y;
-        }
-
         [Fact]
         public void VanillaOpensFromTheMainWindowAndPricesBlackScholes()
         {
@@ -57,9 +44,9 @@ namespace Raldevel.Tests
             SetInputs(c);
             double t = c.YearsToExpiry;
             double d1 = (Math.Log(1) + (0.05 + 0.02) * t) / (0.2 * Math.Sqrt(t));
-            double call = 100 * NormalCdf(d1) - 100 * Math.Exp(-0.05 * t) * NormalCdf(d1 - 0.2 * Math.Sqrt(t));
+            double call = 100 * TestData.NormalCdf(d1) - 100 * Math.Exp(-0.05 * t) * TestData.NormalCdf(d1 - 0.2 * Math.Sqrt(t));
             Assert.Equal(call, c.MV, 2);
-            Assert.Equal(NormalCdf(d1), c.Delta, 3);
+            Assert.Equal(TestData.NormalCdf(d1), c.Delta, 3);
             c.IsCall = false;
             Assert.Equal(call - 100 + 100 * Math.Exp(-0.05 * t), c.MV, 2);
             form.Close();
@@ -72,7 +59,7 @@ namespace Raldevel.Tests
             SetInputs(c);
             double t = c.YearsToExpiry;
             double d2 = (0.05 - 0.02) * t / (0.2 * Math.Sqrt(t));
-            Assert.Equal(Math.Exp(-0.05 * t) * NormalCdf(d2), c.MV, 3);
+            Assert.Equal(Math.Exp(-0.05 * t) * TestData.NormalCdf(d2), c.MV, 3);
 
             Assert.Throws<UserException>(() => c.Price = -1);
             Assert.Equal(100, c.Price);

@@ -56,21 +56,9 @@ namespace Raldevel.Tests
             Thread.CurrentThread.CurrentCulture = Culture;
         }
 
-        static CCurrency Currency(string name)
-        {
-            App.Db.LoadCaches(new OperationProgress.COperationProgress());
-            foreach (CCurrency c in App.Db.Assets.Currencies)
-                if (c.Name == name)
-                    return c;
-            CCurrency currency = new CCurrency();
-            currency.Name = name;
-            currency.Save();
-            return currency;
-        }
-
         static CMarketObjectKey StockKey(string name, string currency, CDataset dataset)
         {
-            CStock stock = new CStock(); stock.Name = name; stock.CurrencyPricing = Currency(currency); stock.Save();
+            CStock stock = new CStock(); stock.Name = name; stock.CurrencyPricing = TestData.Currency(currency); stock.Save();
             App.Db.LoadCaches(new OperationProgress.COperationProgress());
             return new CMarketObjectKey(enmMarketObjectType.Price, stock.Id, stock.CurrencyPricingId, From, false, dataset.Id);
         }
@@ -145,8 +133,8 @@ namespace Raldevel.Tests
             CDataset dataset = Dataset("Rts-T");
             CFuturesContract contract = new CFuturesContract();
             contract.LongExchangeCode = "LKOH-12.09";
-            contract.BaseAsset = Currency("RUB");
-            contract.SettlementCurrency = Currency("RUB");
+            contract.BaseAsset = TestData.Currency("RUB");
+            contract.SettlementCurrency = TestData.Currency("RUB");
             contract.Save();
             App.Db.LoadCaches(new OperationProgress.COperationProgress());
             CMarketDataImportRtsLink link = new CMarketDataImportRtsLink();

@@ -13,35 +13,11 @@ namespace Raldevel.Tests
     {
         static readonly DateTime Day = new DateTime(2024, 6, 3);
 
-        static double NormalCdf(double x)
-        {
-            // Abramowitz-Stegun 7.1.26 for erf(x / sqrt 2).
-            double z = Math.Abs(x) / Math.Sqrt(2);
-            double t = 1 / (1 + 0.3275911 * z);
-            double erf = 1 - (((((1.061405429 * t - 1.453152027) * t) + 1.421413741) * t - 0.284496736) * t + 0.254829592) * t * Math.Exp(-z * z);
-            return x >= 0 ? 0.5 * (1 + erf) : 0.5 * (1 - erf);
-        }
-
-        /// <summary>
-        /// The currency of that name in the store, saved there first when it is missing.
-        /// </summary>
-        static CCurrency Currency(string name)
-        {
-            App.Db.LoadCaches(new OperationProgress.COperationProgress());
-            foreach (CCurrency c in App.Db.Assets.Currencies)
-                if (c.Name == name)
-                    return c;
-            CCurrency currency = new CCurrency();
-            currency.Name = name;
-            currency.Save();
-            return currency;
-        }
-
         [Fact]
         public void PortfolioOfTradesAndPositionsIsValuedInItsCurrency()
         {
-            CCurrency usd = Currency("USD");
-            CCurrency eur = Currency("EUR");
+            CCurrency usd = TestData.Currency("USD");
+            CCurrency eur = TestData.Currency("EUR");
             CStock stock = new CStock(); stock.Name = "STOCK-T"; stock.CurrencyPricing = usd; stock.Save();
             CDataset dataset = new CDataset(); dataset.Name = "Dataset-T"; dataset.Save();
             App.Db.LoadCaches(new OperationProgress.COperationProgress());
@@ -75,13 +51,13 @@ namespace Raldevel.Tests
 
             double t = CCalculationsDateTime.Instance.GetYearsPeriod(Day, option.DateExpiry);
             double d1 = (0.05 + 0.02) * t / (0.2 * Math.Sqrt(t));
-            double bs = 100 * NormalCdf(d1) - 100 * Math.Exp(-0.05 * t) * NormalCdf(d1 - 0.2 * Math.Sqrt(t));
+            double bs = 100 * TestData.NormalCdf(d1) - 100 * Math.Exp(-0.05 * t) * TestData.NormalCdf(d1 - 0.2 * Math.Sqrt(t));
             Assert.Equal(2 * bs / 1.1, optionMv, 3);
             // The forward: ten shares less the payment discounted at 5 % compounded yearly.
             Assert.Equal((1000 - 950 * Math.Pow(1.05, -CCalculationsDateTime.Instance.GetYearsPeriod(Day, forward.DateValue))) / 1.1, forwardMv, 6);
             Assert.Equal(optionMv + forwardMv, total, 8);
             double delta = CCalculations.Instance.CalculationsGreeks.CalculatePortfolioGreek(enmGreeks.Delta, portfolio, Day, false, dataset.Id, eur.Id, stored, COperationLogSimple.Empty);
-            Assert.Equal((2 * NormalCdf(d1) + 10) / 1.1, delta, 2);
+            Assert.Equal((2 * TestData.NormalCdf(d1) + 10) / 1.1, delta, 2);
 
             // The same trades as positions, with 1000 USD cash beside them.
             CMarketArgumentsValues args = new CMarketArgumentsValues(Day, false, dataset, eur, null, COperationLogSimple.Empty);

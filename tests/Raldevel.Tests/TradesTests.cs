@@ -17,15 +17,6 @@ namespace Raldevel.Tests
     {
         const double Spot = 100, Rate = 0.05, Vol = 0.2;
 
-        static double NormalCdf(double x)
-        {
-            // Abramowitz-Stegun 7.1.26 for erf(x / sqrt 2).
-            double z = Math.Abs(x) / Math.Sqrt(2);
-            double t = 1 / (1 + 0.3275911 * z);
-            double erf = 1 - (((((1.061405429 * t - 1.453152027) * t) + 1.421413741) * t - 0.284496736) * t + 0.254829592) * t * Math.Exp(-z * z);
-            return x >= 0 ? 0.5 * (1 + erf) : 0.5 * (1 - erf);
-        }
-
         static Control Find(Control parent, string name)
         {
             foreach (Control c in parent.Controls)
@@ -56,15 +47,7 @@ namespace Raldevel.Tests
         /// </summary>
         static CStock StockWithMarketData(string name, out CCurrency usd, out CDataset dataset)
         {
-            App.Db.LoadCaches(new OperationProgress.COperationProgress());
-            usd = null;
-            foreach (CCurrency c in App.Db.Assets.Currencies)
-                if (c.Name == "USD")
-                    usd = c;
-            if (usd == null)
-            {
-                usd = new CCurrency(); usd.Name = "USD"; usd.Save();
-            }
+            usd = TestData.Currency("USD");
             CStock stock = new CStock(); stock.Name = name; stock.CurrencyPricing = usd; stock.Save();
             dataset = new CDataset(); dataset.Name = name; dataset.Save();
             App.Db.LoadCaches(new OperationProgress.COperationProgress());
@@ -163,11 +146,11 @@ namespace Raldevel.Tests
                 double t = CCalculationsDateTime.Instance.GetYearsPeriod(DateTime.Today, back.DateExpiry);
                 double d1 = (Math.Log(Spot / 100) + (Rate + Vol * Vol / 2) * t) / (Vol * Math.Sqrt(t));
                 double d2 = d1 - Vol * Math.Sqrt(t);
-                double vanilla = Spot * NormalCdf(d1) - 100 * Math.Exp(-Rate * t) * NormalCdf(d2);
+                double vanilla = Spot * TestData.NormalCdf(d1) - 100 * Math.Exp(-Rate * t) * TestData.NormalCdf(d2);
                 switch (names[i])
                 {
                     case "Binary Option":
-                        Assert.Equal(Math.Exp(-Rate * t) * NormalCdf(d2), mv, 4);
+                        Assert.Equal(Math.Exp(-Rate * t) * TestData.NormalCdf(d2), mv, 4);
                         Assert.Equal(mv, viaPortfolio, 10);
                         break;
                     case "Barrier Option":
