@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Calculators;
 using DraroVel.Validation;
 using Xunit;
@@ -10,19 +13,13 @@ namespace Raldevel.Tests
     public class CalculatorsTests
     {
         /// <summary>
-        /// The calculators as CMain registers them, with the main window of the program.
+        /// The calculators registered by the program's own CMain.BeforeRun, with the main window of the program.
         /// </summary>
         private static frmCalculatorsGui MainForm()
         {
             CCalculatorsGui gui = CCalculatorsGui.Instance;
             if (gui.Calculators.Count == 0)
-            {
-                gui.Calculators.Add(new CCalculatorVanillaOption());
-                gui.Calculators.Add(new CCalculatorBinaryOption());
-                gui.Calculators.Add(new CCalculatorAsianOption());
-                gui.Calculators.Add(new CCalculatorBarrierOption());
-                gui.Calculators.Add(new CCalculatorLookbackOption());
-            }
+                typeof(OptionsCalculators.CMain).GetMethod("BeforeRun", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             DraroVel.CGui.MainMdiForm = gui.MainForm;
             return gui.MainForm;
         }
@@ -37,9 +34,15 @@ namespace Raldevel.Tests
         }
 
         [Fact]
-        public void VanillaOpensFromTheMainWindowAndPricesBlackScholes()
+        public void MainWindowListsTheCalculatorsAndVanillaOpensFromItsMenuAndPricesBlackScholes()
         {
-            frmCalculator form = MainForm().OpenCalculator("Vanilla Option");
+            frmCalculatorsGui main = MainForm();
+            main.Show();
+            ToolStripMenuItem menu = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Calculators");
+            Assert.Equal(new[] { "Vanilla Option", "Binary Option", "Asian Option", "Barrier Option", "Lookback Option" },
+                menu.DropDownItems.OfType<ToolStripMenuItem>().Select(i => i.Text));
+            menu.DropDownItems[0].PerformClick();
+            frmCalculator form = (frmCalculator)main.ActiveMdiChild;
             CCalculatorOptionBase c = (CCalculatorOptionBase)form.Calculator;
             SetInputs(c);
             double t = c.YearsToExpiry;

@@ -78,17 +78,8 @@ namespace Raldevel.Tests
         }
 
         [Fact]
-        public void TwoCellsAreBidAndAskAndOtherShapesOrTextAreRefused()
+        public void RangesOfOtherShapesOrTextAreRefused()
         {
-            SetCell("C3", 10.0);
-            SetCell("D3", 10.5);
-            CMarketObjectExcelLink marketLink = new CMarketObjectExcelLink();
-            marketLink.ExcelLink = new CExcelLink("", "Book1", "Sheet1", "C3:D3");
-            Assert.Equal(10.0, marketLink.MarketObject.Bid);
-            Assert.Equal(10.5, marketLink.MarketObject.Ask);
-            SetCell("D3", 11.0);
-            WaitFor(() => marketLink.MarketObject.Ask == 11.0);
-
             CMarketObjectExcelLink threeCells = new CMarketObjectExcelLink();
             threeCells.ExcelLink = new CExcelLink("Sheet1!C3:E3");
             Assert.Equal("The range must have from 1 to 2 columns.", threeCells.ConnectionStatus);

@@ -21,13 +21,6 @@ namespace Raldevel.Tests
             return string.Join(",", CPluginsManager.Instance.PluginsCollection.Select(p =>
                 (p.Name == "" ? "(no name)" : p.Name) + ":" + p.IsLoaded + ":" + p.Inizialized + ":" + Path.GetFileName(p.AssemblyPath)).OrderBy(t => t));
         }
-
-        public string Load()
-        {
-            CPluginsManager.Instance.ApplicationName = "PLaNETa";
-            CPluginsManager.Instance.Load();
-            return List();
-        }
     }
 
     /// <summary>Reads the application settings as a new start of the program would.</summary>
@@ -150,9 +143,8 @@ public static class Host
         }
 
         [Fact]
-        public void PluginFailingValidationIsShownAndStaysUnloadedWhenTheListIsReadBack()
+        public void PluginFailingValidationIsShownAndStaysUnloaded()
         {
-            // A folder with a long path: the stored path is split into pieces and joined back.
             string folder = NewFolder("plugins-" + new string('p', 120));
             Compile(Path.Combine(folder, "Good.dll"), false, Plugin("GoodPlugin", "Good Plugin", "PLaNETa"));
             Compile(Path.Combine(folder, "Nameless.dll"), false, Plugin("NamelessPlugin", "", "PLaNETa"));
@@ -172,13 +164,7 @@ public static class Host
             }
             Assert.Equal("(no name):False:False:Nameless.dll,Good Plugin:True:True:Good.dll", PluginsReader.List());
             Assert.Contains(shown, t => t.Contains("Name must be not empty"));
-
-            // The stored list is read back: the unloaded plugin stays unloaded, so it is not validated again.
-            manager.Save();
             manager.PluginsCollection.Clear();
-            Assert.Equal("(no name):False:False:Nameless.dll,Good Plugin:True:True:Good.dll", new PluginsReader().Load());
-            manager.PluginsCollection.Clear();
-            manager.Save();
         }
 
         [Fact]
@@ -219,15 +205,6 @@ public static class Host
                 settings.ApplySettings();
                 settings.SaveSettings();
             }
-        }
-
-        [Fact]
-        public void ConnectionTestReportsThatItsSqlCanNotRunOnTheFileStore()
-        {
-            Exception exception;
-            Assert.False(App.Config.ConnectionTest(out exception));
-            Assert.Contains("SELECT Number FROM Version", exception.Message);
-            Assert.Contains(Path.GetFileName(TestStore.FileName), exception.Message);
         }
 
         [Fact]

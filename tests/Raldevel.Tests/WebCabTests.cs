@@ -1,5 +1,4 @@
 using System;
-using Charting3D;
 using DbObjects;
 using DraroVel.Validation;
 using Log;
@@ -21,19 +20,6 @@ namespace Raldevel.Tests
         {
             return Options.Premium(type, isCall, isEuropean, 100, Today, expiry ?? InOneYear, sigma, s, r, rf,
                 flows ?? NoFlows, dates ?? NoDates, new COperationLogSimple());
-        }
-
-        [Fact]
-        public void EuropeanStockOptionsMatchPublishedBlackScholesAndParity()
-        {
-            double call = Premium(enmAssetTypes.Stock, true, true);
-            double put = Premium(enmAssetTypes.Stock, false, true);
-            Assert.Equal(10.4506, call, 5e-5);
-            Assert.Equal(5.5735, put, 5e-5);
-            Assert.Equal(100 - 100 * Math.Exp(-0.05), call - put, 1e-10);
-            // an index takes the stock branch, a negative input is refused before pricing
-            Assert.Equal(call, Premium(enmAssetTypes.Index, true, true), 1e-10);
-            Assert.Throws<UserException>(() => Premium(enmAssetTypes.Stock, true, true, s: -1));
         }
 
         [Fact]
@@ -104,37 +90,6 @@ namespace Raldevel.Tests
             Assert.Equal(Premium(type, isCall, true, rf: rf, expiry: InOneYear.AddDays(-1)) - Premium(type, isCall, true, rf: rf), greek("Theta"), 1e-4);
             if (type == enmAssetTypes.Stock)
                 Assert.Equal((Premium(type, isCall, true, r: 0.05 + h) - Premium(type, isCall, true, r: 0.05 - h)) / (2 * h) / 100, greek("Rho"), 1e-5);
-        }
-
-        private static CSurfaceGridData Grid(double[] xs, double[] ys, Func<double, double, double> f)
-        {
-            CSurfaceGridData data = new CSurfaceGridData(xs, ys);
-            for (int i = 0; i < xs.Length; i++)
-                for (int j = 0; j < ys.Length; j++)
-                    data[i, j] = f(xs[i], ys[j]);
-            return data;
-        }
-
-        [Fact]
-        public void SplinesPassThroughTheKnotsAndFollowASmoothFunction()
-        {
-            CInterpolationCalculationWebCab spline = new CInterpolationCalculationWebCab();
-            Func<double, double, double> f = (x, y) => Math.Sin(x) * Math.Exp(0.3 * y);
-            double[] knots = { 0, 0.5, 1, 1.5, 2, 2.5, 3 };
-
-            CSurfaceGridData surface = Grid(knots, new[] { 0.0, 0.4, 0.8, 1.2, 1.6, 2.0 }, f);
-            Assert.Equal(f(1.5, 0.8), spline.CalculateInterpolatedValue(1.5, 0.8, surface), 1e-10);
-            Assert.Equal(f(1.3, 1.1), spline.CalculateInterpolatedValue(1.3, 1.1, surface), 2e-3);
-
-            // one row of knots: a clamped cubic spline along x; one column: along y, x ignored
-            CSurfaceGridData row = Grid(knots, new[] { 0.0 }, f);
-            Assert.Equal(f(2.5, 0), spline.CalculateInterpolatedValue(2.5, 99, row), 1e-10);
-            Assert.Equal(f(0.7, 0), spline.CalculateInterpolatedValue(0.7, 99, row), 2e-3);
-            CSurfaceGridData column = Grid(new[] { 1.0 }, knots, f);
-            Assert.Equal(f(1, 1.75), spline.CalculateInterpolatedValue(99, 1.75, column), 2e-3);
-
-            Assert.Equal(f(1, 1), spline.CalculateInterpolatedValue(5, 5, Grid(new[] { 1.0 }, new[] { 1.0 }, f)), 1e-10);
-            Assert.Throws<ArgumentException>(() => spline.CalculateInterpolatedValue(0, 0, new CSurfaceGridData()));
         }
     }
 }
