@@ -90,10 +90,20 @@ namespace Charting3D
 		
 		public void SetXValue(int index, double value)
 		{
-			// Writing through the getter changes the axis value but leaves Z rows in place, so
-			// after the sort a Z row can belong to a different X value.
+			// The old positions are sorted along with the axis, so each Z row follows its X value.
+			int[] oldIndexes = new int[XValues.Length];
+			for (int i = 0; i < oldIndexes.Length; i++)
+				oldIndexes[i] = i;
 			XValues[index] = value;
-			Array.Sort(XValues_);
+			Array.Sort(XValues_, oldIndexes);
+			if (ZValues_ != null && ZValues_.GetLength(0) == oldIndexes.Length)
+			{
+				double[,] zValues = (double[,])ZValues_.Clone();
+				for (int i = 0; i < oldIndexes.Length; i++)
+					for (int j = 0; j < ZValues_.GetLength(1); j++)
+						zValues[i, j] = ZValues_[oldIndexes[i], j];
+				ZValues_ = zValues;
+			}
 			OnReset();
 		}
 		
@@ -116,8 +126,20 @@ namespace Charting3D
 		
 		public void SetYValue(int index, double value)
 		{
+			// Each Z column follows its Y value, as in SetXValue.
+			int[] oldIndexes = new int[YValues.Length];
+			for (int j = 0; j < oldIndexes.Length; j++)
+				oldIndexes[j] = j;
 			YValues[index] = value;
-			Array.Sort(YValues_);
+			Array.Sort(YValues_, oldIndexes);
+			if (ZValues_ != null && ZValues_.GetLength(1) == oldIndexes.Length)
+			{
+				double[,] zValues = (double[,])ZValues_.Clone();
+				for (int i = 0; i < ZValues_.GetLength(0); i++)
+					for (int j = 0; j < oldIndexes.Length; j++)
+						zValues[i, j] = ZValues_[i, oldIndexes[j]];
+				ZValues_ = zValues;
+			}
 			OnReset();
 		}		
 		

@@ -585,20 +585,32 @@ namespace Statistics
         }
 
         /// <summary>
-        /// Moves a row. Currently does nothing.
+        /// Moves a row with its variable to the new index; the rows between shift by one.
         /// </summary>
         /// <param name="oldIndex">Old index.</param>
         /// <param name="newIndex">New index.</param>
         public void MoveRow(int oldIndex, int newIndex)
         {
+            double[,] array = this.InsertRow(this.RemoveRow(this.Array, oldIndex), newIndex);
+            CopyArray(this.Array, array, oldIndex, 0, oldIndex + 1, this.ColumnsCount, newIndex, 0);
+            this.Array = array;
+            object variable = this.MatrixVariables.RowsVariablesList == null ? null : this.MatrixVariables.RowsVariablesList[oldIndex];
+            this.MatrixVariables.RemoveRow(oldIndex);
+            this.MatrixVariables.InsertRow(newIndex, variable);
         }
         /// <summary>
-        /// Moves a column. Currently does nothing.
+        /// Moves a column with its variable to the new index; the columns between shift by one.
         /// </summary>
         /// <param name="oldIndex">Old index.</param>
         /// <param name="newIndex">New index.</param>
         public void MoveColumn(int oldIndex, int newIndex)
         {
+            double[,] array = this.InsertColumn(this.RemoveColumn(this.Array, oldIndex), newIndex);
+            CopyArray(this.Array, array, 0, oldIndex, this.RowsCount, oldIndex + 1, 0, newIndex);
+            this.Array = array;
+            object variable = this.MatrixVariables.ColumnsVariablesList == null ? null : this.MatrixVariables.ColumnsVariablesList[oldIndex];
+            this.MatrixVariables.RemoveColumn(oldIndex);
+            this.MatrixVariables.InsertColumn(newIndex, variable);
         }
 
         /// <summary>

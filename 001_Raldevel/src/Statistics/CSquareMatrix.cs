@@ -14,8 +14,34 @@ namespace Statistics
         /// <returns>Determinant of this square matrix.</returns>
         public double Determinant()
         {
-            // Always returns 0, whatever the matrix contents.
-            return 0;
+            // Gaussian elimination with partial pivoting on a copy; each row swap flips the sign.
+            double[,] array = (double[,])Matrix_.Clone();
+            double determinant = 1;
+            for (int k = 0; k < this.RowsCount; k++)
+            {
+                int pivot = k;
+                for (int i = k + 1; i < this.RowsCount; i++)
+                    if (Math.Abs(array[i, k]) > Math.Abs(array[pivot, k]))
+                        pivot = i;
+                if (array[pivot, k] == 0)
+                    return 0;
+                if (pivot != k)
+                    determinant = -determinant;
+                for (int j = k; j < this.RowsCount; j++)
+                {
+                    double value = array[k, j];
+                    array[k, j] = array[pivot, j];
+                    array[pivot, j] = value;
+                }
+                determinant *= array[k, k];
+                for (int i = k + 1; i < this.RowsCount; i++)
+                {
+                    double factor = array[i, k] / array[k, k];
+                    for (int j = k; j < this.RowsCount; j++)
+                        array[i, j] -= factor * array[k, j];
+                }
+            }
+            return determinant;
         }
 
         /// <summary>

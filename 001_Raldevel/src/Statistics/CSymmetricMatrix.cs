@@ -320,9 +320,7 @@ namespace Statistics
                 {
                     // Only the lower triangle is filled, diagonal first so that the covariance check
                     // sees the row's own variance, and the symmetric setter mirrors it.
-                    // Math.Abs makes every covariance non-negative, so negative co-movement is
-                    // lost.
-                    covMatrix[i, j] = Math.Abs(Covariance(columnVector[i], columnVector[j]));
+                    covMatrix[i, j] = Covariance(columnVector[i], columnVector[j]);
                 }
             }
             return covMatrix;
