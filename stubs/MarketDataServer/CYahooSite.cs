@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Text;
 
 namespace MarketDataServer
@@ -48,7 +49,7 @@ namespace MarketDataServer
             for (int i = quotes.Count - 1; i >= 0; i--)
             {
                 CQuote q = quotes[i];
-                sb.Append(q.Date.ToString("yyyy-MM-dd")).Append(',')
+                sb.Append(q.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)).Append(',')
                     .Append(Number(q.Open)).Append(',')
                     .Append(Number(q.High)).Append(',')
                     .Append(Number(q.Low)).Append(',')

@@ -1,15 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Threading;
 using System.Windows.Forms;
 using DbObjects;
 using ImportMarketData.Parsers;
 using ImportMarketData.Support;
+using ImportMarketData.WebQueries;
 using MarketDataServer;
 using Raldevel.MarketData;
 using Xunit;
@@ -17,10 +16,10 @@ using Xunit;
 namespace Raldevel.Tests
 {
     /// <summary>
-    /// Market data import (PLAN.md L4) from the Finam, Yahoo, RTS and RBC links through
+    /// Market data import from the Finam, Yahoo, RTS and RBC links through
     /// CMarketDataImportManager, against the stand-in server of stubs/MarketDataServer, which the
-    /// proxy setting points at: nothing goes out of 127.0.0.1. The imports run under the ru-RU
-    /// culture, as the program's users run them: the parsers read Russian dates and numbers.
+    /// proxy setting points at: nothing goes out of 127.0.0.1. The imports run under the machine's
+    /// culture: each feed is read in its own format whatever the culture.
     /// </summary>
     [Collection("Store")]
     public class ImportTests : IDisposable
@@ -29,14 +28,11 @@ namespace Raldevel.Tests
         static readonly DateTime Till = new DateTime(2009, 6, 5);
 
         readonly CMarketDataServer Server;
-        readonly CultureInfo Culture;
         readonly enmProxyServerType ProxyServerType;
         readonly string ProxyAddress;
 
         public ImportTests()
         {
-            Culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
             Server = new CMarketDataServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "quotes.csv"));
             Server.Start(0);
             ProxyServerType = App.ApplicationSettings.MiscSettings.ProxyServerType;
@@ -53,7 +49,6 @@ namespace Raldevel.Tests
             App.ApplicationSettings.MiscSettings.ProxyServerType = ProxyServerType;
             App.ApplicationSettings.MiscSettings.ProxyAddress = ProxyAddress;
             Server.Stop();
-            Thread.CurrentThread.CurrentCulture = Culture;
         }
 
         static CMarketObjectKey StockKey(string name, string currency, CDataset dataset)
@@ -115,6 +110,12 @@ namespace Raldevel.Tests
             link.MarketSection = "1";
             link.Contract = "SBER";
             ImportAndCheck(link, dataset, new double[] { 52.16, 51.80, 52.09, 51.42, 51.66 });
+
+            // A query built from section, contract, periodicity and dates asks for the link's rows.
+            CWebQuery own = link.GetQuery(From, Till);
+            CFinamWebQuery query = new CFinamWebQuery("1", "SBER", "Day", From, Till);
+            own.Proxy = query.Proxy = CMarketDataImportManager.Instance.WebProxy;
+            Assert.Equal(own.Download(), query.Download());
         }
 
         [Fact]
@@ -147,6 +148,11 @@ namespace Raldevel.Tests
             Assert.Equal("LKOH-12.09", link.Ticker);
             Assert.Same(contract, ((CFuturesPriceKey)link.MarketUniversalKey.MarketObjectKey).FuturesContract);
             ImportAndCheck(link, dataset, new double[] { 1599.16, 1636.52, 1654.88, 1638.55, 1629.45 });
+
+            // The index page of the day shows the close "1654.88".
+            CCustomQuery page = new CCustomQuery("http://www.rts.ru/ru/index/LKOH-12.09.html?date=20090603");
+            page.Proxy = CMarketDataImportManager.Instance.WebProxy;
+            Assert.Equal(1654.88, new CRtsIndexPageParser().Parse(page.Download()));
         }
 
         [Fact]
@@ -159,6 +165,26 @@ namespace Raldevel.Tests
             link.MarketUniversalKey = new CMarketUniversalKey(StockKey("GAZP-T", "RUB", dataset));
             link.Ticker = tickers.Single(t => t.Value == "GAZP");
             ImportAndCheck(link, dataset, new double[] { 183.12, 180.72, 178.56, 180.76, 184.67 });
+        }
+
+        /// <summary>
+        /// An RBC link without a ticker and a block without a name are refused with their rule's
+        /// message; with them given, both pass.
+        /// </summary>
+        [Fact]
+        public void LinkWithoutTickerAndBlockWithoutNameAreRefused()
+        {
+            CMarketDataImportRbcLink link = new CMarketDataImportRbcLink();
+            Assert.True(link.IsValid);
+            link.Ticker = new CDropDownListItem("", "");
+            DraroVel.Validation.CValidationResult refused = link.Validate().InvalidResults.Cast<DraroVel.Validation.CValidationResult>().Single();
+            Assert.Equal("TickerValue != ", refused.Сonstraint.Description);
+
+            CMarketDataImportBlock block = new CMarketDataImportBlock();
+            refused = block.Validate().InvalidResults.Cast<DraroVel.Validation.CValidationResult>().Single();
+            Assert.Equal("Name != ", refused.Сonstraint.Description);
+            block.Name = "RBC block";
+            Assert.True(block.IsValid);
         }
 
         /// <summary>

@@ -38,10 +38,7 @@ namespace ImportMarketData.Parsers
 						}
 					}
 					string stringNumber=tmpString.Substring(startIndex, endIndex-startIndex);
-					// Points become commas before parsing with the current culture, so the value
-					// parses only where the culture uses a comma as the decimal separator.
-					stringNumber=stringNumber.Replace('.', ',');
-					result=(double?)double.Parse(stringNumber);
+					result=(double?)double.Parse(stringNumber, System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 

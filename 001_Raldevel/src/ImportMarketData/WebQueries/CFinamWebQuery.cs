@@ -26,10 +26,15 @@ namespace ImportMarketData.WebQueries
     }
 
     /// <summary>
-    /// The arguments are ignored; callers must set the properties before the query is sent.
+    /// The periodicity is a FinamPeriodicityTypes name or number, e.g. "Day" or "8".
     /// </summary>
     public CFinamWebQuery(string marketSection, string contract, string periodicity, DateTime dateFrom, DateTime dateTill)
     {
+      MarketSection_ = marketSection;
+      Contract_ = contract;
+      Periodicity_ = (FinamPeriodicityTypes)Enum.Parse(typeof(FinamPeriodicityTypes), periodicity);
+      DateFrom_ = dateFrom;
+      DateTill_ = dateTill;
     }
 
     public string MarketSection

@@ -144,7 +144,7 @@ namespace Raldevel.MarketData
 					CMarketDataImportBlock.Constraints_ = new System.Collections.Specialized.ListDictionary();
 
 					// Name must differ from the empty string.
-					CMarketDataImportBlock.Constraints_.Add(1, new CConstraintComparer("Name", "", enmOperators.NotEqual));
+					CMarketDataImportBlock.Constraints_.Add(1, new CConstraintComparer("Name", (object)"", enmOperators.NotEqual));
 				}
 				return CMarketDataImportBlock.Constraints_;
 			}

@@ -235,9 +235,8 @@ namespace Raldevel.MarketData
 				{
 					string sd = row[DateColumnIndex];
 					string sv = row[ValueColumnIndex];
-					// DateTime.Parse uses the current culture, so the feed's date format must
-					// match it.
-					DateTime d = DateTime.Parse(sd);
+					// Finam writes dd/MM/yy, RTS dd.MM.yyyy, Yahoo and RBC yyyy-MM-dd.
+					DateTime d = DateTime.ParseExact(sd, new string[] { "dd/MM/yy", "dd.MM.yyyy", "yyyy-MM-dd" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None);
 					var v = CDataDictionary.ParseDouble(sv);
 					var mo = CreateMarketObject(d, dataset, v);
 					result.Add(mo);
@@ -545,8 +544,8 @@ namespace Raldevel.MarketData
 					Constraints_ = new System.Collections.Specialized.ListDictionary();
 					// Validation requires non-empty source and ticker values; the dictionary is
 					// static and shared by all instances.
-					Constraints_.Add(1, new DraroVel.Validation.CConstraintComparer("SourceValue", "", DraroVel.Validation.enmOperators.NotEqual));
-					Constraints_.Add(2, new DraroVel.Validation.CConstraintComparer("TickerValue", "", DraroVel.Validation.enmOperators.NotEqual));
+					Constraints_.Add(1, new DraroVel.Validation.CConstraintComparer("SourceValue", (object)"", DraroVel.Validation.enmOperators.NotEqual));
+					Constraints_.Add(2, new DraroVel.Validation.CConstraintComparer("TickerValue", (object)"", DraroVel.Validation.enmOperators.NotEqual));
 				}
 				return Constraints_;
 			}
