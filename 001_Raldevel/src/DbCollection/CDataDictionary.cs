@@ -491,16 +491,15 @@ namespace DbCollection
 
         public static double    ParseDouble         (string value)
         {
-            // Whichever of '.' and ',' comes last is taken as the decimal mark, and the parse is
-            // tried with both. Example: "3,5" is tried as "3.5" and then as "3,5", whichever the
-            // current culture accepts.
+            // Whichever of '.' and ',' comes last is taken as the decimal mark, whatever the
+            // culture: "3,5" is read as "3.5", and else as "3,5" in the current culture.
             int         n = Math.Max(value.IndexOf('.'), value.IndexOf(','));
             if (n >= 0)
             {
                 string      s1 = value.Substring(0, n), s2 = value.Substring(n+1, value.Length - n - 1);
                 double      m;
 
-                if (double.TryParse(s1 + "." + s2, out m))      return m;
+                if (double.TryParse(s1 + "." + s2, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out m))      return m;
                 if (double.TryParse(s1 + "," + s2, out m))      return m;
             }
 
