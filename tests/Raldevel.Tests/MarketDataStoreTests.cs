@@ -115,6 +115,28 @@ namespace Raldevel.Tests
         }
 
         [Fact]
+        public void QueryFindsEverySelectionAndRatesConvertOnTheirOwnDate()
+        {
+            // EUR/USD at 1.10 and 1.50 on two days in dataset 17, GBP/CHF at 1.20 in dataset 18.
+            CMarketData md = new CMarketData();
+            md.Add(new CMarketObject(Key(enmMarketObjectType.FxRate, 9301, 9302, Day, 17), 1.1, 1.1));
+            md.Add(new CMarketObject(Key(enmMarketObjectType.FxRate, 9301, 9302, Day.AddDays(1), 17), 1.5, 1.5));
+            md.Add(new CMarketObject(Key(enmMarketObjectType.FxRate, 9303, 9304, Day, 18), 1.2, 1.2));
+            App.Db.MarketService.Add(md);
+
+            CMarketObjectQuery q = App.Db.MarketService.CreateQuery(enmMarketObjectType.FxRate);
+            q.Asset.Values = new int[] { 9301, 9303 };
+            q.PriceCurrency.Values = new int[] { 9302, 9304 };
+            q.Dataset.Values = new int[] { 17, 18 };
+            q.Date.DateFrom = Day;
+            q.Date.DateTill = Day.AddDays(1);
+            CMarketData found = App.Db.MarketService.GetMarketData(q);
+            Assert.Equal(3, found.Dictionary.Count);
+            Assert.Equal(1.1, CFxRatesCalculations.Instance.Convert(9301, 9302, Day, false, 17, found), 10);
+            Assert.Equal(1.5, CFxRatesCalculations.Instance.Convert(9301, 9302, Day.AddDays(1), false, 17, found), 10);
+        }
+
+        [Fact]
         public void MissingMarketObjectIsReported()
         {
             CMarketObjectKey missing = Key(enmMarketObjectType.Price, 9999, 9201, Day, 7);

@@ -80,5 +80,36 @@ namespace Raldevel.Tests
             CMarketArgumentsValues nextDay = new CMarketArgumentsValues(Day.AddDays(1), false, dataset, eur, new CMarketData(), COperationLogSimple.Empty);
             Assert.Throws<CMarketDataMissingException>(() => CPortfolioPositionsMvCalculator.Instance.Calculate(positions, nextDay));
         }
+
+        [Fact]
+        public void OptionPremiumFlowIsInItsCurrencyAndCreditExposureTakesTheSidesLegs()
+        {
+            CCurrency usd = TestData.Currency("USD");
+            CCurrency eur = TestData.Currency("EUR");
+            CStock stock = new CStock(); stock.Name = "STOCK-C"; stock.CurrencyPricing = usd; stock.Save();
+            App.Db.LoadCaches(new OperationProgress.COperationProgress());
+
+            // A call struck in USD whose premium of 10 is paid in EUR.
+            CTradeOption option = (CTradeOption)CTradeOptionTypeInfo.Instance.CreateTrade();
+            option.Asset = stock; option.Quantity = 1; option.StrikeContract = 100; option.CurrencyStrike = usd;
+            option.CurrencyPremium = eur; option.PremiumTotal = 10;
+            option.DateTrade = Day.AddDays(-5); option.DatePremium = Day.AddDays(2); option.DateExpiry = Day.AddDays(365);
+            CAssetFlow premium = null;
+            foreach (CFlow flow in option.Flows(Day))
+                if (flow is CAssetFlow) premium = (CAssetFlow)flow;
+            Assert.Equal("EUR", premium.Asset.Name);
+
+            // Ten shares at 100 bought forward at 95 for 180 days, paid on an ACT/360 curve at 5 %:
+            // the bank is owed the shares, the counterparty the payment.
+            CTradeForward forward = (CTradeForward)CTradeForwardTypeInfo.Instance.CreateTrade();
+            forward.Asset = stock; forward.Quantity = 10; forward.PriceContract = 95; forward.CurrencyPrice = usd;
+            forward.DateTrade = Day.AddDays(-5); forward.DateValue = forward.DateDelivery = Day.AddDays(180);
+            Curves.CYieldCurve curve = new Curves.CYieldCurve(true); curve.Basis = Curves.enmBases.ACT360;
+            curve.Points.Clear(); curve.Points.Add(new Curves.CYieldCurvePoint(30, 0.05)); curve.Points.Add(new Curves.CYieldCurvePoint(720, 0.05));
+            double payment = -950 / Math.Sqrt(1.05);
+            Assert.Equal(1000, forward.CreditMtm(enmCreditMtmType.Bank, Day, 100, curve, 0, null, 0, null, 0, false), 6);
+            Assert.Equal(payment, forward.CreditMtm(enmCreditMtmType.Ctpt, Day, 100, curve, 0, null, 0, null, 0, false), 6);
+            Assert.Equal(1000 + payment, forward.CreditMtm(enmCreditMtmType.Both, Day, 100, curve, 0, null, 0, null, 0, false), 6);
+        }
     }
 }

@@ -96,10 +96,9 @@ namespace Raldevel
 		{
 			double creditMtm= 0;
 		
-			// Every branch returns the value unchanged, so the type has no effect on the result.
 			if (type == enmCreditMtmType.Bank && value > 0) creditMtm= value;
 			else if (type == enmCreditMtmType.Ctpt && value < 0) creditMtm= value;
-			else creditMtm = value;
+			else if (type == enmCreditMtmType.Both) creditMtm = value;
 			return creditMtm;
 		}
 		//Возвращает кредитную экспозицию для опционной сделки в зависимости от указанного типа экспозиции.

@@ -451,9 +451,9 @@ namespace Raldevel
     {
       bool result = marketObjectType == MarketObjectType
         && datasetId == DatasetId;
-      // Dates are compared only when the current flags differ; matching flags skip the date check.
+      // Two current keys match whatever the date.
       if (isCurrent == IsCurrent)
-        ;
+        result &= isCurrent || date == Date;
       else
         result &= date == Date;
       return result;

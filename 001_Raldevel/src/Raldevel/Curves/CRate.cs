@@ -50,9 +50,7 @@ namespace Raldevel.Curves
         /// </summary>
         public double Factor(double tenorDays)
         {
-            // Uses the global DaysInYear, not this rate's Basis; Basis is used only by
-            // FactorSimplePercent.
-            double o = Math.Abs(tenorDays / CCalculationsDateTime.Instance.DaysInYear);
+            double o = Math.Abs(tenorDays / BasisDays);
 
             double v = Math.Pow(1 + Value, o);
 

@@ -225,12 +225,11 @@ namespace Raldevel.Trades
 		{
 			get
 			{
-				return CurrencyPrice;
+				return CurrencyPremium_ ?? CurrencyPrice;
 			}
 			set
 			{
-				// The null-currency object is stored as null. The getter returns CurrencyPrice, so
-				// what is set here is not what is read back.
+				// The null-currency object is stored as null; the price currency is then read back.
 				CurrencyPremium_ = value == CPlNullObjects.Instance.NullCurrency ? null : value;
 			}
 		}

@@ -800,9 +800,8 @@ namespace Raldevel.MarketData.XPO
             { }
 
             /// <summary>
-            /// ANDs an equality filter for the asset, the price currency (not used for Percent) and
-            /// the dataset, using only the first selected value of each, plus a date filter that is
-            /// always present.
+            /// ANDs an IN filter on the selected values of the asset, the price currency (not used for
+            /// Percent) and the dataset, plus a date filter that is always present.
             /// </summary>
             public DevExpress.Data.Filtering.CriteriaOperator GetXpoCriteria()
             {
@@ -829,11 +828,12 @@ namespace Raldevel.MarketData.XPO
                             throw new InvalidOperationException();
                     }
 
-                    DbObjects.CAsset asset = base.Asset.ValuesList[0] as DbObjects.CAsset;
+                    ArrayList ids = new ArrayList();
                     // A selected value may be either a DbObjects entity or a raw int id.
-                    int id = asset != null ? asset.Id : (int)base.Asset.ValuesList[0];
+                    foreach (object value in base.Asset.ValuesList)
+                        ids.Add(value is DbObjects.CAsset ? ((DbObjects.CAsset)value).Id : (int)value);
 
-                    list.Add(new DevExpress.Data.Filtering.BinaryOperator(propertyName, id, DevExpress.Data.Filtering.BinaryOperatorType.Equal));
+                    list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, ids));
                 }
                 if (MarketType != enmMarketObjectType.Percent && !base.PriceCurrency.AllSelected)
                 {
@@ -853,21 +853,23 @@ namespace Raldevel.MarketData.XPO
                                 throw new InvalidOperationException();
                         }
 
-                        DbObjects.CCurrency currency = base.PriceCurrency.ValuesList[0] as DbObjects.CCurrency;
-                        int id = currency != null ? currency.Id : (int)base.PriceCurrency.ValuesList[0];
+                        ArrayList ids = new ArrayList();
+                        foreach (object value in base.PriceCurrency.ValuesList)
+                            ids.Add(value is DbObjects.CCurrency ? ((DbObjects.CCurrency)value).Id : (int)value);
 
-                        list.Add(new DevExpress.Data.Filtering.BinaryOperator(propertyName, id, DevExpress.Data.Filtering.BinaryOperatorType.Equal));
+                        list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, ids));
                     }
                 }
 
                 if (!base.Dataset.AllSelected && base.Dataset.ValuesList != null && base.Dataset.ValuesList.Count > 0)
                 {
-                    DbObjects.CDataset dataset = base.Dataset.ValuesList[0] as DbObjects.CDataset;
-                    int id = dataset != null ? dataset.Id : (int)base.Dataset.ValuesList[0];
+                    ArrayList ids = new ArrayList();
+                    foreach (object value in base.Dataset.ValuesList)
+                        ids.Add(value is DbObjects.CDataset ? ((DbObjects.CDataset)value).Id : (int)value);
 
                     string propertyName = string.Format(format, "DatasetId");
 
-                    list.Add(new DevExpress.Data.Filtering.BinaryOperator(propertyName, id, DevExpress.Data.Filtering.BinaryOperatorType.Equal));
+                    list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, ids));
                 }
 
                 string propertyDateName = string.Format(format, "DateTime");
