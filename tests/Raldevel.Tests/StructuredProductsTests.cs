@@ -4,6 +4,8 @@ using Charting3D;
 using CovariancesCalculation.TimeSeries;
 using DraroVel.Validation;
 using Log;
+using Raldevel.Curves;
+using Raldevel.MarketData;
 using StructuredProducts;
 using Xunit;
 
@@ -158,6 +160,31 @@ namespace Raldevel.Tests
             {
                 CInterpolationCalculation.Instance = algorithm;
             }
+        }
+
+        [Fact]
+        public void StrategyLegsReadVolatilityAndRateFromTheMarketObjects()
+        {
+            CSurfaceGridData grid = new CSurfaceGridData();
+            grid.SetSurfacePoints(new CSurfacePoint[] { new CSurfacePoint(30, 0.9, 0.25), new CSurfacePoint(30, 1.1, 0.22),
+                new CSurfacePoint(365, 0.9, 0.30), new CSurfacePoint(365, 1.1, 0.27) });
+            CVolatility surface = new CVolatility(new CVolatilitySurface(grid), -1);
+            CYieldCurve curve = new CYieldCurve(true);
+            curve.Points.Clear();
+            curve.Points.Add(new CYieldCurvePoint(30, 0.03));
+            curve.Points.Add(new CYieldCurvePoint(365, 0.06));
+            CPercent rate = new CPercent(curve, -1, CMarketObjectKeyFactory.Instance.CreatePercentKey(), 0.01, 0.01);
+
+            // A call and a binary call, each valued on the surface and the curve by date and strike.
+            CVanillaOptionPayoff call = new CVanillaOptionPayoff(true, 100);
+            CBinaryOptionPayoff binary = new CBinaryOptionPayoff(true, 105) { Payment = 10 };
+            COptionsStrategy strategy = new COptionsStrategy();
+            strategy.DerivativesPayoffs.Add(call);
+            strategy.DerivativesPayoffs.Add(binary);
+            CCalculationsStructuredProducts sp = CCalculationsStructuredProducts.Instance;
+            double expected = sp.CalculateVanillaOptionValue(call, 100, surface, rate, 0.5, new COperationLogSimple())
+                + sp.CalculateBinaryOptionValue(binary, 100, surface, rate, 0.5);
+            Assert.Equal(expected, strategy.GetValue(100, surface, rate, 0.5, new COperationLogSimple()), 1e-9);
         }
     }
 }

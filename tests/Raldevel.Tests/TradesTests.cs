@@ -3,9 +3,12 @@ using System.Collections;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
+using Charting3D;
 using DbObjects;
+using DraroVel;
 using DraroVel.Validation;
 using Log;
+using Raldevel.Curves;
 using Raldevel.MarketData;
 using Raldevel.Trades;
 using Xunit;
@@ -204,6 +207,68 @@ namespace Raldevel.Tests
             Assert.Equal(enmTradesStatuses.Canceled, ReadBack(trade.Id).TradeStatus);
             service.UndoCancel(trade);
             Assert.Equal(enmTradesStatuses.Saved, ReadBack(trade.Id).TradeStatus);
+        }
+
+        [Fact]
+        public void BinaryOptionPaysOnceAtTheStrikeAndItsGreeksFollowItsValue()
+        {
+            // At expiry a price on the strike pays neither the call nor the put, as the trade's own payoff.
+            Assert.Equal(0, CCalculationsBinaryOption.CashOrNothingValue(true, 10, 0, 100, 100, Vol, Rate));
+            Assert.Equal(0, CCalculationsBinaryOption.CashOrNothingValue(false, 10, 0, 100, 100, Vol, Rate));
+            // A price within 1 % of the strike is at the money.
+            COptionCalculator calculator = new COptionCalculator();
+            calculator.Price = 100.5;
+            Assert.Equal(enmMoneynessStatus.AtTheMoney, calculator.MoneynessStatus);
+
+            // A binary trade on a volatility held only as a surface and a rate curve: its delta is the slope of its value.
+            CCurrency usd; CDataset dataset;
+            CStock stock = StockWithMarketData("STOCK-BINARY-GREEKS", out usd, out dataset);
+            global::Trades.CTradeBinaryOption trade = (global::Trades.CTradeBinaryOption)NewTrade("Binary Option", stock);
+            trade.Strike = 100; trade.CashFlow = 10; trade.DateExpiry = DateTime.Today.AddDays(180);
+            Func<double, CMarketArgumentsValues> market = spot =>
+            {
+                CMarketData md = new CMarketData();
+                md.Add(new CMarketObject(new CMarketObjectKey(enmMarketObjectType.Price, stock.Id, usd.Id, DateTime.Today, false, dataset.Id), spot));
+                CYieldCurve curve = new CYieldCurve(true);
+                curve.Points.Clear();
+                curve.Points.Add(new CYieldCurvePoint(30, 0.03));
+                curve.Points.Add(new CYieldCurvePoint(365, 0.06));
+                md.Add(new CPercent(curve, -1, new CMarketObjectKey(enmMarketObjectType.Percent, usd.Id, 0, DateTime.Today, false, dataset.Id), 0.01, 0.01));
+                CSurfaceGridData grid = new CSurfaceGridData();
+                grid.SetSurfacePoints(new CSurfacePoint[] { new CSurfacePoint(30, 0.9, 0.25), new CSurfacePoint(30, 1.1, 0.25),
+                    new CSurfacePoint(365, 0.9, 0.30), new CSurfacePoint(365, 1.1, 0.30) });
+                CVolatility surface = new CVolatility(new CVolatilitySurface(grid), -1);
+                surface.Key = new CMarketObjectKey(enmMarketObjectType.Volatility, stock.Id, usd.Id, DateTime.Today, false, dataset.Id);
+                md.Add(surface);
+                return new CMarketArgumentsValues(DateTime.Today, false, dataset, usd, md, COperationLogSimple.Empty);
+            };
+            CMarketArgumentsValues args = market(100);
+            args.GreekVariable = CCalculations.Instance.CalculationsGreeks.CreateGreekVariable(enmGreeks.Delta, stock, DateTime.Today, false, dataset.Id, usd.Id);
+            double up = (double)global::Trades.CTradeBinaryOptionMvCalculator.Instance.Calculate(trade, market(100.01));
+            double down = (double)global::Trades.CTradeBinaryOptionMvCalculator.Instance.Calculate(trade, market(99.99));
+            Assert.Equal((up - down) / 0.02, (double)global::Trades.CTradeBinaryOptionGreeksCalculator.Instance.Calculate(trade, args), 1e-5);
+        }
+
+        [Fact]
+        public void ExoticTradeFormsMoveThePremiumDateWithTheTradeDate()
+        {
+            CCurrency usd; CDataset dataset;
+            CStock stock = StockWithMarketData("STOCK-FORMS", out usd, out dataset);
+            stock.DaysToSpot = 2;
+            DateTime tradeDate = DateTime.Today.AddDays(10);
+            foreach (string name in new[] { "Barrier Option", "Lookback Option", "Asian Option", "Binary Option" })
+            {
+                CTradeOption trade = (CTradeOption)NewTrade(name, stock);
+                Form form = CTradesManager.Instance.CreateForm(trade);
+                form.Show();
+                Application.DoEvents();
+                CGui.LastException = null;
+                Type(form, "txtDateTrade", tradeDate.ToShortDateString());
+                form.Close();
+                Assert.Null(CGui.LastException);
+                // The binary keeps its premium date on its trade date.
+                Assert.Equal(name == "Binary Option" ? trade.DateTrade.Date : tradeDate.AddDays(2), trade.DatePremium.Date);
+            }
         }
     }
 }

@@ -37,9 +37,7 @@ namespace Raldevel
 			if((yearsToExpiry==0) && App.ApplicationSettings.CalculationSettings.ReturnIntrinsicOptionValueWhenZeroTimeToExpiry)
 			{
 				AddIntrinsicValueMessage(opl);
-				// At price == strike the call pays out here, but the put branch below pays out at
-				// that price too.
-				option = (price<strike? 0: payment);
+				option = (price<=strike? 0: payment);
 			}
 			else
 			{
@@ -82,7 +80,7 @@ namespace Raldevel
 			if((yearsToExpiry==0) && App.ApplicationSettings.CalculationSettings.ReturnIntrinsicOptionValueWhenZeroTimeToExpiry)
 			{
 				AddIntrinsicValueMessage(opl);
-				option = (price>strike? 0: payment);
+				option = (price>=strike? 0: payment);
 			}
 			else
 			{

@@ -426,8 +426,8 @@ namespace Raldevel
 		}
 
 		/// <summary>
-		/// An exact equality of strike and price is needed for AtTheMoney; AtTheMoneyMoneyness is
-		/// not used here. For example, a call with strike 100 at price 101 is InTheMoney.
+		/// A price within AtTheMoneyMoneyness of the strike (as a fraction of it) is AtTheMoney. For
+		/// example, a call with strike 100 at price 101 is InTheMoney.
 		/// </summary>
 		public enmMoneynessStatus MoneynessStatus
 		{
@@ -436,7 +436,7 @@ namespace Raldevel
 				double intrisicValue = COption.IntrinsicValue(IsCall, Strike, Price);
 				enmMoneynessStatus status;
 			
-				if(Strike==Price) status = enmMoneynessStatus.AtTheMoney;
+				if(Math.Abs(Price-Strike)<=AtTheMoneyMoneyness*Strike) status = enmMoneynessStatus.AtTheMoney;
 				else if(intrisicValue>0) status = enmMoneynessStatus.InTheMoney; 
 				else status = enmMoneynessStatus.OutOfTheMoney;
 			

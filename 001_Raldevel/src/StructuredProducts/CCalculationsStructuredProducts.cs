@@ -177,9 +177,8 @@ namespace StructuredProducts
 		#region With market data
 
 		/// <summary>
-		/// Vanilla legs look up volatility and rate from the market objects by date and strike,
-		/// while binary legs cast them straight to a flat CPrice, so the two can use different
-		/// market inputs.
+		/// Vanilla and binary legs both look up volatility and rate from the market objects by
+		/// date and strike.
 		/// </summary>
 		public double CalculateVanillaOrBinaryOptionValue(CDerivativePayoff derivativePayoff,
 			double price,
@@ -195,7 +194,7 @@ namespace StructuredProducts
 					price, volatilityMo, rateMo, yearsToExpiry, opl);
 			else if (derivativePayoff is CBinaryOptionPayoff)
 				res = CalculateBinaryOptionValue ((CBinaryOptionPayoff)derivativePayoff,
-					price, (double)(CPrice)volatilityMo, (double)(CPrice)rateMo, yearsToExpiry, opl);
+					price, volatilityMo, rateMo, yearsToExpiry);
 			else
 				throw new ArgumentException ("Valuation of payoffs of class " + derivativePayoff.GetType ().Name +
 					" is not supported.");

@@ -190,11 +190,8 @@ namespace Trades
                         double cashFlow = trade_binaryOption.CashFlow;
                         double strike = trade_binaryOption.Strike;
                         double price = TradePrice(trade_binaryOption, dateDataset, marketData);
-                        // Unlike the MV calculator, the volatility and rate market objects are
-                        // used directly as doubles here. This relies on an implicit conversion on
-                        // their result type, with no interpolation to the expiry date.
-                        double volatility = TradeVolatility(trade_binaryOption, dateDataset, marketData);
-                        double percent = TradePercent(trade_binaryOption, dateDataset, marketData);
+                        double volatility = CCalculations.Instance.GetVolatility(TradeVolatility(trade_binaryOption, dateDataset, marketData), date, trade_binaryOption.DateExpiry, price, strike, args.OperationLogSimple);
+                        double percent = CCalculations.Instance.GetRate(TradePercent(trade_binaryOption, dateDataset, marketData), date, trade_binaryOption.DateExpiry);
                         cashFlow = CFxRatesCalculations.Instance.Convert(cashFlow, trade_binaryOption.CurrencyPayment , currency, marketData, dateDataset);
                         strike = CFxRatesCalculations.Instance.Convert(strike, trade_binaryOption.CurrencyStrike , currency, marketData, dateDataset);
                         price = CFxRatesCalculations.Instance.Convert(price, trade_binaryOption.Asset.CurrencyPricing, currency, marketData, dateDataset);

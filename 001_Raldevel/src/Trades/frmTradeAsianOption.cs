@@ -131,9 +131,6 @@ namespace Trades
             // The view is driven by hand through SetObject calls from this form, not by its own
             // refresh.
             TradeView_.AutoSetView = false;
-            // Clearing the linked premium properties stops the view from changing other premium
-            // fields when one of them is edited.
-            TradeView_.PremiumPropertiesController.LinkedProperties.Clear();
 
             // Helper is created lazily here, so the form must exist before this call; Setup runs
             // after InitializeComponent for that reason.

@@ -1026,7 +1026,6 @@ namespace Trades
 			{
 				TradeView_ = new CTradeOptionView();
 				TradeView_.AutoSetView = false;
-				TradeView_.PremiumPropertiesController.LinkedProperties.Clear();
 			}
 			
 			//MonitoringDatesView

@@ -702,7 +702,6 @@ namespace Trades {
 
             TradeView_ = new Raldevel.Trades.CTradeOptionView();
             TradeView_.AutoSetView = false;
-            TradeView_.PremiumPropertiesController.LinkedProperties.Clear(); // Para que no entre en ciclo infinito
         }
         /// <summary>
         /// Runs on every user edit. If the trade rejects the value, the exception is shown and
