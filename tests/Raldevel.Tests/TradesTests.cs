@@ -215,6 +215,7 @@ namespace Raldevel.Tests
             // At expiry a price on the strike pays neither the call nor the put, as the trade's own payoff.
             Assert.Equal(0, CCalculationsBinaryOption.CashOrNothingValue(true, 10, 0, 100, 100, Vol, Rate));
             Assert.Equal(0, CCalculationsBinaryOption.CashOrNothingValue(false, 10, 0, 100, 100, Vol, Rate));
+            Assert.Equal(0, CCalculationsBinaryOption.IntrinsicValue(true, 100, 100, 10) + CCalculationsBinaryOption.IntrinsicValue(false, 100, 100, 10));
             // A price within 1 % of the strike is at the money.
             COptionCalculator calculator = new COptionCalculator();
             calculator.Price = 100.5;
@@ -250,7 +251,7 @@ namespace Raldevel.Tests
         }
 
         [Fact]
-        public void ExoticTradeFormsMoveThePremiumDateWithTheTradeDate()
+        public void ExoticTradeFormsMoveThePremiumDateWithTheTradeDateAndKeepThePremium()
         {
             CCurrency usd; CDataset dataset;
             CStock stock = StockWithMarketData("STOCK-FORMS", out usd, out dataset);
@@ -259,6 +260,7 @@ namespace Raldevel.Tests
             foreach (string name in new[] { "Barrier Option", "Lookback Option", "Asian Option", "Binary Option" })
             {
                 CTradeOption trade = (CTradeOption)NewTrade(name, stock);
+                trade.PremiumTotal = 500;
                 Form form = CTradesManager.Instance.CreateForm(trade);
                 form.Show();
                 Application.DoEvents();
@@ -266,6 +268,7 @@ namespace Raldevel.Tests
                 Type(form, "txtDateTrade", tradeDate.ToShortDateString());
                 form.Close();
                 Assert.Null(CGui.LastException);
+                Assert.Equal(500, trade.PremiumTotal, 6);
                 // The binary keeps its premium date on its trade date.
                 Assert.Equal(name == "Binary Option" ? trade.DateTrade.Date : tradeDate.AddDays(2), trade.DatePremium.Date);
             }

@@ -50,7 +50,9 @@ namespace DraroVel
 
         public void ApplyFixedPropertyValue()
         {
-            BaseClasses.Functions.SetPropertyValue(FixedPropertyName, Object, FixedPropertyValue);
+            // Until a linked property has been set there is no value to write back.
+            if (FixedPropertyValue != null)
+                BaseClasses.Functions.SetPropertyValue(FixedPropertyName, Object, FixedPropertyValue);
         }
 
         private List<string> LinkedProperties_;

@@ -108,12 +108,12 @@ namespace Raldevel
 
 			if(isCall)
 			{			
-				if(price >= strike) 
+				if(price > strike) 
 					returnValue = cashFlow; //payoff igual independente se é Binary Cash or Nothing ou Asset or Nothing.
 			}
 			else
 			{
-				if(price <= strike)	
+				if(price < strike)	
 					returnValue = cashFlow; //payoff igual independente se é Binary Cash or Nothing ou Asset or Nothing.			
 			}
 

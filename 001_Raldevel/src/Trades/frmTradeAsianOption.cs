@@ -168,6 +168,10 @@ namespace Trades
             {
                 Trade_ = value;
                 TradeView_.Trade = value;
+                // Clearing the linked premium properties stops the view from changing other premium
+                // fields when one of them is edited; the controller is read once the trade is set,
+                // so it is bound to it.
+                TradeView_.PremiumPropertiesController.LinkedProperties.Clear();
                 Trade_.CustomMonitoringDates.Sort();
                 // Snapshot of the sorted custom monitoring dates taken when the trade is attached.
                 // CloseForm writes it back into the trade when nothing was saved, so edits to the

@@ -1074,6 +1074,7 @@ namespace Trades
 				// The views are given the trade in this order: option view first, then the sort
 				// and snapshot, then the monitoring view, and a single SetView last.
 				TradeView_.Trade = value;
+				TradeView_.PremiumPropertiesController.LinkedProperties.Clear();
 
 				// The custom monitoring dates are sorted before the snapshot is taken, so the copy
 				// is in the same order the monitoring view will show. The trade must not be null

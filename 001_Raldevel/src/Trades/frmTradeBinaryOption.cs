@@ -731,6 +731,7 @@ namespace Trades {
             set {
                 Trade_ = value;
                 TradeView_.Trade = value;
+                TradeView_.PremiumPropertiesController.LinkedProperties.Clear(); // Para que no entre en ciclo infinito
                 SetView();
             }
         }
