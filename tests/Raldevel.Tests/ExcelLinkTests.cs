@@ -69,12 +69,17 @@ namespace Raldevel.Tests
             WaitFor(() => marketLink.MarketObject.Bid == 101.25);
             Assert.Equal(101.25, marketLink.MarketObject.Ask);
 
+            CExcelLink active = new CExcelLink("Sheet1!C2");
             Book.Close();
             Assert.False(link.IsConnected);
             WaitFor(() => marketLink.ConnectionStatus == CMarketObjectExcelLink.CanNotConnecteTo);
             Assert.Equal(CMarketObjectExcelLink.NotConnected, marketLink.Status);
             link.AutoReconnect = false;
             Assert.Throws<ExcelLinkException>(() => link.Value = 1);
+            // A link to the active workbook reconnects on its next write, to the workbook open now.
+            Excel.Worksheet sheet = (Excel.Worksheet)Book.Application.Workbooks.Add().Worksheets["Sheet1"];
+            active.Value = 3.5;
+            Assert.Equal(3.5, sheet.get_Range("C2", Type.Missing).Value);
         }
 
         [Fact]

@@ -172,7 +172,6 @@ public static class Host
         {
             CApplicationSettings settings = App.ApplicationSettings;
             CApplicationSettings before = (CApplicationSettings)settings.Clone();
-            int digits = settings.FormatSettings.Number.DecimalDigits;
             try
             {
                 settings.CalculationSettings.PathDependentOptionsMonteCarloIterationsNumber = 4321;
@@ -201,9 +200,35 @@ public static class Host
             finally
             {
                 settings.Read(before);
-                settings.FormatSettings.Number.DecimalDigits = digits;
                 settings.ApplySettings();
                 settings.SaveSettings();
+            }
+        }
+
+        [Fact]
+        public void SettingsAreShownWithApplyAndRestoreResetAndReadBackFromACopy()
+        {
+            CApplicationSettings settings = App.ApplicationSettings;
+            using (Form form = new Settings.frmObject(settings.MiscSettings, false, true, false))
+            {
+                form.Show();
+                Assert.Equal(new[] { true, true }, form.Controls.Cast<Control>().Where(c => c.Text == "Apply" || c.Text == "Restore").Select(c => c.Visible));
+            }
+            settings.ResetSettings();
+            CApplicationSettings before = (CApplicationSettings)settings.Clone();
+            int digits = settings.FormatSettings.Number.DecimalDigits;
+            try
+            {
+                settings.FormatSettings.Number.DecimalDigits = digits + 2;
+                settings.ApplySettings();
+                settings.Read(before);
+                Assert.Equal(digits, settings.FormatSettings.Number.DecimalDigits);
+                Assert.Equal(digits, before.FormatSettings.Number.DecimalDigits);
+            }
+            finally
+            {
+                settings.Read(before);
+                settings.ApplySettings();
             }
         }
 

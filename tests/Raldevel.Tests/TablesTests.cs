@@ -110,6 +110,39 @@ namespace Raldevel.Tests
         }
 
         [Fact]
+        public void ColumnsUncheckedInTheColumnsDialogAreHidden()
+        {
+            frmTable form = new frmTable(CTableFactory.Instance.CreateTable(null, Points()));
+            form.Show();
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    CheckedListBox list = (CheckedListBox)Find(dialog, c => c is CheckedListBox);
+                    if (list != null && list.Items.Contains("Y"))
+                    {
+                        timer.Stop();
+                        list.SetItemChecked(list.Items.IndexOf("Y"), false);
+                        ((Button)Find(dialog, c => c is Button && c.Text == "OK")).PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                form.mnuColumns.PerformClick();
+                Assert.False(form.fg.Cols["Y"].Visible);
+                Assert.True(form.fg.Cols["X"].Visible);
+            }
+            finally
+            {
+                timer.Dispose();
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void HierarchyColumnsGroupTheRowsUnderTheirValue()
         {
             List<CPoint> points = Points();

@@ -612,9 +612,7 @@ namespace ExcelLink {
 					if (AutoReconnect_) {
 						try {
 							Connect();
-							// After a successful reconnect the result is still false, so callers
-							// such as the value setters treat this call as failed.
-							return false;
+							return true;
 						}
 						catch{}
 					}		

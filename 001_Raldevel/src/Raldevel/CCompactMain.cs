@@ -80,20 +80,18 @@ namespace Raldevel
 		}
 
 		/// <summary>
-		/// Copies from this instance into obj, not the other way round, then calls ResetSettings on
-		/// this instance, so this instance ends up holding the singleton's current values.
+		/// Copies the formats from obj into this instance.
 		/// </summary>
 		public override void Read(object obj)
 		{
 			CFormatSettings FormatSettings = (CFormatSettings)obj;
-			FormatSettings.Number.Read(Number);
-			FormatSettings.NumberDetailed.Read(NumberDetailed);
-			FormatSettings.Integer.Read(Integer);
-			FormatSettings.Percent.Read(Percent);
-			FormatSettings.DateTime.Read(DateTime);
-			FormatSettings.TimeSpan.Read(TimeSpan);
-			FormatSettings.Time.Read(Time);
-			ResetSettings();
+			Number.Read(FormatSettings.Number);
+			NumberDetailed.Read(FormatSettings.NumberDetailed);
+			Integer.Read(FormatSettings.Integer);
+			Percent.Read(FormatSettings.Percent);
+			DateTime.Read(FormatSettings.DateTime);
+			TimeSpan.Read(FormatSettings.TimeSpan);
+			Time.Read(FormatSettings.Time);
 		}
 
 		/// <summary>

@@ -67,7 +67,7 @@ namespace Raldevel {
         }
         public override void ResetSettings() {
             // Only the logging flag is read back from the application.
-            EnableLog = App.Log.Enabled;
+            if (App.Log != null) EnableLog = App.Log.Enabled;
         }
 
         /// <summary>

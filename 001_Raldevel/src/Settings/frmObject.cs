@@ -396,9 +396,6 @@ namespace Settings
     {
       cmbMethods.SelectedIndexChanged += new EventHandler(cmbMethods_SelectedIndexChanged);
       vgParameters.FocusedRowChanged += new DevExpress.XtraVerticalGrid.Events.FocusedRowChangedEventHandler(vgParameters_FocusedRowChanged);
-      // Setup runs before Object is assigned in both constructors, so Object is still null here
-      // and both tests fail; the buttons are hidden unless something sets Visible again later.
-      btnApply.Visible = btnRestore.Visible = Object is ICloneable && Object is BaseClasses.IReadable;
     }
     public void SetView()
     {
@@ -411,6 +408,7 @@ namespace Settings
       if (ShowProperties_) SetPropertiesView();
       if (ShowMethods_) SetMethodsView();
 
+      btnApply.Visible = btnRestore.Visible = Object is ICloneable && Object is BaseClasses.IReadable;
       if (Object_ is ICloneable && Object_ is BaseClasses.IReadable)
       {
         btnApply.Enabled = !IsReadOnly;

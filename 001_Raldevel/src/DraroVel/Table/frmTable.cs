@@ -272,6 +272,29 @@ namespace DraroVel.Table
 		/// </summary>
 		private void SetColumns() 
 		{
+			Form form = new Form();
+			form.Text = "Columns";
+			form.ClientSize = new System.Drawing.Size( 240, 300 );
+			CheckedListBox list = new CheckedListBox();
+			list.CheckOnClick = true;
+			list.SetBounds( 8, 8, 224, 252 );
+			for( int i = fg.Cols.Fixed; i < fg.Cols.Count; i++ )
+				list.Items.Add( fg.Cols[i].Caption, fg.Cols[i].Visible );
+			DevExpress.XtraEditors.SimpleButton ok = new DevExpress.XtraEditors.SimpleButton();
+			ok.Text = "OK";
+			ok.DialogResult = DialogResult.OK;
+			ok.SetBounds( 76, 268, 75, 23 );
+			DevExpress.XtraEditors.SimpleButton cancel = new DevExpress.XtraEditors.SimpleButton();
+			cancel.Text = "Cancel";
+			cancel.DialogResult = DialogResult.Cancel;
+			cancel.SetBounds( 157, 268, 75, 23 );
+			form.Controls.AddRange( new Control[]{ list, ok, cancel } );
+			form.AcceptButton = ok;
+			form.CancelButton = cancel;
+			if( CGui.ShowDialog( this, form ) == DialogResult.OK )
+				for( int i = fg.Cols.Fixed; i < fg.Cols.Count; i++ )
+					fg.Cols[i].Visible = list.GetItemChecked( i - fg.Cols.Fixed );
+			form.Dispose();
 		}
 
 		/// <summary>
