@@ -90,21 +90,7 @@ namespace Charting3D
 		
 		public void SetXValue(int index, double value)
 		{
-			// The old positions are sorted along with the axis, so each Z row follows its X value.
-			int[] oldIndexes = new int[XValues.Length];
-			for (int i = 0; i < oldIndexes.Length; i++)
-				oldIndexes[i] = i;
-			XValues[index] = value;
-			Array.Sort(XValues_, oldIndexes);
-			if (ZValues_ != null && ZValues_.GetLength(0) == oldIndexes.Length)
-			{
-				double[,] zValues = (double[,])ZValues_.Clone();
-				for (int i = 0; i < oldIndexes.Length; i++)
-					for (int j = 0; j < ZValues_.GetLength(1); j++)
-						zValues[i, j] = ZValues_[oldIndexes[i], j];
-				ZValues_ = zValues;
-			}
-			OnReset();
+			SetAxisValue(XValues_, 0, index, value);
 		}
 		
 		public double[] YValues
@@ -126,21 +112,7 @@ namespace Charting3D
 		
 		public void SetYValue(int index, double value)
 		{
-			// Each Z column follows its Y value, as in SetXValue.
-			int[] oldIndexes = new int[YValues.Length];
-			for (int j = 0; j < oldIndexes.Length; j++)
-				oldIndexes[j] = j;
-			YValues[index] = value;
-			Array.Sort(YValues_, oldIndexes);
-			if (ZValues_ != null && ZValues_.GetLength(1) == oldIndexes.Length)
-			{
-				double[,] zValues = (double[,])ZValues_.Clone();
-				for (int i = 0; i < ZValues_.GetLength(0); i++)
-					for (int j = 0; j < oldIndexes.Length; j++)
-						zValues[i, j] = ZValues_[i, oldIndexes[j]];
-				ZValues_ = zValues;
-			}
-			OnReset();
+			SetAxisValue(YValues_, 1, index, value);
 		}		
 		
 		public bool XValuesAsDate
@@ -631,6 +603,29 @@ namespace Charting3D
 		#endregion
 		
 		#region Methods
+		
+		/// <summary>
+		/// Sets one value of an axis and sorts it. The old positions are sorted along with the
+		/// axis, so the Z values of its dimension (0: rows of X, 1: columns of Y) follow their
+		/// axis value.
+		/// </summary>
+		private void SetAxisValue(double[] axis, int dimension, int index, double value)
+		{
+			int[] oldIndexes = new int[axis.Length];
+			for (int k = 0; k < oldIndexes.Length; k++)
+				oldIndexes[k] = k;
+			axis[index] = value;
+			Array.Sort(axis, oldIndexes);
+			if (ZValues_ != null && ZValues_.GetLength(dimension) == oldIndexes.Length)
+			{
+				double[,] zValues = new double[ZValues_.GetLength(0), ZValues_.GetLength(1)];
+				for (int i = 0; i < zValues.GetLength(0); i++)
+					for (int j = 0; j < zValues.GetLength(1); j++)
+						zValues[i, j] = dimension == 0 ? ZValues_[oldIndexes[i], j] : ZValues_[i, oldIndexes[j]];
+				ZValues_ = zValues;
+			}
+			OnReset();
+		}
 		
 		/// <summary>
 		/// Rebuilds Z at the current axis lengths when an axis was replaced; all Z values are reset

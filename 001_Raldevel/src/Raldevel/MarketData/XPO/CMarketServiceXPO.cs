@@ -800,6 +800,18 @@ namespace Raldevel.MarketData.XPO
             { }
 
             /// <summary>
+            /// The ids of the selected values; a value may be either a DbObjects entity (asset,
+            /// currency or dataset, all keyed by their ObjectId) or a raw int id.
+            /// </summary>
+            private static ArrayList SelectedIds(IList values)
+            {
+                ArrayList ids = new ArrayList();
+                foreach (object value in values)
+                    ids.Add(value is DbCollection.CXpoObject ? ((DbCollection.CXpoObject)value).ObjectId : (int)value);
+                return ids;
+            }
+
+            /// <summary>
             /// ANDs an IN filter on the selected values of the asset, the price currency (not used for
             /// Percent) and the dataset, plus a date filter that is always present.
             /// </summary>
@@ -828,12 +840,7 @@ namespace Raldevel.MarketData.XPO
                             throw new InvalidOperationException();
                     }
 
-                    ArrayList ids = new ArrayList();
-                    // A selected value may be either a DbObjects entity or a raw int id.
-                    foreach (object value in base.Asset.ValuesList)
-                        ids.Add(value is DbObjects.CAsset ? ((DbObjects.CAsset)value).Id : (int)value);
-
-                    list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, ids));
+                    list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, SelectedIds(base.Asset.ValuesList)));
                 }
                 if (MarketType != enmMarketObjectType.Percent && !base.PriceCurrency.AllSelected)
                 {
@@ -853,23 +860,15 @@ namespace Raldevel.MarketData.XPO
                                 throw new InvalidOperationException();
                         }
 
-                        ArrayList ids = new ArrayList();
-                        foreach (object value in base.PriceCurrency.ValuesList)
-                            ids.Add(value is DbObjects.CCurrency ? ((DbObjects.CCurrency)value).Id : (int)value);
-
-                        list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, ids));
+                        list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, SelectedIds(base.PriceCurrency.ValuesList)));
                     }
                 }
 
                 if (!base.Dataset.AllSelected && base.Dataset.ValuesList != null && base.Dataset.ValuesList.Count > 0)
                 {
-                    ArrayList ids = new ArrayList();
-                    foreach (object value in base.Dataset.ValuesList)
-                        ids.Add(value is DbObjects.CDataset ? ((DbObjects.CDataset)value).Id : (int)value);
-
                     string propertyName = string.Format(format, "DatasetId");
 
-                    list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, ids));
+                    list.Add(new DevExpress.Data.Filtering.InOperator(propertyName, SelectedIds(base.Dataset.ValuesList)));
                 }
 
                 string propertyDateName = string.Format(format, "DateTime");
