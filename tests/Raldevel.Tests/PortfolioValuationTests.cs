@@ -110,6 +110,9 @@ namespace Raldevel.Tests
             Assert.Equal(1000, forward.CreditMtm(enmCreditMtmType.Bank, Day, 100, curve, 0, null, 0, null, 0, false), 6);
             Assert.Equal(payment, forward.CreditMtm(enmCreditMtmType.Ctpt, Day, 100, curve, 0, null, 0, null, 0, false), 6);
             Assert.Equal(1000 + payment, forward.CreditMtm(enmCreditMtmType.Both, Day, 100, curve, 0, null, 0, null, 0, false), 6);
+
+            // An ACT/ACT rate counts a year's length: 5 % over 360 days as on ACT/365.
+            Assert.Equal(Math.Pow(1.05, 360 / 365.0), new Curves.CRate(0.05, Curves.enmBases.ACTACT).Factor(360), 12);
         }
     }
 }

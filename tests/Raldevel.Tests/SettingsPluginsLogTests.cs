@@ -59,6 +59,7 @@ public class {0} : Plugins.CPlugin
             cp.OutputAssembly = output;
             cp.GenerateExecutable = exe;
             cp.ReferencedAssemblies.Add("System.dll");
+            cp.ReferencedAssemblies.Add("System.Windows.Forms.dll");
             cp.ReferencedAssemblies.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Raldevel.dll"));
             using (CSharpCodeProvider provider = new CSharpCodeProvider())
             {
@@ -93,8 +94,9 @@ public class {0} : Plugins.CPlugin
         [Fact]
         public void PluginsInTheProgramFolderAreLoadedListedAndReadBackAtTheNextStart()
         {
-            // A program folder: the library, its stand-ins, a plugin and a host program, which
-            // loads the plugins, lists them and saves the list; its store is a file beside it.
+            // A program folder: the library, its stand-ins, two plugin assemblies (the second holds a
+            // plugin that validation refuses) and a host program, which loads the plugins, closes the
+            // refusal's message box, lists them and saves the list; its store is a file beside it.
             string folder = NewFolder("plugins-program");
             foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
             {
@@ -104,11 +106,16 @@ public class {0} : Plugins.CPlugin
             }
             Compile(Path.Combine(folder, "TestPlugin.dll"), false,
                 Plugin("TestPlugin", "Test Plugin", "PLaNETa"), Plugin("OtherPlugin", "Other Plugin", "Other"));
+            Compile(Path.Combine(folder, "Second.dll"), false,
+                Plugin("SecondPlugin", "Second Plugin", "PLaNETa"), Plugin("NamelessPlugin", "", "PLaNETa"));
             Compile(Path.Combine(folder, "Host.exe"), true, @"
 public static class Host
 {
     public static void Main()
     {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += delegate { foreach (System.Windows.Forms.Form f in new System.Collections.ArrayList(System.Windows.Forms.Application.OpenForms)) f.Close(); };
+        timer.Start();
         Plugins.CPluginsManager.Instance.ApplicationName = ""PLaNETa"";
         Plugins.CPluginsManager.Instance.Load();
         foreach (Plugins.CPlugin p in Plugins.CPluginsManager.Instance.PluginsCollection)
@@ -132,13 +139,17 @@ public static class Host
                     string errors = p.StandardError.ReadToEnd();
                     Assert.True(p.WaitForExit(60000));
                     Assert.True(p.ExitCode == 0, errors);
-                    return output.Trim();
+                    return string.Join(",", output.Trim().Split('\n').Select(l => l.Trim()).OrderBy(l => l));
                 }
             };
-            // First start: the folder is scanned. Next start: the stored list is read back.
-            Assert.Equal("Test Plugin:True:True:TestPlugin.dll", run());
-            Assert.Contains("Plugins.CPersistentPluginsManager", File.ReadAllText(Path.Combine(folder, "Plugins.xml")));
-            Assert.Equal("Test Plugin:True:True:TestPlugin.dll", run());
+            // First start: the folder is scanned. Next start: the stored list is read back, each
+            // plugin once with its own flag, and saved again with as many entries.
+            const string listed = ":False:False:Second.dll,Second Plugin:True:True:Second.dll,Test Plugin:True:True:TestPlugin.dll";
+            Assert.Equal(listed, run());
+            string saved = File.ReadAllText(Path.Combine(folder, "Plugins.xml"));
+            Assert.Contains("Plugins.CPersistentPluginsManager", saved);
+            Assert.Equal(listed, run());
+            Assert.Equal(saved, File.ReadAllText(Path.Combine(folder, "Plugins.xml")));
             Directory.Delete(folder, true);
         }
 

@@ -306,10 +306,16 @@ namespace Plugins
 
           CPlugin[] plugins = AssemblyAnalysis(assemblyPath);
 
+          // Each stored entry gives back the next plugin of its assembly that is not listed yet.
           foreach (CPlugin plugin in plugins)
-            plugin.IsLoaded = isLoaded;
+          {
+            if (PluginsCollection.Contains(plugin))
+              continue;
 
-          PluginsCollection.AddRange(plugins);
+            plugin.IsLoaded = isLoaded;
+            PluginsCollection.Add(plugin);
+            break;
+          }
         }
 
         ValidatePluginsCollection();

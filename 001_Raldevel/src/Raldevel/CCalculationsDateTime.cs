@@ -52,8 +52,8 @@ namespace Raldevel
 
 		public int GetDaysInYear(Curves.enmBases basis)
 		{
-			// The numeric value of the basis enum is taken as the day count.
-			int days = (int)basis;
+			// ACT/360 and ACT/365 carry their day count as their value; ACT/ACT takes the length of a year.
+			int days = basis == Curves.enmBases.ACTACT ? (int)DaysInYear : (int)basis;
 			return days;
 		}
 

@@ -5,7 +5,7 @@ namespace Raldevel.Curves
 	public enum enmBases
 	{
 		/// <summary>
-		/// ACT/360 and ACT/365 carry their day-count denominator as their value; ACTACT is 1.
+		/// ACT/360 and ACT/365 carry their day-count denominator as their value; ACTACT (1) counts a year's length.
 		/// </summary>
 		[DisplayName("ACT/ACT")]
 		ACTACT = 1,
