@@ -114,7 +114,7 @@ namespace BaseClasses
         }
         public void CopyTo(Array array, int index)
         {
-            Dictionary.CopyTo(array, index);
+            Dictionary.Values.CopyTo(array, index);
         }
         public object SyncRoot
         {
@@ -163,15 +163,15 @@ namespace BaseClasses
             bool result = true;
 
             var key = GetObjectKey(obj);
-            // When no key is found, the null key is passed to Contains.
-            if (Dictionary.Contains(key))
+            // When no key is found, the object cannot be added.
+            if (key == null || Dictionary.Contains(key))
                 result = false;
 
             return result;
         }
         public virtual bool CanRemove(object obj)
         {
-            return CanAdd(obj);
+            return Contains(obj);
         }
 
         public virtual System.Collections.ICollection ObjectTypes
