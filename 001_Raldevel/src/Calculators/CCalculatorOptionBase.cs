@@ -117,7 +117,7 @@ namespace Calculators
 		}
 
 		public virtual double IntrinsicValue {get{ return Raldevel.COption.IntrinsicValue(IsCall, Strike, Price);}}
-		public double TimeValue { get { return MV - IntrinsicValue; } }
+		public double TimeValue { get { return MV - IntrinsicValue * Quantity; } }
 		#endregion
 
 		/// <summary>
