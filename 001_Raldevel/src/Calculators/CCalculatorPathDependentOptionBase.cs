@@ -249,6 +249,7 @@ namespace Calculators
         }
 
         private LinkedList<PropertyControl<DateTime>> MonitoringDatesLinkedList_ = null;
+        private readonly object MonitoringDatesLinkedListLock_ = new object();
         /// <summary>
         /// Property-grid rows bind to this list through chained First/Next.Value paths. The list is
         /// rebuilt whenever it is empty, which is the state BeforeUpdatePropertiesInfo leaves it
@@ -258,6 +259,8 @@ namespace Calculators
         {
             get
             {
+              lock (MonitoringDatesLinkedListLock_)
+              {
                 if (MonitoringDatesLinkedList_ == null || MonitoringDatesLinkedList_.Count == 0)
                 {
                     MonitoringDatesLinkedList_ = new LinkedList<PropertyControl<DateTime>>();
@@ -275,6 +278,7 @@ namespace Calculators
                 }
 
                 return MonitoringDatesLinkedList_;
+              }
             }
         }
         private LinkedList<PropertyControl<DateTime, double>> MonitoringDatesPricesLinkedList_ = null;
@@ -302,9 +306,15 @@ namespace Calculators
             System.Threading.Thread.Sleep(500);
             CallUpdatePropertiesInfo();
 
-            var linkedList = new List<PropertyControl<DateTime>>(MonitoringDatesLinkedList);
-            foreach (var i in linkedList)
-                i.SetValue += new EventHandler<SingleEventArg<DateTime>>(OnSetMonitoringDate);
+            lock (MonitoringDatesLinkedListLock_)
+            {
+                var linkedList = new List<PropertyControl<DateTime>>(MonitoringDatesLinkedList);
+                foreach (var i in linkedList)
+                {
+                    i.SetValue -= new EventHandler<SingleEventArg<DateTime>>(OnSetMonitoringDate);
+                    i.SetValue += new EventHandler<SingleEventArg<DateTime>>(OnSetMonitoringDate);
+                }
+            }
         }
         private void OnSetMonitoringDate(object obj, SingleEventArg<DateTime> arg)
         {
@@ -562,6 +572,8 @@ namespace Calculators
         /// </summary>
         protected override void BeforeUpdatePropertiesInfo()
         {
+          lock (MonitoringDatesLinkedListLock_)
+          {
             foreach (var i in MonitoringDatesLinkedList)
                 i.SetValue -= new EventHandler<SingleEventArg<DateTime>>(OnSetMonitoringDate);
 
@@ -570,6 +582,7 @@ namespace Calculators
 
             MonitoringDatesLinkedList.Clear();
             MonitoringDatesPricesLinkedList.Clear();
+          }
         }
 
         /// <summary>
