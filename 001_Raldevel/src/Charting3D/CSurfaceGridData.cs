@@ -21,7 +21,7 @@ namespace Charting3D
 		
 		/// <summary>
 		/// Owner and change flags are not serialized, so a deserialized grid has no owner and
-		/// rebuilds nothing until an axis is set again.
+		/// rebuilds an existing Z matrix only when an axis is set again.
 		/// </summary>
 		[NonSerialized]
 		internal CSurface Owner_;
@@ -465,8 +465,8 @@ namespace Charting3D
 					int oldIndex = -1,
 						newIndex = -1;
 					
-					// Each pair is a single swap, so only permutations made of two-element swaps
-					// are fully restored.
+					// Pairs are applied in ascending key order, which together restore the full
+					// permutation.
 					while (GetNextSwapPair(swapTable, ref oldIndex, ref newIndex))
 					{
 						for (int j = 0; j < YValues.Length; j++)
@@ -628,12 +628,12 @@ namespace Charting3D
 		}
 		
 		/// <summary>
-		/// Rebuilds Z at the current axis lengths when an axis was replaced; all Z values are reset
-		/// to zero and a Reset is raised.
+		/// Rebuilds Z at the current axis lengths when an axis was replaced or Z was never built;
+		/// all Z values are reset to zero and a Reset is raised.
 		/// </summary>
 		private void EnsureZValues()
 		{
-			if(XValuesChanged_ || YValuesChanged_)
+			if(XValuesChanged_ || YValuesChanged_ || ZValues_ == null)
 			{
 				int xLength = XValues.Length,
 					yLength = YValues.Length;
@@ -672,15 +672,15 @@ namespace Charting3D
 		}
 		
 		/// <summary>
-		/// Maps old index to sorted index for values out of place; pairs touching an index already
-		/// recorded are skipped.
+		/// Maps each position to the position it is swapped with; applying the swaps in ascending
+		/// key order sorts the values.
 		/// </summary>
 		private static Hashtable GetSwapTable(double[] array)
 		{
 			Hashtable swapTable = new Hashtable(array.Length);
 			
 			ArrayList sortedList = new ArrayList(array);
-			// Sorts the passed array in place; sortedList keeps the pre-sort order despite its
+			// Sorts the passed array in place; sortedList starts in the pre-sort order despite its
 			// name.
 			Array.Sort(array);
 			
@@ -688,12 +688,16 @@ namespace Charting3D
 			
 			for(int i = 0; i < sortedList.Count; i++)
 			{
-				double value = (double)sortedList[i];
-				
-				int index = list.IndexOf(value);
-				
-				if(index != i && !ContainsInPair(swapTable, index))
+				if(!object.Equals(sortedList[i], array[i]))
+				{
+					int index = sortedList.IndexOf(array[i], i + 1);
+					
+					object value = sortedList[i];
+					sortedList[i] = sortedList[index];
+					sortedList[index] = value;
+					
 					swapTable.Add(i, index);
+				}
 			}
 			
 			return swapTable;
@@ -720,10 +724,12 @@ namespace Charting3D
 			{
 				foreach(DictionaryEntry entry in swapTable)
 				{
-					oldIndex = (int)(entry.Key);
-					newIndex = (int)(entry.Value);
+					if(oldIndex == -1 || (int)(entry.Key) < oldIndex)
+					{
+						oldIndex = (int)(entry.Key);
+						newIndex = (int)(entry.Value);
+					}
 					success = true;
-					break;
 				}
 				
 				// Removes the consumed pair so the loop in Arrange ends once the table is empty.
@@ -750,7 +756,10 @@ namespace Charting3D
 				if(gridData.IsEmpty)
 					zValues = new double[0,0];
 				else
+				{
+					gridData.EnsureZValues();
 					zValues = (double[,])(gridData.ZValues_.Clone());
+				}
 			}
 			
 			return zValues;
