@@ -34,6 +34,7 @@ namespace DbCollection
 			set 
 			{
 				Database_ = value;
+				Session_ = null;
 				Collection_ = null; // so that it could be recreated on the next access with correct session
 			}
 		}
