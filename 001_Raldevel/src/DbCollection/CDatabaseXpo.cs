@@ -255,7 +255,7 @@ namespace DbCollection
 			else if (obj is IReadable)
 			{
 				ConstructorInfo constructorInfo = obj.GetType().GetConstructor(new Type[] { typeof(Session) });
-				objToSave = (IXPSimpleObject)constructorInfo.Invoke(new object[] { this.DefaultSession });
+				objToSave = (IXPSimpleObject)constructorInfo.Invoke(new object[] { session });
 				((IReadable)objToSave).Read(obj);
 			}
 
