@@ -105,8 +105,8 @@ namespace DbCollection
         {
             ArrayList o = new ArrayList();
             // Items must be CXpoObject, otherwise the cast in foreach throws.
-            foreach (CXpoObject i in this)
-                o.Add(i.Clone());
+            for (int i = 0; i < Count; i++)
+                o.Add(((CXpoObject)this[i]).Clone());
 
             return o;
         }
