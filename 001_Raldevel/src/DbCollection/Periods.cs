@@ -229,9 +229,9 @@ namespace DbCollection
         {
             DateTime result = date;
             // The allowFutureDates argument is not used. Any date later than now is replaced with
-            // today.
+            // the last second of today.
             if (date > DateTime.Now)
-                result = DateTime.Today;
+                result = DateTime.Today.AddDays(1).AddSeconds(-1);
             return result;
         }
     }
