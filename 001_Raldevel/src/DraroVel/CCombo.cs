@@ -109,15 +109,15 @@ namespace DraroVel
 			}
 			get
 			{
-				// With several items checked only the first is returned; an empty selection would
-				// make objects[0] throw.
+				// With several items checked only the first is returned; an empty selection
+				// returns null.
 				if(AllSelected) 
 					return null;
 				else
 				{
 					object[] objects = new object[ComboControl_.SelectedItems.Count];
 					ComboControl_.SelectedItems.CopyTo(objects, 0);
-					return objects[0];
+					return objects.Length > 0 ? objects[0] : null;
 				}
 			}
 		}
