@@ -90,9 +90,10 @@ namespace DraroVel
 				else
 				{
 					Control_.Enabled = true;
-					// The cast requires value to be an object array; other ICollection types throw
-					// here.
-					Control_.Properties.Items.AddRange ((object[]) value);
+					// Copied into an array so any ICollection type can be added.
+					object[] items = new object [value.Count];
+					value.CopyTo (items, 0);
+					Control_.Properties.Items.AddRange (items);
 					// Selecting the first item happens before reattaching, so it raises no
 					// Changed.
 					Control_.SelectedIndex = 0;

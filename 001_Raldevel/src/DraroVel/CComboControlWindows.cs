@@ -54,9 +54,10 @@ namespace DraroVel
                 else
                 {
                     Control_.Enabled = true;
-                    // The cast requires the collection to be an object array; other ICollection
-                    // types throw InvalidCastException.
-                    Control_.Items.AddRange((object[])value);
+                    // Copied into an array so any ICollection type can be added.
+                    object[] items = new object[value.Count];
+                    value.CopyTo(items, 0);
+                    Control_.Items.AddRange(items);
                     Control_.SelectedIndex = 0;
                 }
             }
