@@ -109,6 +109,8 @@ namespace DraroVel
 
 			System.ComponentModel.CancelEventArgs eFO = new System.ComponentModel.CancelEventArgs( false );
 			iTFO.OnValidatingObject(this,eFO,ObjectEdited,vrForm);
+			if(eFO.Cancel && vrObject.IsValid && vrForm.IsValid)
+				return false;
 
 			// Results from the object and from the form are both shown before anything is written
 			// back.
