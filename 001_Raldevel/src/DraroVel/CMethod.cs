@@ -134,9 +134,8 @@ namespace DraroVel
                                 break;
                             }
                         }
-                        // The equals result is not used: every overload with the right name and
-                        // count is added, and the first one returned may not fit the types.
-                        methodsList.Add(method);
+                        // Only overloads whose parameter types fit the argument types are added.
+                        if (equals) methodsList.Add(method);
                     }
                 }
             }
