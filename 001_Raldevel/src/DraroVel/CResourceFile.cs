@@ -58,22 +58,23 @@ namespace DraroVel
 				string folders = CreateString(FileNameWithFolder.Folders, ".");
 				ret = 
 					ret + "." + 
-					folders + "." + 
+					(folders.Length > 0 ? folders + "." : "") + 
 					FileNameWithFolder.FileNameWithExtension;
 				return ret;
 			}
 		}
 
 		/// <summary>
-		/// Joins the items and removes the trailing delimiter; an empty array leaves an empty
-		/// string, on which that removal throws.
+		/// Joins the items and removes the trailing delimiter; an empty array gives an empty
+		/// string.
 		/// </summary>
 		private string CreateString(string[] array, string delimiter)
 		{
 			string ret = "";
 			foreach(string s in array)
 				ret += s + delimiter;
-			ret = ret.Remove(ret.Length - delimiter.Length, delimiter.Length);
+			if (ret.Length > 0)
+				ret = ret.Remove(ret.Length - delimiter.Length, delimiter.Length);
 			return ret;
 		}
 	}
