@@ -87,7 +87,7 @@ namespace DraroVel
 			base.InitLayout();
 			// Docking is set here through the base layout path; the Dock setter below ignores
 			// assignments, so this is the one place the bottom docking is applied.
-			Dock = System.Windows.Forms.DockStyle.Bottom;
+			base.Dock = System.Windows.Forms.DockStyle.Bottom;
 		}
 		[Browsable(false)]
 		public override System.Windows.Forms.AnchorStyles Anchor
