@@ -37,8 +37,8 @@ namespace DraroVel
         public override string Text
         {
             // Reads back the date in the short date pattern of the current culture, not the raw
-            // typed text.
-            get { return Control_.DateTime.ToString("d"); }
+            // typed text. When the editor holds no date, its text is returned as it is.
+            get { return (Control_.EditValue is System.DateTime) ? Control_.DateTime.ToString("d") : Control_.Text; }
 
             // Text that will not parse as a date is put into the editor as it is.
             set { try  { Control_.DateTime = System.DateTime.Parse(value); }  catch { Control_.Text = value; } }
