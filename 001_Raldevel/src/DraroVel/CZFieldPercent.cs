@@ -71,6 +71,6 @@ namespace DraroVel
         /// <summary>
         /// Always starts at zero, whatever initial value was passed in.
         /// </summary>
-        public override object InitialValue { get { return 0; } }
+        public override object InitialValue { get { return 0.0; } }
     }
 }
