@@ -16,8 +16,7 @@ namespace DraroVel.ControlsCustomization
         public override CZControl CreateZControl(CZControl oldZControl, Control newControl)
         {
             if (!CanCreateZControl(oldZControl, newControl.GetType())) throw new ArgumentException();
-            // Only an exact CZCheckBox is converted; a subclass passes the CanCreateZControl check
-            // and then throws here.
+            // Only an exact CZCheckBox is converted, as CanCreateZControl checks.
             if (oldZControl.GetType() == typeof(CZCheckBox)) return CreateCheckBox((CZCheckBox)oldZControl, newControl);
             else throw new ArgumentException();
         }
@@ -25,8 +24,8 @@ namespace DraroVel.ControlsCustomization
         public override bool CanCreateZControl(CZControl oldZControl, Type newControlType)
         {
             Type oldControlType = oldZControl.GetType();
-            // Accepts CZCheckBox or a direct subclass, but not deeper descendants.
-            if (oldControlType.BaseType != typeof(CZCheckBox) && oldControlType != typeof(CZCheckBox)) return false;
+            // Only an exact CZCheckBox is converted.
+            if (oldControlType != typeof(CZCheckBox)) return false;
 
             if (newControlType != typeof(CheckBox) && newControlType != typeof(CheckEdit)) return false;
 
