@@ -27,7 +27,7 @@ namespace DraroVel.ControlsCustomization
 				return CreateZFieldPercent((CZFieldPercent)oldZControl, newControl);
 			else if (oldZControl.GetType() == typeof(CZFieldDate))
 				return CreateZFieldDate((CZFieldDate)oldZControl, newControl);
-			// Reached for direct CZField subclasses outside the four handled types.
+			// Not reached once CanCreateZControl has accepted the conversion.
 			throw new ArgumentException();
 		}
 
@@ -37,6 +37,12 @@ namespace DraroVel.ControlsCustomization
 			Type oldControlType = oldZControl.GetType();
 			// Only direct subclasses of CZField qualify; a deeper subclass is refused.
 			if (oldControlType.BaseType != typeof(CZField)) return false;
+			if (oldControlType != typeof(CZFieldText) &&
+				oldControlType != typeof(CZFieldNumber) &&
+				oldControlType != typeof(CZFieldPercent) &&
+				oldControlType != typeof(CZFieldDate)
+				)
+				return false;
 			if (newControlType != typeof(TextBox) &&
 				newControlType != typeof(TextEdit) &&
 				newControlType != typeof(DateEdit) &&
