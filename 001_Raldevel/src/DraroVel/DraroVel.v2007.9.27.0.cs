@@ -254,11 +254,10 @@ namespace DraroVel
                     {
                         foreach (C1.Win.C1FlexGrid.Row row in FlexGrid.Rows)
                         {
-                            // Throws if a row has a null value in column 0 before the match is
-                            // found.
+                            // A null value in column 0 is read as an empty name and never matches.
                             object v = row[0];
 
-                            string s = v.ToString();
+                            string s = v == null ? "" : v.ToString();
 
                             if (s == RowName_)
                             {
