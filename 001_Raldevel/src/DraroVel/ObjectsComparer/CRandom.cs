@@ -5,10 +5,10 @@ namespace DraroVel.ObjectsComparer
     public class CRandomValueGeneratorDouble : IRandomValueGenerator
     {
         /// <summary>
-        /// The generator is static and shared by all instances, so each constructor call reseeds it
-        /// for every instance. Creating a second generator changes the sequence of the first.
+        /// Each instance owns its own generator, so creating another generator does not change
+        /// the sequence of this one.
         /// </summary>
-        private static Random Random_;
+        private Random Random_;
         private double MinValue_ = 0;
         /// <summary>
         /// Defaults produce values in [0, double.MaxValue), so NextDouble() is almost always an

@@ -9,10 +9,10 @@ namespace DraroVel.ObjectsComparer
 	{
 		#region private members
 		/// <summary>
-		/// The Random is static, so every constructor call replaces the generator shared by all
-		/// instances, including its seed.
+		/// Each instance owns its own generator, so creating another generator does not change
+		/// the sequence of this one.
 		/// </summary>
-		static Random Random_;
+		Random Random_;
 		int MinValue_ = 0;
 		int MaxValue_ = int.MaxValue;
 		#endregion private members
