@@ -49,7 +49,7 @@ namespace DraroVel.ObjectsComparer
 				for (int i = 0; i < fields.Length; i++)
 				{
 					FieldInfo field = fields[i];
-					IRandomValueGenerator generator = (IRandomValueGenerator)ManualGenerators_[field.FieldType];
+					IRandomValueGenerator generator = (IRandomValueGenerator)ManualGenerators_[field.Name];
 					// Readonly fields are never written.
 					if (!field.IsInitOnly)
 					{
