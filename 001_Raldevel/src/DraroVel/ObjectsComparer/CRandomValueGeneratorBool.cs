@@ -8,10 +8,10 @@ namespace DraroVel.ObjectsComparer
 	public class CRandomValueGeneratorBool : IRandomValueGenerator
 	{
 		/// <summary>
-		/// The field is static, so every constructor call replaces the generator shared by all
-		/// instances, and a seed given to one instance also drives every other one.
+		/// Each instance holds its own generator, so a seed given to one instance
+		/// drives only that instance.
 		/// </summary>
-		private static Random Random_;
+		private Random Random_;
 
 		//---------------------constructor--------------------
 		public CRandomValueGeneratorBool() 
