@@ -266,9 +266,9 @@ namespace DraroVel.Table
 
 		public virtual void RedrawRow(CRow row, object obj)
 		{
-			// When a default map exists it writes every row, whatever the object's type; otherwise
+			// The map for the object's type, or the default map, writes the row; otherwise
 			// each grid column is filled from the property of the same name.
-			CTableMap tableMap = TableMapDefault;
+			CTableMap tableMap = GetTableMapForType(row.Object.GetType());
 			if(tableMap != null)
 				tableMap.WriteRow(row.GridRow, row.Object);
 			else
@@ -512,7 +512,7 @@ namespace DraroVel.Table
             int level, object[] columnsValues, ICollection childObjects)
         {
             // The caption is the hierarchy column value that matches the node's level.
-            string value = columnsValues[level].ToString();
+            string value = Convert.ToString(columnsValues[level]);
 
             Fg.SetData(row.Index, 0, value, false);            
         }
