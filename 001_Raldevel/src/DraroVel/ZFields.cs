@@ -64,6 +64,11 @@ namespace DraroVel
 			: base(control)
 		{
 			Control_ = control;
+			Control_.Validating += new CancelEventHandler(Control__Validating);
+			Control_.Enter += new EventHandler(Control__Enter);
+			Control_.DoubleClick += new EventHandler(Control__DoubleClick);
+			Control_.TextChanged += new EventHandler(Control__TextChanged);
+			Control_.KeyDown += new KeyEventHandler(Control__KeyDown);
 		}
 
 		#region CZFieldControl Members
