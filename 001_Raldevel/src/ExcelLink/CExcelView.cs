@@ -180,8 +180,8 @@ namespace ExcelLink
 				// Turning AutoSetView off also turns off both dependent flags.
 				if (!AutoSetView)
 				{
-					AutoSelectView = false;
-					AutoSelectExcel = false;
+					AutoSelectView_ = false;
+					AutoSelectExcel_ = false;
 				}
 			}
 		}
