@@ -162,12 +162,11 @@ namespace ExcelLink
                     }
                 }
 
-                if (AutoSelectExcel)
+                if (AutoSelectExcel && SelectedWorkbook != null)
                 {
                     CExcelHelper.Application.Visible = true;
                     CExcelHelper.Application.ScreenUpdating = true;
-                    // Runs even when no name matched, so SelectedWorkbook must already be set for
-                    // this call to succeed.
+                    // Skipped when no workbook is selected, which can happen when no name matched.
                     SelectedWorkbook.Activate();
 
                     if (SelectedWorksheet != null)
@@ -327,9 +326,8 @@ namespace ExcelLink
             }
             else
             {
-                // FindString is a prefix match and returns -1 when nothing is found, which clears
-                // the selection. If one name starts with another, the first matching entry wins.
-                cmbBooks_.SelectedIndex = cmbBooks_.FindString(Bookname);
+                // FindStringExact returns -1 when nothing is found, which clears the selection.
+                cmbBooks_.SelectedIndex = cmbBooks_.FindStringExact(Bookname);
             }
         }
         //---------------------------------------------------------------------------------------
@@ -343,7 +341,7 @@ namespace ExcelLink
             }
             else
             {
-                cmbSheets_.SelectedIndex = cmbSheets_.FindString(Sheetname);
+                cmbSheets_.SelectedIndex = cmbSheets_.FindStringExact(Sheetname);
             }
         }
         //------------------------------------------------------------------------------------------
