@@ -370,6 +370,7 @@ namespace ExcelLink
         Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
         try
         {
+          CExcelHelper.Application.SheetSelectionChange -= EventDel_SelectionChanged;
           CExcelHelper.Application.WorkbookBeforeClose -= EventDel_BeforeBookClose;
           CExcelHelper.Application.SheetActivate -= EventDel_SheetActivate;
           CExcelHelper.Application.WorkbookActivate -= EventDel_WorkbookActivate;
