@@ -52,8 +52,8 @@ namespace FunctionComplexAnalysis
 
 		public override string ToString()
 		{
-			// Value is not null-checked here, unlike Argument.
-			return Argument.ToString() + " = " + Value.ToString();
+			// A null Value is shown as empty text.
+			return Argument.ToString() + " = " + (Value != null ? Value.ToString() : "");
 		}
 	}
 }
