@@ -131,15 +131,16 @@ namespace Menus
 					for(int i=0; i<MItem.MenuItems.Count;i++)
 					{
 						MenuItem mi = MItem.MenuItems[i];
-						object obj = SubItems[i-removedElements+addedElements];
 
-						// Separators are never added to SubItems, so at a "-" this slot already
-						// holds the next real item, which gets the separator's text before the
-						// shift takes effect.
+						// Separators are never added to SubItems, so a "-" only shifts the index
+						// and no slot is read for it.
 						if(mi.Text=="-")
 						{
 							removedElements++;
+							continue;
 						}
+
+						object obj = SubItems[i-removedElements+addedElements];
 
 						if(obj is CMenuItem)
 							((CMenuItem)obj).Text=mi.Text;
