@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using System.Drawing;
@@ -10,6 +11,8 @@ namespace Menus
         protected CMenuManager() { }
 
         private static CMenuManager Instance_ = new CMenuManager();
+
+        private readonly Dictionary<Form, BarManager> Managers_ = new Dictionary<Form, BarManager>();
 
         public static CMenuManager Instance
         {
@@ -35,14 +38,20 @@ namespace Menus
             
             if (PopupMenu != null)
             {
-                // A new BarManager is created for each popup and attached to the form inside
-                // BeginInit/EndInit. This must happen before ShowPopup, since the popup needs a
+                // One BarManager is created per form and attached to it inside
+                // BeginInit/EndInit, then reused for later popups. This must happen before ShowPopup, since the popup needs a
                 // manager to display.
-                BarManager bm = new BarManager();
-                ((System.ComponentModel.ISupportInitialize)bm).BeginInit();
-                bm.Form = form;
+                BarManager bm;
+                if (!Managers_.TryGetValue(form, out bm))
+                {
+                    bm = new BarManager();
+                    ((System.ComponentModel.ISupportInitialize)bm).BeginInit();
+                    bm.Form = form;
+                    ((System.ComponentModel.ISupportInitialize)bm).EndInit();
+                    Managers_[form] = bm;
+                    form.Disposed += (s, a) => { Managers_.Remove(form); bm.Dispose(); };
+                }
                 PopupMenu.PopupMenu.Manager = bm;
-                ((System.ComponentModel.ISupportInitialize)bm).EndInit();
                 PopupMenu.PopupMenu.ShowPopup(point);
             }
         }        
