@@ -88,6 +88,7 @@ namespace DevExpress.XtraBars
         }
 
         public BarItem Item { get; private set; }
+        public bool BeginGroup { get; internal set; }
     }
 
     /// <summary>
@@ -103,7 +104,7 @@ namespace DevExpress.XtraBars
         {
             Item = item;
             BeginGroup = beginGroup;
-            Link = new BarItemLink(item);
+            Link = new BarItemLink(item) { BeginGroup = beginGroup };
         }
 
         public BarItem Item { get; private set; }

@@ -36,11 +36,14 @@ namespace Menus
 
 			CPopupMenuStandart epm = new CPopupMenuStandart();
 
-			// Counts ItemLinks but indexes LinksPersistInfo, so the two lists must have the same
-			// length.
+			// Counts ItemLinks; LinksPersistInfo is used when both lists have the same length,
+			// otherwise the persist info is built from the link itself.
 			for(int i = 0;i<menu.ItemLinks.Count;i++)
 			{
-				CMenuStandartItem ei = new CMenuStandartItem(menu.LinksPersistInfo[i]);
+				LinkPersistInfo info = menu.LinksPersistInfo.Count == menu.ItemLinks.Count
+					? menu.LinksPersistInfo[i]
+					: new LinkPersistInfo(menu.ItemLinks[i].Item, menu.ItemLinks[i].BeginGroup);
+				CMenuStandartItem ei = new CMenuStandartItem(info);
 				epm.AddItem(ei);
 			}
 			return epm;
