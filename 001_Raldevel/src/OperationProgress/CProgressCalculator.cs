@@ -139,9 +139,8 @@ namespace OperationProgress
 		{
 			if (IsCalculationFinished_) throw new Exception("Error in CProgressCalculator class : Pause() called after Stop() method.");
 			EndTime_ = DateTime.Now;
-			// TimeSpan is immutable and the result of Add is discarded, so TimeTaken_ stays
-			// unchanged.
-			TimeTaken_.Add(EndTime_.Subtract(ResumeTime_));
+			// TimeSpan is immutable, so the sum returned by Add is stored back in TimeTaken_.
+			TimeTaken_ = TimeTaken_.Add(EndTime_.Subtract(ResumeTime_));
 		}
 		public void Stop()
 		{
