@@ -189,7 +189,7 @@ namespace Raldevel
 
 		private string SubConnectionString(string connection, string key)
 		{
-			string lowConnection = connection.ToLower();
+			string lowConnection = (connection ?? "").ToLower();
 			string lowKey = key.ToLower();
 			string value = "";
 
