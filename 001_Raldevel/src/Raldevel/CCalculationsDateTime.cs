@@ -171,6 +171,7 @@ namespace Raldevel
 			else
 				newDay = day;
 
+			newDay = Math.Min(newDay, DateTime.DaysInMonth(year, newMonth));
 			DateTime dt = new DateTime(year, newMonth, newDay);
 
 			return dt;
