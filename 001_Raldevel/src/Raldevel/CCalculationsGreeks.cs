@@ -416,13 +416,13 @@ namespace Raldevel
 
                 if (greekVariable.Greek == enmGreeks.Rho)
                 {
-                    // For example, quantity 1000, t = 0.5 and rate 0.05 give -1000 x 0.5 / e^0.05
-                    // / 100, about -4.756; dividing by 100 expresses the result per percentage
+                    // For example, quantity 1000, t = 0.5 and rate 0.05 give -1000 x 0.5 / e^(0.05 x 0.5)
+                    // / 100, about -4.877; dividing by 100 expresses the result per percentage
                     // point.
-                    double expPercentRate = Math.Exp(percentRate);
+                    double expPercentRate = Math.Exp(percentRate * t);
                     result = -flow.Quantity * t / expPercentRate;
                     result /= 100;
-                    opl.Add("Rho = -Quantity x Time to Expiry / Exp(Percent Rate) / 100 = {0} x {1} / {2} / 100 = {3}",
+                    opl.Add("Rho = -Quantity x Time to Expiry / Exp(Percent Rate x Time to Expiry) / 100 = {0} x {1} / {2} / 100 = {3}",
                          -flow.Quantity, t, expPercentRate, result);
                 }
                 else
