@@ -24,9 +24,9 @@ namespace Raldevel
 			CMarketObjectKey greekVariableKey = greekVariable.Key;
 
 			CMarketDataKeys mdNeeded=CCalculations.Instance.CalculationsPortfolio.GetMarketDataNeeded(null, portfolio,  date, isCurrent, datasetId, valuationCurrencyId) ;
-            // If the portfolio does not need the variable the result is 0, except for gamma, which
-            // throws.
-            if (mdNeeded.Contains(greekVariableKey) || greekVariable.Greek == enmGreeks.Theta)
+            // Gamma always throws; otherwise, if the portfolio does not need the variable the
+            // result is 0.
+            if (greekVariable.Greek != enmGreeks.Gamma && (mdNeeded.Contains(greekVariableKey) || greekVariable.Greek == enmGreeks.Theta))
 			{
 				// The clone lets the bump change a copy instead of the caller's market data.
 				md = (CMarketData) md.Clone();    // to not affect the initial market data collection
@@ -51,8 +51,10 @@ namespace Raldevel
 				{
 					CMarketObject value = md.GetMarketObject(greekVariableKey);
 					// The bump is relative: a value of 50 with PercentChange 0.01 gives 0.5. A
-					// value of zero gives a zero step and a division by zero.
+					// value of zero uses PercentChange itself as an absolute step.
 					deltaX = GetDeltaX(value.Middle);
+					if (deltaX == 0)
+						deltaX = PercentChange;
 					value.Middle = value.Middle + deltaX;
 				}
 
