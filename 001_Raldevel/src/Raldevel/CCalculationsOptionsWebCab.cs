@@ -79,10 +79,11 @@ namespace Raldevel
             // the value stops being a constant.
             int timeSteps = Convert.ToInt32(100);
             if (timeSteps == 0) timeSteps = 1;
-            // Upper edge of the asset-price grid, three "volatility x years" above spot. For
-            // example, price 100, volatility 0.2 and 0.5 years give 100 x (1 + 3 x 0.2 x 0.5) =
-            // 130. A zero volatility or zero time to expiry puts the edge at spot.
-            double maximumAssetPrice = currentPrice * (1 + 3 * volatility * timeToExpiry);
+            // Upper edge of the asset-price grid, three "volatility x years" above the larger of
+            // spot and strike. For example, price 100, strike up to 100, volatility 0.2 and 0.5
+            // years give 100 x (1 + 3 x 0.2 x 0.5) = 130. A zero volatility or zero time to
+            // expiry puts the edge at the larger of spot and strike.
+            double maximumAssetPrice = Math.Max(currentPrice, strike) * (1 + 3 * volatility * timeToExpiry);
             double tolerance = (double)0.000001;
             int assetPriceSteps = Convert.ToInt32(50);
             double[] paymentDates;
@@ -234,7 +235,7 @@ namespace Raldevel
 
         private void LogPdeParameters(COperationLogSimple opl, int timeSteps, int assetPriceSteps, double maximumAssetPrice, double tolerance)
         {
-            opl.Add("The following parameters will be used in the PDE pricing technique: Time Steps = {0}, Asset Price Steps = {1}, Maximum Asset Price = Current Price x (1 + 3 x Volatility x Years to Expiry) = {2}, Tolerance = {3}",
+            opl.Add("The following parameters will be used in the PDE pricing technique: Time Steps = {0}, Asset Price Steps = {1}, Maximum Asset Price = Max(Current Price, Strike) x (1 + 3 x Volatility x Years to Expiry) = {2}, Tolerance = {3}",
                     timeSteps,
                     assetPriceSteps,
                     maximumAssetPrice,
