@@ -267,8 +267,9 @@ namespace Raldevel
 			}
 			// Entries whose keys become equal after the change collapse into one, the last added
 			// winning.
-			this.Dictionary_ = new Hashtable();
-			foreach(CMarketObject mo in tmp.Values)
+			ArrayList values = new ArrayList(tmp.Values);
+			this.Dictionary_.Clear();
+			foreach(CMarketObject mo in values)
 				this.Add(mo);
 		}
 
