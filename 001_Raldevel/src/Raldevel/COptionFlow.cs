@@ -52,7 +52,8 @@ namespace Raldevel
                 Asset = asset;
                 // The strike currency is set after the asset, so an explicit currency overrides
                 // the pricing currency that a currency-pair asset sets.
-                StrikeCurrency = strikeCurrency;
+                if (strikeCurrency != null || !(asset is CCurrencyPair))
+                    StrikeCurrency = strikeCurrency;
         }
         #endregion
 
