@@ -128,11 +128,11 @@ namespace Raldevel.Curves
 
             if (diff > 0)
             {
-                double v = Math.Pow(factor, 1.0 / diff) - 1;
+                double v = Math.Pow(factor, 1.0 / diff);
 
-                r = v;
                 if (tenorDays < 0.0)
-                    r = 1 / (v);
+                    v = 1 / (v);
+                r = v - 1;
             }
 
             return r;
