@@ -118,6 +118,10 @@ namespace Raldevel.Curves
         }
 
         public double FactorZero(double days) {
+            // A curve of discount factors holds the discount factor at the tenor; its inverse is
+            // the growth factor that a rate curve gives.
+            if (!IsYieldCurve)
+                return days == 0 ? 1 : 1 / YAtX(days);
             // The zero rate at the tenor is turned into a discount factor using the curve basis.
             CRate rate = new CRate(RateZero(days), Basis);
             double f = rate.Factor(days);
@@ -125,6 +129,8 @@ namespace Raldevel.Curves
         }
 
         public double FactorZero(DateTime dateCurrent, DateTime dateTill) {
+            if (!IsYieldCurve)
+                return FactorZero((double)(dateTill - dateCurrent).Days);
             CRate rate = new CRate(RateZero(dateCurrent, dateTill), Basis);
             double f = rate.Factor(dateCurrent, dateTill);
             return f;
