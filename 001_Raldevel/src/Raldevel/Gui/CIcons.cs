@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using DevExpress.Utils;
 
 namespace Raldevel.Gui
@@ -181,12 +183,22 @@ namespace Raldevel.Gui
 			Icon result = null;
 			if (image != null)
 			{
-				Bitmap bitmap = new Bitmap(image);
-				result = Icon.FromHandle(bitmap.GetHicon());
+				using (Bitmap bitmap = new Bitmap(image))
+				{
+					IntPtr hIcon = bitmap.GetHicon();
+					using (Icon temp = Icon.FromHandle(hIcon))
+						result = (Icon)temp.Clone();
+					// user32 is there only on Windows.
+					if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+						DestroyIcon(hIcon);
+				}
 			}
 
 			return result;
 		}
+
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
 
 		private Icon GetIcon(ImageCollection ic, int index)
 		{
