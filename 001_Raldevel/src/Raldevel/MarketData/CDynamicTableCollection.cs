@@ -125,7 +125,7 @@ namespace Raldevel.MarketData
 			if (CollectionWrapper_ == null) CollectionWrapper_ = new ArrayList();
 			
 			// check in the Collection
-			int pos = CollectionWrapper_.BinarySearch(obj, KeyComparer.Default);
+			int pos = CollectionWrapper_.IndexOf(obj);
 						
 			// check if object is in the Collection
 			if (pos != -1)
@@ -186,7 +186,7 @@ namespace Raldevel.MarketData
 		{
 			foreach (object obj in objs)
 			{
-				if (CollectionWrapper_ != null && CollectionWrapper_.BinarySearch(obj, KeyComparer.Default) != -1)
+				if (CollectionWrapper_ != null && CollectionWrapper_.Contains(obj))
 					CollectionWrapper_.Remove(obj);
 
 				// The whole argument collection is passed on each pass, so the same objects are
@@ -284,6 +284,7 @@ namespace Raldevel.MarketData
         {
 			// copy Added and Updated Objects to the new collection
 			CUnitOfWork unit = new CUnitOfWork();
+			unit.CompareKeys = true;
 			object obj;
 			foreach (object unitObj in UnitOfWork.AddedObjects)
 			{
@@ -308,8 +309,8 @@ namespace Raldevel.MarketData
 					CollectionWrapper_.Add(obj);
 			}
 			
-			// The field is set directly, so the CompareKeys rule from the property setter is not
-			// applied to this unit.
+			// The field is set directly; CompareKeys was already set on this unit when it was
+			// created.
 			Unit_ = unit;
 			RedrawAll();
         }
