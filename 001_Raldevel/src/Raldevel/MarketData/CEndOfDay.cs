@@ -164,6 +164,11 @@ namespace Raldevel.MarketData
 
 			foreach (CMarketObject marketObject in marketData)
 			{
+				if (woker.CancellationPending)
+				{
+					e.Cancel = true;
+					return;
+				}
 				try
 				{
 					// Inclusive range: from Monday till Wednesday gives three clones per object.
@@ -209,6 +214,11 @@ namespace Raldevel.MarketData
 			IDictionaryEnumerator enumerator = data.Dictionary.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
+				if (woker.CancellationPending)
+				{
+					e.Cancel = true;
+					return;
+				}
 				// Saves in batches of 20. The batch is flushed before adding, so it never holds
 				// more than 20.
 				if (part.Dictionary.Count == 20)
