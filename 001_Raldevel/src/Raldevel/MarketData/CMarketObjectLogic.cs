@@ -285,8 +285,9 @@ namespace Raldevel.MarketData
 
 		public static void SetSingleView(CMarketUniversalKey universalKey, Label lblAsset, Label lblPriceCurrency, CCombo czMarketType, CCombo czAsset, CCombo czPriceCurrency, object key)
 		{
-			// The key is only written from the combos when the hard step reconfigured them; the
-			// light step then pushes the key back into the combos and labels.
+			// The key is written from the combos, and again when the hard step reconfigured them;
+			// the light step then pushes the key back into the combos and labels.
+			SetSingleObject(universalKey, czMarketType, czAsset, czPriceCurrency);
 			if(SetHardSingleView(universalKey,czAsset,czPriceCurrency,key)) SetSingleObject(universalKey, czMarketType, czAsset, czPriceCurrency);
 			SetLightSingleView(universalKey, lblAsset, lblPriceCurrency, czMarketType, czAsset, czPriceCurrency);
 		}
