@@ -49,14 +49,13 @@ namespace Raldevel.MarketData {
                 object query=TypeInfo.GetKeyQuery(mo.Key);
                 if(query!=null) {
                     CMarketObject found=(CMarketObject)Collection.GetFirstObject(query);
+                    if (!mo.AskSet) mo.Ask = mo.Bid;
+                    else if (!mo.BidSet) mo.Bid = mo.Ask;
                     if(found!=null) {
                         found.Bid=mo.Bid;
                         found.Ask=mo.Ask;
                         updated.Add(found);
                     }else {
-                        if (!mo.AskSet) mo.Ask = mo.Bid;
-                        else if (!mo.BidSet) mo.Bid = mo.Ask;
-
                         added.Add(mo);
                     }
                 }
