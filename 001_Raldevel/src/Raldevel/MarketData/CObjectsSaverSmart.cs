@@ -143,6 +143,11 @@ namespace Raldevel.MarketData
 
 				#endregion // SyncRoot
 			}
+			catch (Exception ex)
+			{
+				// the item that failed stays in the list and is saved again on the next run
+				DraroVel.CGui.Exception(ex);
+			}
 			finally
 			{
 				IsRun_ = false;
@@ -165,6 +170,16 @@ namespace Raldevel.MarketData
 						}
 						Timer_.Tick -= new EventHandler(Timer_Tick);
 						Timer_.Dispose();
+					}
+					// save what is still queued, after a running save ends
+					if (ObjectsToSave_ != null && ObjectsToSave_.Count > 0)
+					{
+						if (ObjectToSaveInThread_ == null) ObjectToSaveInThread_ = new ArrayList();
+						lock (ObjectToSaveInThread_.SyncRoot)
+						{
+							CreateThread();
+							SaveProc();
+						}
 					}
 				}
 			}
