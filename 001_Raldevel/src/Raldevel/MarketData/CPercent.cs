@@ -28,6 +28,7 @@ namespace Raldevel.MarketData
 			// The parameterless path gets a fresh percent key with no curve and curve id -1.
 			Key = CMarketObjectKeyFactory.Instance.CreatePercentKey();
 			Curve_ = curve;
+			SubscribeOnCurve(Curve_);
 			YieldCurveId_ = curveId;
 		}
 		
@@ -45,6 +46,7 @@ namespace Raldevel.MarketData
 				throw new ArgumentException("This object has type CPercent.", "key");
 
 			Curve_ = curve;
+			SubscribeOnCurve(Curve_);
 			YieldCurveId_ = curveId;
 		}
 
@@ -157,6 +159,7 @@ namespace Raldevel.MarketData
             // The clone gets its own curve copy, so changes to it do not reach the original.
             if(this.Curve != null)
                 percent.Curve_ = (CYieldCurve)this.Curve.Clone(false);
+            percent.SubscribeOnCurve(percent.Curve_);
             return percent;
         }
 

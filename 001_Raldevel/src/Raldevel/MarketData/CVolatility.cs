@@ -13,7 +13,7 @@ using Settings;
 	{
 		/// <summary>
 		/// Set only by the Surface setter after construction; the constructors assign the field
-		/// directly and so never subscribe to the surface's change event.
+		/// directly and subscribe to the surface's change event themselves.
 		/// </summary>
 		CVolatilitySurface Surface_;
 		int VolatilitySurfaceId_ = -1;
@@ -39,6 +39,7 @@ using Settings;
 			Bid = bid;
 			Ask = ask;
 			Surface_ = surface;
+			SubscribeOnSurface(Surface_);
 			VolatilitySurfaceId_ = surfaceId;
 		}
 
@@ -84,9 +85,10 @@ using Settings;
 		{
 			CVolatility res = (CVolatility)base.Clone();
 			res.VolatilitySurfaceId_ = VolatilitySurfaceId_;
-			// The clone gets its own copy of the surface, but its event handler is not attached to
-			// that copy.
+			// The clone gets its own copy of the surface, with its event handler attached to that
+			// copy.
 			if (Surface != null) res.Surface_ = (CVolatilitySurface) Surface.Clone();
+			res.SubscribeOnSurface(res.Surface_);
 			return res;
 		}
 		void SubscribeOnSurface(CVolatilitySurface surface)
