@@ -508,8 +508,8 @@ namespace Raldevel.MarketData.XPO
             dict.GetClassInfo(typeof(CXpoVolatility));
             dict.GetClassInfo(typeof(CXpoPercent));
 
-            // A connection failure is reported through CGui and the session is disposed, but that
-            // disposed session is still returned.
+            // A connection failure is reported through CGui, the session is disposed and the
+            // exception is passed on to the caller.
             try
             {
                 session.Connect();
@@ -519,6 +519,8 @@ namespace Raldevel.MarketData.XPO
                 session.Dispose();
 
                 CGui.Exception(ex);
+
+                throw;
             }
 
             return session;
