@@ -111,7 +111,7 @@ namespace Raldevel
             int valuationCurrencyId)
         {
             CMarketObjectKey key = null;
-            int flowCurrencyId = GetStrikeCurrencyId(flow);
+            int flowCurrencyId = flow.Asset.CurrencyPricingId;
             if (valuationCurrencyId != flowCurrencyId)
                 key = CMarketObjectKey.Factory.CreateFxRateKey(valuationCurrencyId, flowCurrencyId, date, isCurrent, datasetId);
             return key;
