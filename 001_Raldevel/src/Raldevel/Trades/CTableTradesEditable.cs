@@ -89,7 +89,7 @@ namespace Raldevel.Trades
 			foreach (CTrade Trade in Collection)
 			{
 				CTradeView View = (CTradeView)TradeViewDictionary[Trade];
-				if (View != null) New.Add(Trade, View); 
+				if (View != null) New[Trade] = View; 
 			}
 			TradeViewDictionary_ = New;
 		}
