@@ -263,7 +263,7 @@ namespace Raldevel.Trades
                     if (WasCashSettled) Flows = new ArrayList(FlowsCashSettledTrade(date));
                     else Flows = new ArrayList(FlowsFixedForward(date));
                 }
-                else if (IsOpenForward && !IsCsTrade)
+                else if (IsOpenForward)
                 {
                     // An exercised open forward yields flows only from its exercise date on;
                     // before that it has none.
