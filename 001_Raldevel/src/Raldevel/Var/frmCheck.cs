@@ -23,6 +23,7 @@ namespace Raldevel.Var
         private System.Windows.Forms.ComboBox cmbAsset;
         private DraroVel.Table.CGrid mgrd;
         private System.Threading.Thread thr = null;
+        private volatile bool stopCalc = false;
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -43,6 +44,7 @@ namespace Raldevel.Var
 		{
 			if( disposing )
 			{
+				stopCalc = true;
 				if(components != null)
 				{
 					components.Dispose();
@@ -214,19 +216,30 @@ namespace Raldevel.Var
             thr = new Thread(new ThreadStart(Calc));
             // Lowest priority, so the long loop yields to other threads.
             thr.Priority = ThreadPriority.Lowest;
+            thr.IsBackground = true;
             thr.Start();
         }
         private void Calc()
         {
-            this.Cursor = Cursors.WaitCursor;
-            // A fixed seed of 321 makes the sequence the same on every run.
-            System.Random rd = new Random(321);
-            for(int i=0; i<1000000000; i++)
+            try
             {
-                button1.Text = rd.NextDouble().ToString()+i.ToString();
-                button1.Refresh();
+                this.Invoke(new MethodInvoker(delegate { if(!stopCalc) this.Cursor = Cursors.WaitCursor; }));
+                // A fixed seed of 321 makes the sequence the same on every run.
+                System.Random rd = new Random(321);
+                for(int i=0; i<1000000000 && !stopCalc; i++)
+                {
+                    string s = rd.NextDouble().ToString()+i.ToString();
+                    this.Invoke(new MethodInvoker(delegate { if(!stopCalc) { button1.Text = s; button1.Refresh(); } }));
+                }
+                if(!stopCalc)
+                    this.Invoke(new MethodInvoker(delegate { if(!stopCalc) this.Cursor = Cursors.Default; }));
             }
-            this.Cursor = Cursors.Default;
+            catch(ObjectDisposedException)
+            {
+            }
+            catch(InvalidOperationException)
+            {
+            }
         }
 
         private void cmbBooks_SelectedIndexChanged(object sender, System.EventArgs e)
