@@ -46,9 +46,9 @@ namespace Settings
 		//-------------Add--------------------------
 		public virtual void Add(CMemberInfo memberInfo)
 		{
-			// The check looks for Name but the entry is stored under GetKey(), so duplicates are
-			// caught only while those two agree.
-			if (!Dictionary.Contains(memberInfo.Name)) 
+			// The check looks for GetKey(), the same key the entry is stored under, so duplicates
+			// are skipped.
+			if (!Dictionary.Contains(memberInfo.GetKey())) 
 				Dictionary.Add(memberInfo.GetKey(), memberInfo);
 		}
 		//-----------AddAfter--------------
