@@ -69,8 +69,10 @@ namespace Settings
 			get { return ParametersVgView_; } 
 			set 
 			{
-				ParametersVgView_=value;
 				SetView();
+				if(ParametersVgView_!=null&&ParametersVgView_!=value)
+					ParametersVgView_.Dispose();
+				ParametersVgView_=value;
 			} 
 		}
 		
