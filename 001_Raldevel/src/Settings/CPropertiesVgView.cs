@@ -238,7 +238,7 @@ namespace Settings
                     valuesVgView.SetView(true);
             }
 
-            // With a null object and no view from before, valuesVgView is null and this throws.
+            // With a null object and no view from before, only the grid event is subscribed.
             Subscribe();
         }
 
@@ -265,9 +265,12 @@ namespace Settings
         /// </summary>
         private void Subscribe()
         {
-            foreach (CValue p in valuesVgView.Dictionary.Values)
+            if (valuesVgView != null)
             {
-                p.Changed += new System.EventHandler(Value_Changed);
+                foreach (CValue p in valuesVgView.Dictionary.Values)
+                {
+                    p.Changed += new System.EventHandler(Value_Changed);
+                }
             }
             PropertiesVg.FocusedRowChanged += new FocusedRowChangedEventHandler(PropertiesVg_FocusedRowChanged);
         }
