@@ -101,7 +101,10 @@ public class CValuesVgView : IDisposable
             Sorted_ = value;
             // Row names are reused when refreshing, so the rows are rebuilt from scratch to take
             // the new order.
-            Vg.Rows.Clear();
+            if (ParentRow_ == null)
+                Vg.Rows.Clear();
+            else
+                ParentRow_.ChildRows.Clear();
             SetView(false);
         }
     }
@@ -379,7 +382,7 @@ public class CValuesVgView : IDisposable
                     rows.Add(row);
                 else
                 {
-                    rows.Insert(row, GetCategoryIndex(row.Properties.Caption));
+                    rows.Insert(row, GetCategoryIndexIn(row.Properties.Caption, rows));
                 }
             }
 
@@ -434,6 +437,23 @@ public class CValuesVgView : IDisposable
         }
 
         return result;
+    }
+
+    /// <summary>
+    /// Returns the position in the given collection of the first category row whose caption sorts
+    /// at or after the given name, or the collection's count if none does.
+    /// </summary>
+    private int GetCategoryIndexIn(string categoryRowName, VGridRows rows)
+    {
+        int index = 0;
+        foreach (BaseRow row in rows)
+        {
+            if ((row.XtraRowTypeID == 0) && (categoryRowName.CompareTo(row.Properties.Caption) <= 0))
+                return index;
+            index++;
+        }
+
+        return rows.Count;
     }
 
     private void Vg_RowChanged(object sender, RowChangedEventArgs e)
