@@ -71,18 +71,19 @@ namespace StructuredProducts
 			}
 			else
 			{
-				double prod = 1; double value;
+				double prod = 1; double value; double logSum = 0;
 				foreach (double VARIABLE in MonitoringPrices)
 				{
 					value = (double) VARIABLE;
 					prod *= value;
+					logSum += System.Math.Log(value);
 				}
 				// The geometric mean of 4 and 9 is the square root of 36, which is 6; with no
 				// prices the product stays 1.
 				AveragePrice =
 					MonitoringPrices.Count <= 1 ?
 					prod :
-					System.Math.Pow(prod, 1.0 / MonitoringPrices.Count);
+					System.Math.Exp(logSum / MonitoringPrices.Count);
 			}
 
 			double diff = 0;
