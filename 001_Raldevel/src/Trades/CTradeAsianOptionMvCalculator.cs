@@ -154,6 +154,7 @@ namespace Trades
 					if (d < date.Date)
 					{
 						var p = (double)(CPrice)marketData.GetMarketObject(CMarketObjectKey.Factory.CreatePriceKey(trade.Asset.Id, d, false, dataset.Id));
+						p = Raldevel.MarketData.CFxRatesCalculations.Instance.Convert(p, trade.Asset.CurrencyPricing, currency, marketData, dateDataset);
 						prices.Add(d, p);
 					}
 					monitoringDates.Add(d);
