@@ -81,12 +81,13 @@ namespace Trades
         {
             DraroVel.CPropertiesRights p = base.GetPropertiesRights(trade);
             // The European-barrier flag is shown read-only, while barrier, rebate, knock type and
-            // direction stay editable.
+            // direction stay editable until the trade is confirmed.
+            bool unlocked = trade.TradeStatus != enmTradesStatuses.Confirmed;
             p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.IsEuropeanBarrier, false);
-            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.Barrier, true);
-            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.Rebate, true);
-            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.IsKnockIn, true);
-            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.IsUp, true);
+            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.Barrier, unlocked);
+            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.Rebate, unlocked);
+            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.IsKnockIn, unlocked);
+            p.Set(CTradeBarrierOption.enmTradeBarrierOptionProperties.IsUp, unlocked);
             return p;
         }
 

@@ -155,7 +155,7 @@ namespace Trades
             rights.Set(CTrade.enmTradeProperties.Status, false);
             rights.Set(CTradeOption.enmTradeOptionProperties.IsEuropean, false);
             rights.Set(CTrade.enmTradeProperties.CsPayment, false);
-            rights.Set(CTradeBinaryOption.enmTradeBinaryOptionProperties.CashFlow, true);
+            rights.Set(CTradeBinaryOption.enmTradeBinaryOptionProperties.CashFlow, trade.TradeStatus != enmTradesStatuses.Confirmed);
 
             if (trade is CTradeBinaryOption)
             {

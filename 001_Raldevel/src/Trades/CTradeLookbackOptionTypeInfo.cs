@@ -59,9 +59,11 @@ namespace Trades
             if (trade is CTradeLookbackOption)
             {
                 CTradeLookbackOption trade1 = (CTradeLookbackOption)trade;
-                out_.Set(CTradeLookbackOption.enmTradeLookbackOptionProperties.StrikeType, true);
-                // The strike contract can be edited only when the strike type is Fixed.
-                out_.Set(CTradeOption.enmTradeOptionProperties.StrikeContract, trade1.StrikeType == CTradeLookbackOption.enmStrikeType.Fixed);
+                bool unlocked = trade.TradeStatus != enmTradesStatuses.Confirmed;
+                out_.Set(CTradeLookbackOption.enmTradeLookbackOptionProperties.StrikeType, unlocked);
+                // The strike contract can be edited only when the strike type is Fixed and the trade is
+                // not confirmed.
+                out_.Set(CTradeOption.enmTradeOptionProperties.StrikeContract, unlocked && trade1.StrikeType == CTradeLookbackOption.enmStrikeType.Fixed);
             }
             return out_;
         }

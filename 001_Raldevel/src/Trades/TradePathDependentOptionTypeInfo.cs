@@ -132,11 +132,12 @@ namespace Trades
             if (trade is CTradeAsianOption)
             {
                 CTradeAsianOption option = (CTradeAsianOption)trade;
-                rights.Set(CTradeAsianOption.enmTradeAsianOptionProperties.AveragingType, true);
-                rights.Set(CTradeAsianOption.enmTradeAsianOptionProperties.AverageProperty, true);
-                // Strike is editable only when the average is taken over price; for any other
-                // average property it is locked.
-                rights.Set(CTradeOption.enmTradeOptionProperties.StrikeContract, option.AverageProperty== CTradeAsianOption.enmAverageProperty.Price);
+                bool unlocked = trade.TradeStatus != enmTradesStatuses.Confirmed;
+                rights.Set(CTradeAsianOption.enmTradeAsianOptionProperties.AveragingType, unlocked);
+                rights.Set(CTradeAsianOption.enmTradeAsianOptionProperties.AverageProperty, unlocked);
+                // Strike is editable only when the average is taken over price and the trade is not
+                // confirmed; otherwise it is locked.
+                rights.Set(CTradeOption.enmTradeOptionProperties.StrikeContract, unlocked && option.AverageProperty== CTradeAsianOption.enmAverageProperty.Price);
             }
             return  rights;
         }
