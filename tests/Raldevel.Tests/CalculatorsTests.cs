@@ -68,6 +68,11 @@ namespace Raldevel.Tests
             Assert.Equal(100, c.Price);
             Assert.Throws<UserException>(() => c.DateExpiry = c.DateCurrent.AddDays(-1));
             Assert.Equal(1, c.YearsToExpiry, 6);
+
+            // Ten options in the money: the time value is their value less ten cash flows.
+            c.Price = 110;
+            c.Quantity = 10;
+            Assert.Equal(c.MV - 10, c.TimeValue, 6);
         }
 
         [Fact]

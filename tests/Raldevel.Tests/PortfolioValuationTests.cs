@@ -58,6 +58,14 @@ namespace Raldevel.Tests
             Assert.Equal(optionMv + forwardMv, total, 8);
             double delta = CCalculations.Instance.CalculationsGreeks.CalculatePortfolioGreek(enmGreeks.Delta, portfolio, Day, false, dataset.Id, eur.Id, stored, COperationLogSimple.Empty);
             Assert.Equal((2 * TestData.NormalCdf(d1) + 10) / 1.1, delta, 2);
+            // The rho of the forward's payment of 950 USD per point of the USD rate.
+            CGreekVariable usdRate = CCalculations.Instance.CalculationsGreeks.CreateGreekVariable(enmGreeks.Rho, stock, Day, false, dataset.Id, usd.Id);
+            foreach (CFlow flow in forward.Flows(Day))
+                if (((CAssetFlow)flow).Asset == usd)
+                {
+                    double years = flow.GetYearsToExpiry(Day);
+                    Assert.Equal(950 * years * Math.Exp(-0.05 * years) / 100, CCalculations.Instance.CalculationsGreeks.CalculateFlowGreek(usdRate, flow, Day, false, dataset.Id, usd.Id, stored, COperationLogSimple.Empty), 6);
+                }
 
             // The same trades as positions, with 1000 USD cash beside them.
             CMarketArgumentsValues args = new CMarketArgumentsValues(Day, false, dataset, eur, null, COperationLogSimple.Empty);
@@ -110,6 +118,13 @@ namespace Raldevel.Tests
             Assert.Equal(1000, forward.CreditMtm(enmCreditMtmType.Bank, Day, 100, curve, 0, null, 0, null, 0, false), 6);
             Assert.Equal(payment, forward.CreditMtm(enmCreditMtmType.Ctpt, Day, 100, curve, 0, null, 0, null, 0, false), 6);
             Assert.Equal(1000 + payment, forward.CreditMtm(enmCreditMtmType.Both, Day, 100, curve, 0, null, 0, null, 0, false), 6);
+            // The same curve as discount factors discounts the payment alike.
+            Curves.CYieldCurve factors = new Curves.CYieldCurve(false); factors.Basis = Curves.enmBases.ACT360;
+            factors.Points.Clear(); factors.Points.Add(new Curves.CYieldCurvePoint(180, 1 / Math.Sqrt(1.05))); factors.Points.Add(new Curves.CYieldCurvePoint(720, 1 / 1.05 / 1.05));
+            Assert.Equal(payment, forward.CreditMtm(enmCreditMtmType.Ctpt, Day, 100, factors, 0, null, 0, null, 0, false), 6);
+            // Open and settled in cash, the forward still has its two flows.
+            forward.IsOpenForward = true; forward.IsCsTrade = true;
+            Assert.Equal(2, forward.Flows(Day).Count);
 
             // An ACT/ACT rate counts a year's length: 5 % over 360 days as on ACT/365.
             Assert.Equal(Math.Pow(1.05, 360 / 365.0), new Curves.CRate(0.05, Curves.enmBases.ACTACT).Factor(360), 12);

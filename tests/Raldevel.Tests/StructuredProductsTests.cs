@@ -102,6 +102,15 @@ namespace Raldevel.Tests
             Assert.InRange(engine.CalculatePathDependentDerivativeValue(lookback, Today, 0.05, 100, 0.2, 2000, realized), 100 * Math.Exp(-0.05), 200);
             realized.Add(Today, 100);
             Assert.Throws<ApplicationException>(() => engine.CalculatePathDependentDerivativeValue(lookback, Today, 0.05, 100, 0.2, 10, realized));
+
+            // the geometric average of 200 daily prices of 100 is 100
+            DateTime[] days = new DateTime[200];
+            CTimeSeries daily = new CTimeSeries();
+            for (int i = 0; i < days.Length; i++)
+                daily.Add(days[i] = Today.AddDays(i), 100);
+            CAsianOptionPayoff geometric = new CAsianOptionPayoff(true, 90, true, days[199], days);
+            geometric.IsArithmeticAverage = false;
+            Assert.Equal(10, geometric.GetPayoff(daily), 9);
         }
 
         [Fact]

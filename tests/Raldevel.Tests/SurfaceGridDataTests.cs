@@ -18,6 +18,16 @@ namespace Raldevel.Tests
             Assert.Equal(new[] { 20.0, 30, 40 }, grid.XValues);
             Assert.Equal(new[] { 0.5, 1 }, grid.YValues);
             Assert.Equal(new double[,] { { 22, 21 }, { 32, 31 }, { 12, 11 } }, (double[,])grid);
+
+            // X { 1, 2, 3, 4 } edited in place to { 3, 4, 2, 1 } with Z = X, then arranged
+            CSurfaceGridData cycle = new CSurfaceGridData(new[] { 1.0, 2, 3, 4 }, new[] { 1.0 });
+            Assert.Equal(new double[4, 1], (double[,])cycle);
+            double[] edited = { 3, 4, 2, 1 };
+            for (int i = 0; i < 4; i++)
+                cycle[i, 0] = cycle.XValues[i] = edited[i];
+            cycle.Arrange();
+            Assert.Equal(new[] { 1.0, 2, 3, 4 }, cycle.XValues);
+            Assert.Equal(new double[,] { { 1 }, { 2 }, { 3 }, { 4 } }, (double[,])cycle);
         }
     }
 }

@@ -54,6 +54,9 @@ namespace Raldevel.Tests
             // without dividends an American call is never exercised early
             double europeanCall = Premium(enmAssetTypes.Stock, true, true);
             Assert.InRange(Premium(enmAssetTypes.Stock, true, false), europeanCall - 0.05, europeanCall + 0.05);
+            // so is one far out of the money, whose grid must reach past the strike
+            double outCall = Premium(enmAssetTypes.Stock, true, true, s: 80, sigma: 0.3, expiry: Today.AddDays(91));
+            Assert.InRange(Premium(enmAssetTypes.Stock, true, false, s: 80, sigma: 0.3, expiry: Today.AddDays(91)), outCall - 0.05, outCall + 0.05);
             // a currency call with a high foreign rate is worth more than its European value
             Assert.True(Premium(enmAssetTypes.CurrencyPair, true, false, rf: 0.10) > Premium(enmAssetTypes.CurrencyPair, true, true, rf: 0.10));
         }
