@@ -38,9 +38,9 @@ namespace Menus
             
             if (PopupMenu != null)
             {
-                // One BarManager is created per form and attached to it inside
-                // BeginInit/EndInit, then reused for later popups. This must happen before ShowPopup, since the popup needs a
-                // manager to display.
+                // One BarManager is created per form and attached to it inside BeginInit/EndInit,
+                // then reused for later popups. This must happen before ShowPopup, since the popup
+                // needs a manager to display.
                 BarManager bm;
                 if (!Managers_.TryGetValue(form, out bm))
                 {

@@ -58,11 +58,10 @@ namespace StructuredProducts
 
 			if (IsArithmeticAverage)
 			{
-				double sum = 0; double value;
-				foreach (double VARIABLE in MonitoringPrices)
+				double sum = 0;
+				foreach (double price in MonitoringPrices)
 				{
-					value = (double) VARIABLE;
-					sum += value;
+					sum += price;
 				}
 				// With no prices the average is 0; with one it is that price. For prices 10, 20
 				// and 30 the average is 20.
@@ -71,12 +70,11 @@ namespace StructuredProducts
 			}
 			else
 			{
-				double prod = 1; double value; double logSum = 0;
-				foreach (double VARIABLE in MonitoringPrices)
+				double prod = 1; double logSum = 0;
+				foreach (double price in MonitoringPrices)
 				{
-					value = (double) VARIABLE;
-					prod *= value;
-					logSum += System.Math.Log(value);
+					prod *= price;
+					logSum += System.Math.Log(price);
 				}
 				// The geometric mean of 4 and 9 is the square root of 36, which is 6; with no
 				// prices the product stays 1.

@@ -55,17 +55,17 @@ namespace Trades
 
         public override CPropertiesRights GetPropertiesRights(CTrade trade)
         {
-            CPropertiesRights out_ = base.GetPropertiesRights(trade);
+            CPropertiesRights rights = base.GetPropertiesRights(trade);
             if (trade is CTradeLookbackOption)
             {
-                CTradeLookbackOption trade1 = (CTradeLookbackOption)trade;
+                CTradeLookbackOption lookbackOption = (CTradeLookbackOption)trade;
                 bool unlocked = trade.TradeStatus != enmTradesStatuses.Confirmed;
-                out_.Set(CTradeLookbackOption.enmTradeLookbackOptionProperties.StrikeType, unlocked);
+                rights.Set(CTradeLookbackOption.enmTradeLookbackOptionProperties.StrikeType, unlocked);
                 // The strike contract can be edited only when the strike type is Fixed and the trade is
                 // not confirmed.
-                out_.Set(CTradeOption.enmTradeOptionProperties.StrikeContract, unlocked && trade1.StrikeType == CTradeLookbackOption.enmStrikeType.Fixed);
+                rights.Set(CTradeOption.enmTradeOptionProperties.StrikeContract, unlocked && lookbackOption.StrikeType == CTradeLookbackOption.enmStrikeType.Fixed);
             }
-            return out_;
+            return rights;
         }
     }
 }

@@ -130,7 +130,7 @@ namespace Raldevel.Curves
 
         public double FactorZero(DateTime dateCurrent, DateTime dateTill) {
             if (!IsYieldCurve)
-                return FactorZero((double)(dateTill - dateCurrent).Days);
+                return FactorZero((dateTill - dateCurrent).Days);
             CRate rate = new CRate(RateZero(dateCurrent, dateTill), Basis);
             double f = rate.Factor(dateCurrent, dateTill);
             return f;
