@@ -684,8 +684,6 @@ namespace Charting3D
 			// name.
 			Array.Sort(array);
 			
-			IList list = array;
-			
 			for(int i = 0; i < sortedList.Count; i++)
 			{
 				if(!object.Equals(sortedList[i], array[i]))
@@ -701,16 +699,6 @@ namespace Charting3D
 			}
 			
 			return swapTable;
-		}
-		
-		private static bool ContainsInPair(Hashtable table, int index)
-		{
-			foreach(DictionaryEntry entry in table)
-			{
-				if(	object.Equals(entry.Key, index) || object.Equals(entry.Value, index))
-					return true;
-			}
-			return false;
 		}
 		
 		private static bool GetNextSwapPair(Hashtable swapTable, ref int oldIndex, ref int newIndex)

@@ -254,10 +254,8 @@ namespace DraroVel
                     {
                         foreach (C1.Win.C1FlexGrid.Row row in FlexGrid.Rows)
                         {
-                            // A null value in column 0 is read as an empty name and never matches.
-                            object v = row[0];
-
-                            string s = v == null ? "" : v.ToString();
+                            // A null value in column 0 is read as an empty name.
+                            string s = Convert.ToString(row[0]);
 
                             if (s == RowName_)
                             {

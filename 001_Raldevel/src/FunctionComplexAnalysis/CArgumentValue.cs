@@ -53,7 +53,7 @@ namespace FunctionComplexAnalysis
 		public override string ToString()
 		{
 			// A null Value is shown as empty text.
-			return Argument.ToString() + " = " + (Value != null ? Value.ToString() : "");
+			return Argument.ToString() + " = " + System.Convert.ToString(Value);
 		}
 	}
 }

@@ -314,31 +314,5 @@ namespace Raldevel.MarketData
 			Unit_ = unit;
 			RedrawAll();
         }
-        #region Nested classes
-		
-		/// <summary>
-		/// Orders objects for BinarySearch: nulls sort first, equal objects give 0, others are
-		/// ordered by the difference of their hash codes.
-		/// </summary>
-		private sealed class KeyComparer: IComparer
-		{
-			public static readonly KeyComparer Default = new KeyComparer(); 
-
-			public int Compare(Object x, Object y)
-			{
-				if (Object.ReferenceEquals(x, null) && Object.ReferenceEquals(y, null)) return 0;
-				if (!Object.ReferenceEquals(x, null) && Object.ReferenceEquals(y, null)) return 1;
-				if (Object.ReferenceEquals(x, null) && !Object.ReferenceEquals(y, null)) return -1;
-
-                IHasKey xDbObject = x as IHasKey;
-                IHasKey yDbObject = y as IHasKey;
-
-				if (xDbObject != null && yDbObject != null)
-					return (xDbObject.Equals(yDbObject)) ? 0 : xDbObject.GetHashCode() - yDbObject.GetHashCode();
-				else
-					return x.GetHashCode() - y.GetHashCode();
-			}
-		}
-		#endregion
 	}
 }
