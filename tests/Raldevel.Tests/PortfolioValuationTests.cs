@@ -60,12 +60,12 @@ namespace Raldevel.Tests
             Assert.Equal((2 * TestData.NormalCdf(d1) + 10) / 1.1, delta, 2);
             // The rho of the forward's payment of 950 USD per point of the USD rate.
             CGreekVariable usdRate = CCalculations.Instance.CalculationsGreeks.CreateGreekVariable(enmGreeks.Rho, stock, Day, false, dataset.Id, usd.Id);
+            CFlow usdPayment = null;
             foreach (CFlow flow in forward.Flows(Day))
                 if (((CAssetFlow)flow).Asset == usd)
-                {
-                    double years = flow.GetYearsToExpiry(Day);
-                    Assert.Equal(950 * years * Math.Exp(-0.05 * years) / 100, CCalculations.Instance.CalculationsGreeks.CalculateFlowGreek(usdRate, flow, Day, false, dataset.Id, usd.Id, stored, COperationLogSimple.Empty), 6);
-                }
+                    usdPayment = flow;
+            double years = usdPayment.GetYearsToExpiry(Day);
+            Assert.Equal(950 * years * Math.Exp(-0.05 * years) / 100, CCalculations.Instance.CalculationsGreeks.CalculateFlowGreek(usdRate, usdPayment, Day, false, dataset.Id, usd.Id, stored, COperationLogSimple.Empty), 6);
 
             // The same trades as positions, with 1000 USD cash beside them.
             CMarketArgumentsValues args = new CMarketArgumentsValues(Day, false, dataset, eur, null, COperationLogSimple.Empty);
