@@ -952,6 +952,11 @@ namespace DevExpress.XtraEditors
 
         internal PopupContainerEdit(RepositoryItemPopupContainerEdit properties) : base(properties)
         {
+            // Like the DevExpress editor, it has a font and colours of its own and does not take
+            // those of the control it stands on, which may itself show the editor's.
+            Font = DefaultFont;
+            ForeColor = SystemColors.WindowText;
+            BackColor = SystemColors.Window;
         }
 
         public new RepositoryItemPopupContainerEdit Properties

@@ -15,14 +15,14 @@ namespace Raldevel.Tests
     [Collection("Store")]
     public class CalculatorGridTests
     {
-        private static void Type(VGridControl grid, string rowName, string text)
+        internal static void Type(VGridControl grid, string rowName, string text)
         {
             // The grid's own way of storing an edited cell and raising RowChanged.
             MethodInfo post = typeof(VGridControl).GetMethod("PostValue", BindingFlags.NonPublic | BindingFlags.Instance);
             post.Invoke(grid, new object[] { Find(grid.Rows, rowName), text });
         }
 
-        private static EditorRow Find(VGridRows rows, string name)
+        internal static EditorRow Find(VGridRows rows, string name)
         {
             foreach (BaseRow row in rows)
             {

@@ -103,6 +103,11 @@ namespace Raldevel.Tests
             Assert.Throws<ExcelLinkException>(() => new CExcelLink("Sheet7!A1"));
             CExcelLink later = new CExcelLink("[Book1]Sheet2!A1", false);
             Assert.False(later.IsConnected);
+            // A copy of a link not yet connected keeps its address and its workbook file's extension.
+            Assert.Equal("[Book1]Sheet2!A1", ((CExcelLink)later.Clone()).AddressForRange);
+            CExcelLink xlsx = new CExcelLink("", "Book1", "Sheet2", "E5", false);
+            xlsx.WorkbookFileName = "Book1.xlsx";
+            Assert.Equal("Book1.xlsx", ((CExcelLink)xlsx.Clone()).WorkbookFileName);
             later.Connect();
             Assert.True(later.IsConnected);
             CExcelHelper.Disconnect();

@@ -225,6 +225,13 @@ public static class Host
                 form.Show();
                 Assert.Equal(new[] { true, true }, form.Controls.Cast<Control>().Where(c => c.Text == "Apply" || c.Text == "Restore").Select(c => c.Visible));
             }
+            // A sorted view shows the object's new values when it is refreshed.
+            StructuredProducts.CPoint point = new StructuredProducts.CPoint(1, 10);
+            DevExpress.XtraVerticalGrid.VGridControl grid = new DevExpress.XtraVerticalGrid.VGridControl();
+            Settings.CPropertiesVgView sorted = new Settings.CPropertiesVgView(grid, point, null, false, true);
+            point.Y = 30;
+            sorted.SetView(true);
+            Assert.Equal(30.0, CalculatorGridTests.Find(grid.Rows, "Y").Properties.Value);
             settings.ResetSettings();
             CApplicationSettings before = (CApplicationSettings)settings.Clone();
             int digits = settings.FormatSettings.Number.DecimalDigits;

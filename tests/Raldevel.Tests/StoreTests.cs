@@ -57,6 +57,19 @@ namespace Raldevel.Tests
         }
     }
 
+    /// <summary>Saved by the data dictionary: a list left null by the constructor.</summary>
+    public class StoredList : IPersistentInfo
+    {
+        public ArrayList Items { get; set; }
+        public string[] PropertiesToSave { get { return new[] { "Items" }; } }
+    }
+
+    public class StoredValue<T> : IPersistentInfo
+    {
+        public T Value { get; set; }
+        public string[] PropertiesToSave { get { return new[] { "Value" }; } }
+    }
+
     [Collection("Store")]
     public class StoreTests
     {
@@ -80,6 +93,12 @@ namespace Raldevel.Tests
             string expected = name + "|True|1|2024-06-01=1.5,2024-12-02=2.25|2|Colour=Blue,Size=3";
             Assert.Equal(expected, new StockReader().Read(stock.ObjectId, name, name));
             Assert.Equal(expected, ReopenedStore.Run<StockReader>(r => r.Read(stock.ObjectId, name, name)));
+
+            // An object's list that is null until it is loaded gets its stored elements back, generic ones too.
+            CDataDictionaryXpo.Instance.SaveObject(new StoredList { Items = new ArrayList { new StoredValue<int> { Value = 5 } } });
+            StoredList loaded = new StoredList();
+            CDataDictionaryXpo.Instance.LoadObject(loaded);
+            Assert.Equal(5, ((StoredValue<int>)Assert.Single(loaded.Items)).Value);
         }
 
         [Fact]

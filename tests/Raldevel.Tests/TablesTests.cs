@@ -5,7 +5,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
+using DevExpress.XtraVerticalGrid;
 using DraroVel.Table;
+using Raldevel.MarketData;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using StructuredProducts;
@@ -157,6 +159,46 @@ namespace Raldevel.Tests
             Assert.Equal("10", fg[1, 0]);
             Assert.Equal("20", fg[4, 0]);
             Assert.Equal(new[] { 1.0, 2.0 }, table.GetChildRows(fg.Rows[1]).Select(r => (double)r["X"]).OrderBy(x => x).ToArray());
+
+            // A market data table groups an added object under its Status, and keeps that grouping after the redraw.
+            CMarketObject stored = new CMarketObject(new CMarketObjectKey(enmMarketObjectType.Price, 9301, 9302, DateTime.Today, false, 1), 10);
+            CStateTableCollection states = new CStateTableCollection(new C1FlexGrid(), new CTableMap(typeof(CMarketObject), true));
+            states.Collection = new[] { stored };
+            states.AddObjectEx(new CMarketObject(new CMarketObjectKey(enmMarketObjectType.Price, 9303, 9302, DateTime.Today, false, 1), 20));
+            Assert.Equal("Added", states.Fg[states.Fg.Rows.Fixed, 0]);
+            Assert.Equal(new[] { CStateTableCollection.STATUS }, states.HierarchyColumns);
+        }
+
+        [Fact]
+        public void CheckedComboSetFromAWorkerThreadIsChangedOnItsOwnThread()
+        {
+            using (Form form = new Form())
+            {
+                DraroVel.CCheckedCombo combo = new DraroVel.CCheckedCombo();
+                form.Controls.Add(combo);
+                form.Show();
+                DraroVel.CComboCheckControl control = new DraroVel.CComboCheckControl(combo);
+                List<int> threads = new List<int>();
+                combo.PopupListControl.CheckedListBox.ItemCheck += (s, e) => threads.Add(System.Threading.Thread.CurrentThread.ManagedThreadId);
+                Exception failed = null;
+                System.Threading.Thread worker = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        control.AllItems = new[] { "a", "b" };
+                        control.SelectedIndices = new[] { 1 };
+                        control.SelectedItems = new[] { "a" };
+                    }
+                    catch (Exception e) { failed = e; }
+                });
+                worker.Start();
+                while (worker.IsAlive)
+                    Application.DoEvents();
+                Assert.Null(failed);
+                Assert.Equal(new object[] { "a" }, control.SelectedItems);
+                Assert.Equal(5, threads.Count);
+                Assert.All(threads, id => Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, id));
+            }
         }
 
         [Fact]
@@ -194,6 +236,19 @@ namespace Raldevel.Tests
                 int notValid = shown.IndexOf("Not Valid"), valid = shown.IndexOf("Valid");
                 int broken = shown.IndexOf("Trade Date <= Expiry Date");
                 Assert.True(notValid >= 0 && notValid < broken && broken < valid, string.Join(" | ", shown));
+            }
+
+            // An object that opens invalid in its form can be confirmed once it is corrected in the grid.
+            Raldevel.COptionCalculator calculator = new Raldevel.COptionCalculator();
+            calculator.DateExpiry = calculator.DateCurrent.AddDays(-1);
+            using (Settings.frmObject form = new Settings.frmObject(calculator, false, true, false))
+            {
+                form.Show();
+                Assert.False(form.BtnOk.Enabled);
+                VGridControl grid = (VGridControl)Find(form, c => c is VGridControl && c.Visible);
+                CalculatorGridTests.Type(grid, "DateExpiry", calculator.DateCurrent.AddDays(30).ToShortDateString());
+                Application.DoEvents();
+                Assert.True(form.BtnOk.Enabled);
             }
         }
     }

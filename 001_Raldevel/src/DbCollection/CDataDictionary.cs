@@ -160,11 +160,10 @@ namespace DbCollection
             // element is loaded as null.
             string          ret = obj == null ? "" : obj.GetType().AssemblyQualifiedName;
 
-            // The version and everything after it are cut off, so stored names keep resolving
-            // after an assembly version changes. For example, "System.Int32, mscorlib,
-            // Version=..." becomes "System.Int32, mscorlib".
-            int         endIndex = ret.IndexOf(", Version");
-            if (endIndex >= 0)  ret = ret.Substring(0, endIndex);
+            // The version and everything after it are cut off, here and in each generic argument,
+            // so stored names keep resolving after an assembly version changes. For example,
+            // "System.Int32, mscorlib, Version=..." becomes "System.Int32, mscorlib".
+            ret = System.Text.RegularExpressions.Regex.Replace(ret, @", Version=[^\]]*", "");
 
             return ret;
         }
@@ -216,6 +215,14 @@ namespace DbCollection
                                          = GetSubDictionary (globalDictionary, value + SplitChar);
                         object          o = BaseClasses.Functions.GetPropertyValue(propertyName, obj);
 
+                        // A missing nested object, list or dictionary is created with its default
+                        // constructor and assigned before it is filled.
+                        if (o == null)
+                        {
+                            o = CreateObject        (type);
+                            BaseClasses.Functions.SetPropertyValue  (propertyInfo, obj, o);
+                        }
+
                         if (o is IList)
                         {
                             LoadList                (o as IList, subDictionary, globalDictionary);
@@ -230,14 +237,6 @@ namespace DbCollection
                         }
                         else
                         {
-                            // A missing nested object is created with its default constructor and
-                            // assigned before it is filled.
-                            if (o == null)
-                            {
-                                o = CreateObject        (type);
-                                BaseClasses.Functions.SetPropertyValue  (propertyInfo, obj, o);
-                            }
-
                             LoadObject              (o, subDictionary, globalDictionary);
                         }
                     }

@@ -48,6 +48,12 @@ namespace DraroVel
             // the selection never starts empty.
             set
             {
+                // Set from another thread, the setter runs again on the control's thread.
+                if (InvokeRequired)
+                {
+                    Invoke(new SetAllItemsDelegate(delegate(ICollection items) { AllItems = items; }), new object[] { value });
+                    return;
+                }
                 UnSubscribe();
                 Control_.PopupListControl.CheckedListBox.Items.Clear();
                 if (value == null || value.Count == 0) {  
@@ -80,6 +86,11 @@ namespace DraroVel
             // adding to it.
             set
             {
+                if (InvokeRequired)
+                {
+                    Invoke(new SetSelectedIndicesDelegate(delegate(int[] indices) { SelectedIndices = indices; }), new object[] { value });
+                    return;
+                }
                 UnSubscribe();
                 for(int i=0;i<Control_.PopupListControl.CheckedListBox.Items.Count ;i++)
                     Control_.PopupListControl.CheckedListBox.SetItemChecked(i, false);
@@ -108,6 +119,11 @@ namespace DraroVel
             }
             set
             {
+                if (InvokeRequired)
+                {
+                    Invoke(new SetAllItemsDelegate(delegate(ICollection items) { SelectedItems = items; }), new object[] { value });
+                    return;
+                }
                 UnSubscribe();
                 object[] array = new object[value == null ? 0 : value.Count];
                 if (value != null)

@@ -473,7 +473,7 @@ namespace ExcelLink {
 				}
 				if (testWb==null) {
 					// workbook wasn't found in workpaces. We try to open it...
-					string FullPath=WorkbookPath_.Replace(@"\",@"\\") + WorkbookFileName_;
+					string FullPath=WorkbookPath_ + WorkbookFileName_;
 
 					// Open workbook...
 					Process prExcel=Process.Start("\"" + FullPath + "\"");
@@ -1107,6 +1107,10 @@ namespace ExcelLink {
 			// AllowRangeSelection cannot be set once connected. The constructor also registers the
 			// copy in the list of all links.
 			CExcelLink el=new CExcelLink(WorkbookPath_, WorkbookName_, WorksheetName_, AddressA1_, false);
+			// The constructor gives the file name the .xls extension and no full address, so both
+			// are copied as they are.
+			el.WorkbookFileName_=WorkbookFileName_;
+			el.AddressForRange_=AddressForRange_;
 			el.AllowRangeSelection=AllowRangeSelection_;
 			el.AutoCheckParameters=AutoCheckParameters_;
 			el.AutoReconnect=AutoReconnect_;

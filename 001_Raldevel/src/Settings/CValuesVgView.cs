@@ -78,10 +78,10 @@ public class CValuesVgView : IDisposable
     {
         get
         {
-            // Sorting builds a new copy on every read, so writes made through this property in
-            // sorted mode land in the copy and not in the stored dictionary.
+            // In sorted mode the stored dictionary is replaced by its sorted copy on every read,
+            // so writes made through this property still land in the stored dictionary.
             if (Sorted) 
-                return SortDictionary(Dictionary_);
+                return Dictionary_ = SortDictionary(Dictionary_);
             else
                 return Dictionary_;
         }
@@ -477,8 +477,7 @@ public class CValuesVgView : IDisposable
 
         if (e.ChangeType == RowChangeTypeEnum.Value)
         {
-            // The lookup uses the unsorted dictionary, because the sorted copy is not the one the
-            // grid rows were built from.
+            // The lookup uses the stored dictionary directly, without sorting it again.
             CValue neededValue = Dictionary_[e.Row.Name] as CValue;
             if (neededValue != null)
             {

@@ -396,6 +396,8 @@ namespace Settings
     {
       cmbMethods.SelectedIndexChanged += new EventHandler(cmbMethods_SelectedIndexChanged);
       vgParameters.FocusedRowChanged += new DevExpress.XtraVerticalGrid.Events.FocusedRowChangedEventHandler(vgParameters_FocusedRowChanged);
+      vgProperties.RowChanged += new DevExpress.XtraVerticalGrid.Events.RowChangedEventHandler(vgProperties_RowChanged);
+      vgFreeProperties.RowChanged += new DevExpress.XtraVerticalGrid.Events.RowChangedEventHandler(vgProperties_RowChanged);
     }
     public void SetView()
     {
@@ -428,8 +430,8 @@ namespace Settings
       if (Object_ is DraroVel.Validation.IValidation)
       {
         IValidation Validation = Object_ as IValidation;
-        // OK is enabled only when the object is already valid and the form is editable; this is
-        // checked once per SetView, not again after each edit.
+        // OK is enabled only when the object is valid and the form is editable; this is checked
+        // again after each edit in the property grid.
         btnOk.Enabled = Validation.IsValid && !IsReadOnly;
       }
 
@@ -533,6 +535,15 @@ namespace Settings
       if (s == null || s == "") s = "No description available.";
       if (ShowMethods_) lblPropertiesDescription.Text = s;
       else lblFreeDescription.Text = s;
+    }
+    /// <summary>
+    /// Rechecks whether OK may be pressed after an edit. The property view writes the edited value
+    /// to the object in its own handler of this event, so the check is posted to run after it.
+    /// </summary>
+    private void vgProperties_RowChanged(object sender, DevExpress.XtraVerticalGrid.Events.RowChangedEventArgs e)
+    {
+      if (Object_ is IValidation)
+        BeginInvoke(new MethodInvoker(delegate { btnOk.Enabled = ((IValidation)Object_).IsValid && !IsReadOnly; }));
     }
     /// <summary>
     /// Update properties description and methods to show (based on new methods selection)

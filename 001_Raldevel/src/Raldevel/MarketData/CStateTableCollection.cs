@@ -203,9 +203,9 @@ namespace Raldevel.MarketData
         public override void RedrawAll()
         {
             Fg.Cols[STATUS].Visible = false;
-            base.RedrawAll();
             this.UseCustomHierarchy = false;
             this.HierarchyColumns = null;
+            base.RedrawAll();
         }
 
         #endregion
